@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; only marks objects it is added to.
+/// </summary>
+public class EnableObjectMoving : MonoBehaviour {
+}
