@@ -59,7 +59,6 @@ namespace UnityEngine
 		{
 			states.RemoveAll(s => s.name == newName);
 			states.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode });
-			if (this.clip == null) this.clip = clip;
 		}
 
 		void Start()

@@ -48,7 +48,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			objects.Clear(); keep.Clear(); assets.Clear(); delayed.Clear(); Log.Clear();
-			fixedAccumulator = 0; pendingLevel = null; pendingOperation = null; QuitRequested = false;
+			fixedAccumulator = 0; building = 0; pendingLevel = null; Physics.Reset(); pendingOperation = null; QuitRequested = false;
 			Time.Reset(); Input.Reset(); GUI.Reset(); Application.loadedLevelName = "";
 			Scenes.Clear(); SceneBuilder = null;
 		}
@@ -109,10 +109,19 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) if (b.enabled || name == "OnApplicationQuit") Call(b, name, arg, true);
 		}
 
+		static int building;
+		/// <summary>Host: objects built until EndScene get Awake/OnEnable only then, as in a loaded scene.</summary>
+		public static void BeginScene() { building++; }
+		public static void EndScene()
+		{
+			if (--building > 0) return;
+			foreach (MonoBehaviour b in Behaviours()) if (!b.awoken) Wake(b);
+		}
+
 		internal static void ComponentAdded(Component c)
 		{
 			MonoBehaviour b = c as MonoBehaviour;
-			if (b == null || IsAsset(c.gameObject) || !c.gameObject.activeInHierarchy) return;
+			if (b == null || building > 0 || IsAsset(c.gameObject) || !c.gameObject.activeInHierarchy) return;
 			Wake(b);
 		}
 		static void Wake(MonoBehaviour b)
@@ -123,10 +132,11 @@ namespace UnityEngine
 
 		internal static void ActivationChanged(List<Behaviour> before, List<Behaviour> after)
 		{
+			if (building > 0) return;
 			foreach (MonoBehaviour b in before.Except(after).OfType<MonoBehaviour>())
 			{
 				b.coroutines.Clear();
-				Call(b, "OnDisable", null, false);
+				if (b.awoken) Call(b, "OnDisable", null, false);
 			}
 			foreach (MonoBehaviour b in after.Except(before).OfType<MonoBehaviour>())
 				if (!IsAsset(b.gameObject)) Wake(b);
@@ -135,7 +145,7 @@ namespace UnityEngine
 		internal static void EnabledChanged(Behaviour b, bool wasActive)
 		{
 			MonoBehaviour m = b as MonoBehaviour;
-			if (m == null || IsAsset(b.gameObject)) return;
+			if (m == null || building > 0 || IsAsset(b.gameObject)) return;
 			if (!wasActive && b.isActiveAndEnabled) Wake(m);
 			else if (wasActive && !b.isActiveAndEnabled) Call(m, "OnDisable", null, false);
 		}
@@ -165,7 +175,7 @@ namespace UnityEngine
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b != null)
 			{
-				if (b.isActiveAndEnabled) Call(b, "OnDisable", null, false);
+				if (b.isActiveAndEnabled && b.awoken) Call(b, "OnDisable", null, false);
 				if (b.awoken) Call(b, "OnDestroy", null, false);
 				b.coroutines.Clear();
 			}
@@ -288,7 +298,7 @@ namespace UnityEngine
 			Time.BeginFrame(dt);
 
 			foreach (MonoBehaviour b in Behaviours())
-				if (b.enabled && !b.started) { b.started = true; Call(b, "Start", null, true); }
+				if (b.isActiveAndEnabled && !b.started) { b.started = true; Call(b, "Start", null, true); }
 
 			fixedAccumulator += Time.deltaTime;
 			float frameDelta = Time.deltaTime;
@@ -297,13 +307,13 @@ namespace UnityEngine
 				fixedAccumulator -= Time.fixedDeltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				Time.fixedTime += Time.fixedDeltaTime;
-				foreach (MonoBehaviour b in Behaviours()) if (b.enabled && b.started) Call(b, "FixedUpdate", null, false);
+				foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled && b.started) Call(b, "FixedUpdate", null, false);
 				RunCoroutines(false, true);
 				Physics.Simulate(Time.fixedDeltaTime);
 			}
 			Time.deltaTime = frameDelta;
 
-			foreach (MonoBehaviour b in Behaviours()) if (b.enabled && b.started) Call(b, "Update", null, false);
+			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled && b.started) Call(b, "Update", null, false);
 			foreach (MonoBehaviour b in Behaviours())
 				foreach (Invocation i in b.invokes.Where(i => i.time <= Time.time).ToList())
 				{
@@ -313,8 +323,8 @@ namespace UnityEngine
 			RunCoroutines(false, false);
 			foreach (Animation a in AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).ToList())
 				if (a.enabled) a.Tick(Time.deltaTime);
-			foreach (MonoBehaviour b in Behaviours()) if (b.enabled && b.started) Call(b, "LateUpdate", null, false);
-			foreach (MonoBehaviour b in Behaviours()) if (b.enabled) Call(b, "OnGUI", null, false);
+			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled && b.started) Call(b, "LateUpdate", null, false);
+			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled) Call(b, "OnGUI", null, false);
 			RunCoroutines(true, false);
 
 			foreach (KeyValuePair<float, Object> d in delayed.Where(d => d.Key <= Time.time).ToList())
@@ -323,7 +333,7 @@ namespace UnityEngine
 				Destroy(d.Value, 0);
 			}
 			if (pendingOperation != null) pendingOperation.Tick();
-			if (pendingLevel != null) { string l = pendingLevel; pendingLevel = null; Load(l); }
+			if (pendingLevel != null) { string l = pendingLevel; pendingLevel = null; LoadScene(l); }
 			if (QuitRequested) SendAll("OnApplicationQuit", null);
 		}
 
@@ -335,13 +345,16 @@ namespace UnityEngine
 
 		internal static void RequestLoad(string level) { pendingLevel = level; }
 
-		internal static void Load(string level)
+		/// <summary>Host: loads a scene at once (Application.LoadLevel loads at the end of the frame).</summary>
+		public static void LoadScene(string level)
 		{
 			foreach (GameObject go in objects.Where(g => g.transform.parent == null && !keep.Contains(g) && !assets.Contains(g)).ToList())
 				Destroy(go, 0);
 			Application.loadedLevelName = level;
 			Time.timeSinceLevelLoad = 0;
+			BeginScene();
 			if (SceneBuilder != null) SceneBuilder(level);
+			EndScene();
 			SendAll("OnLevelWasLoaded", Math.Max(0, Scenes.IndexOf(level)));
 		}
 	}

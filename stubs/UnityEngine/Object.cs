@@ -127,6 +127,7 @@ namespace UnityEngine
 				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
 					if (req != null && GetComponent(req) == null) AddComponent(req);
 			Component c = (Component)Activator.CreateInstance(type);
+			Serialization.FillDefaults(c);
 			c.gameObject = this;
 			components.Add(c);
 			Engine.ComponentAdded(c);
@@ -264,6 +265,30 @@ namespace UnityEngine
 			Engine.Call(so, "Awake", null, false);
 			Engine.Call(so, "OnEnable", null, false);
 			return so;
+		}
+	}
+
+	/// <summary>As Unity's serializer does for a new script: serialized fields are never null
+	/// (strings empty, arrays and lists empty, [Serializable] classes created).</summary>
+	static class Serialization
+	{
+		internal static void FillDefaults(object o)
+		{
+			for (Type t = o.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
+				foreach (System.Reflection.FieldInfo f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.GetValue(o) != null || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+					Type ft = f.FieldType;
+					if (ft == typeof(string)) f.SetValue(o, "");
+					else if (ft.IsArray) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.IsDefined(typeof(SerializableAttribute), false))
+					{
+						object v = Activator.CreateInstance(ft);
+						FillDefaults(v);
+						f.SetValue(o, v);
+					}
+				}
 		}
 	}
 

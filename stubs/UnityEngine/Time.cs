@@ -57,7 +57,7 @@ namespace UnityEngine
 			if (progress < 0.9f) return;
 			progress = 1; isDone = true;
 			Engine.pendingOperation = null;
-			Engine.Load(level);
+			Engine.LoadScene(level);
 		}
 	}
 }
