@@ -91,8 +91,8 @@ public static class Level
 		movement.maxWalkSpeed = 5;
 		movement.maxRunSpeed = 10;
 		movement.accelerationTimeWalkToRun = 1;
-		movement.maxJumpHeight = 4;
-		movement.minJumpHeight = 1.5f;
+		movement.maxJumpHeight = 12;
+		movement.minJumpHeight = 8;
 		movement.maxJumpSpeedStandingJump = 5;
 		movement.ghostJumpTime = 0.15f;
 		movement.fallSpeedWhenPlayerFallsOffPlatform = 12;

@@ -9,7 +9,7 @@ public class ExampleTests
 	[Fact]
 	public void LevelStartsWithMrLightOnTheFloorAndFetchesHighscores()
 	{
-		using (HighscoreServer server = new HighscoreServer("YOUR_SECRET_KEY", 0))
+		HighscoreServer server = new HighscoreServer("YOUR_SECRET_KEY", 0);
 		{
 			string hash = string.Concat(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes("BOBL1Wald42.5YOUR_SECRET_KEY")).Select(b => b.ToString("x2")));
 			new System.Net.Http.HttpClient().GetStringAsync("http://" + server.Url + "addscore.php?name=BOB&level=L1Wald&score=42.5&hash=" + hash).Wait();

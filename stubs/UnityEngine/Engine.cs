@@ -257,7 +257,7 @@ namespace UnityEngine
 			if (w is WaitForFixedUpdate) return fixedStep;
 			if (endOfFrame || fixedStep) return false;
 			if (w is WaitForSeconds) return Time.time >= c.resumeAt;
-			if (w is WWW) return ((WWW)w).isDone;
+			if (w is WWW) return ((WWW)w).Settle();
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			if (w is Coroutine) return ((Coroutine)w).done;
 			return true;

@@ -168,6 +168,13 @@ namespace UnityEngine
 			return await r.Content.ReadAsStringAsync().ConfigureAwait(false);
 		}
 		public bool isDone { get { return task.IsCompleted; } }
+		// A loop frame takes no wall time, so a coroutine waiting on a request gives it up to a
+		// few seconds to answer before the frame goes on; a loopback server answers at once.
+		internal bool Settle()
+		{
+			try { task.Wait(5000); } catch (AggregateException) { }
+			return task.IsCompleted;
+		}
 		public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
 		public string error
 		{

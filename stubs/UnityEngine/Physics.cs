@@ -20,6 +20,12 @@ namespace UnityEngine
 		{
 			return min.x <= b.max.x && max.x >= b.min.x && min.y <= b.max.y && max.y >= b.min.y && min.z <= b.max.z && max.z >= b.min.z;
 		}
+		// strict overlap, so bodies resting on each other do not count as stuck inside
+		internal bool Penetrates(Bounds b)
+		{
+			const float e = 1e-4f;
+			return min.x < b.max.x - e && max.x > b.min.x + e && min.y < b.max.y - e && max.y > b.min.y + e && min.z < b.max.z - e && max.z > b.min.z + e;
+		}
 		public bool Contains(Vector3 p) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z; }
 		internal bool IntersectRay(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
 		{
@@ -187,7 +193,7 @@ namespace UnityEngine
 				foreach (Collider c in Physics.Solids(this))
 				{
 					Bounds me = bounds, other = c.bounds;
-					if (!me.Intersects(other)) continue;
+					if (!me.Penetrates(other)) continue;
 					if (axis != 1 && other.max.y - me.min.y <= stepOffset && other.max.y - me.min.y > 0)
 					{
 						transform.position += new Vector3(0, other.max.y - me.min.y + 1e-3f, 0); // step up
@@ -305,7 +311,7 @@ namespace UnityEngine
 				foreach (Collider c in all.Where(c => !c.isTrigger && c.attachedRigidbody != body))
 				{
 					Bounds a = own.bounds, b = c.bounds;
-					if (!a.Intersects(b)) continue;
+					if (!a.Penetrates(b)) continue;
 					// push out along the axis of least overlap
 					int axis = 0; float push = float.MaxValue;
 					for (int i = 0; i < 3; i++)
