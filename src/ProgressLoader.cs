@@ -40,7 +40,7 @@ public class ProgressLoader : MonoBehaviour {
 
     }
 
-    float x = 0;
+    float x = -0.1f;
     float percentage;
 
     void loopThrough() {

@@ -68,4 +68,84 @@ public class FlowAudioDebugTests
 		Assert.Equal(GlobalNames.Level.L3Wald, Application.loadedLevelName);
 		Assert.Empty(Engine.Errors);
 	}
+
+	static GUIText Text(string name)
+	{
+		return new GameObject(name).AddComponent<GUIText>();
+	}
+
+	/// <summary>Runs frames until the condition holds; returns the seconds it took.</summary>
+	static float Until(System.Func<bool> done)
+	{
+		float start = Time.time;
+		for (int i = 0; i < 1000 && !done(); i++) Engine.Step(Program.FrameTime);
+		return Time.time - start;
+	}
+	static float Until(string scene) { return Until(() => Application.loadedLevelName == scene); }
+
+	static Vector2 Offset(string name)
+	{
+		return GameObject.Find(name).renderer.material.GetTextureOffset("_MainTex");
+	}
+
+	[Fact]
+	public void LoadingScreensCountTheirProgressAndLoadTheirScenes()
+	{
+		Play.EmptyWorld();
+		// the host builds each scene: a boot screen, a digit counter, a percent text, then the example's level
+		Engine.SceneBuilder = scene =>
+		{
+			if (scene == "Boot") Text("Progress").gameObject.AddComponent<LoadIntroScene>();
+			else if (scene == "Intro_Scene")
+			{
+				for (int i = 1; i <= 3; i++) new GameObject("ProgressDummy" + i).AddComponent<MeshRenderer>();
+				new GameObject("Loader").AddComponent<ProgressLoader>().LevelToLoad = "Loading";
+			}
+			else if (scene == "Loading")
+			{
+				LoadSequenceForNewLevel sequence = Text("Progress").gameObject.AddComponent<LoadSequenceForNewLevel>();
+				sequence.LevelToLoad = GlobalNames.Level.L1Wald;
+				sequence.percentPrefix = "Level 1: ";
+			}
+			else
+			{
+				Level.Build(scene);
+				if (scene == GlobalNames.Level.L1Wald) new GameObject("LevelLoading").AddComponent<LevelLoading>();
+			}
+		};
+		Engine.LoadScene("Boot");
+
+		Play.Run(1.51f);
+		Assert.Equal("Loading 50%", GameObject.Find("Progress").guiText.text);
+		Assert.True(Until("Intro_Scene") > 1.4f);
+
+		// one percent a frame: 25% shows 2 and 5 on the digit strip (a tenth of the texture per digit)
+		Play.Run(26 * Program.FrameTime);
+		Assert.Equal(0.2f, Offset("ProgressDummy2").x, 3);
+		Assert.Equal(0.5f, Offset("ProgressDummy3").x % 1, 3);
+		Assert.False(GameObject.Find("ProgressDummy1").renderer.enabled);
+		Play.Run(76 * Program.FrameTime);
+		Assert.True(GameObject.Find("ProgressDummy1").renderer.enabled);
+		Assert.Equal(0.1f, Offset("ProgressDummy1").x, 3);
+		Assert.Equal(0, Offset("ProgressDummy2").x, 3);
+		Assert.True(Until(() => Application.isLoadingLevel) > 0.9f);
+		Assert.False(GameObject.Find("ProgressDummy3").renderer.enabled);
+		Until("Loading");
+
+		Play.Run(1.53f);
+		Assert.Equal("Level 1: 50%", GameObject.Find("Progress").guiText.text);
+		Assert.True(Until(GlobalNames.Level.L1Wald) > 1.4f);
+
+		// in the level, holding L lists every level as a button; a click loads it and shows its progress
+		Input.SetKey(KeyCode.L, true);
+		Play.Run(0.1f);
+		string[] levels = typeof(GlobalNames.Level).GetFields().Select(f => "Button: " + f.GetRawConstantValue()).ToArray();
+		Assert.Equal(levels, GUI.Drawn.ToArray());
+		GUI.Click(GlobalNames.Level.L3Wald);
+		List<string> drawn = new List<string>();
+		for (int i = 0; i < 4; i++) { Engine.Step(Program.FrameTime); drawn.AddRange(GUI.Drawn); }
+		Assert.Contains("TextArea: Loading: L3Wald0.3", drawn);
+		Assert.Equal(GlobalNames.Level.L3Wald, Application.loadedLevelName);
+		Assert.Empty(Engine.Errors);
+	}
 }
