@@ -148,4 +148,64 @@ public class FlowAudioDebugTests
 		Assert.Equal(GlobalNames.Level.L3Wald, Application.loadedLevelName);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void IntroVideoEndScreenAndTimeDisplay()
+	{
+		Play.EmptyWorld();
+		PlayerPrefs.SetFloat("PlayTime", 125); // play time saved by an earlier session
+		VideoPlayer video = null;
+		Engine.SceneBuilder = scene =>
+		{
+			if (scene == "Intro_Scene")
+			{
+				GameObject screen = new GameObject("Video");
+				screen.AddComponent<Camera>();
+				screen.AddComponent<GUITexture>();
+				screen.AddComponent<AudioSource>();
+				video = screen.AddComponent<VideoPlayer>();
+				video.mTex = new MovieTexture { name = "intro", duration = 2, audioClip = new AudioClip() };
+				video.videoShallStartALevel = true;
+				video.levelToLoad = GlobalNames.Level.L1Wald;
+			}
+			else if (scene == "TheEnd") new GameObject("TheEnd").AddComponent<TheEnd>();
+			else
+			{
+				Level.Build(scene);
+				Text("Time").gameObject.AddComponent<UpdateTimeForTimePresenter>();
+			}
+		};
+
+		// the intro plays with its sound and loads the level when it ends
+		Engine.LoadScene("Intro_Scene");
+		Play.Run(1);
+		Assert.True(video.mTex.isPlaying);
+		Assert.True(video.GetComponent<AudioSource>().isPlaying);
+		Assert.Same(video.mTex, video.guiTexture.texture);
+		Assert.InRange(Until(GlobalNames.Level.L1Wald), 0.9f, 1.1f);
+
+		// the time display: play time and level time, mm:ss, each second
+		Play.Run(1.05f);
+		Assert.Equal("02:06\n00:01", GameObject.Find("Time").guiText.text);
+
+		// a skip loads the level at once
+		Engine.LoadScene("Intro_Scene");
+		Play.Run(0.5f);
+		MovieTexture movie = video.mTex;
+		Play.Press(KeyCode.Space);
+		Assert.Equal(GlobalNames.Level.L1Wald, Application.loadedLevelName);
+		Assert.False(movie.isPlaying);
+
+		// the end screen loads its level a while after a key, and quits on Escape
+		Engine.LoadScene("TheEnd");
+		Play.Press(KeyCode.Return);
+		Play.Run(19.8f);
+		Assert.Equal("TheEnd", Application.loadedLevelName);
+		Play.Run(0.3f);
+		Assert.Equal(GlobalNames.Level.L1Wald, Application.loadedLevelName);
+		Engine.LoadScene("TheEnd");
+		Play.Press(KeyCode.Escape);
+		Assert.True(Engine.QuitRequested);
+		Assert.Empty(Engine.Errors);
+	}
 }

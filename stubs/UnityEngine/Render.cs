@@ -17,13 +17,16 @@ namespace UnityEngine
 		public void Apply() { }
 	}
 
+	/// <summary>Plays for duration seconds of the loop's real time, then stops by itself.</summary>
 	public class MovieTexture : Texture
 	{
 		public float duration;
-		public bool isPlaying { get; private set; }
+		bool playing;
+		float endsAt;
+		public bool isPlaying { get { return playing && Time.realtimeSinceStartup < endsAt; } }
 		public AudioClip audioClip;
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { if (!isPlaying) endsAt = Time.realtimeSinceStartup + duration; playing = true; }
+		public void Stop() { playing = false; }
 	}
 
 	public class AudioClip : Object { }
