@@ -208,4 +208,81 @@ public class FlowAudioDebugTests
 		Assert.True(Engine.QuitRequested);
 		Assert.Empty(Engine.Errors);
 	}
+
+	static List<string> Posted(string eventName)
+	{
+		return Fabric.EventManager.Instance.Posted.Where(p => p.StartsWith(eventName + " ")).ToList();
+	}
+
+	[Fact]
+	public void AudioZonesAnimationSoundsAndFabricHelpers()
+	{
+		Play.ExampleLevel();
+		// the designer's part, added to the example's level
+		Engine.BeginScene();
+		AudioZoneFader fader = Level.Box("ForestZone", new Vector3(1.5f, 1, 0), new Vector3(1, 2, 4), true).AddComponent<AudioZoneFader>();
+		fader.eventName = "Amb_Forest";
+		fader.volumeToSet = 0.3f;
+		Level.Box("RiverZone", new Vector3(3.5f, 1, 0), new Vector3(1, 2, 4), true).AddComponent<AudioZoneFadesOnly>().eventName = "Amb_River";
+		GameObject flag = new GameObject("Flag");
+		Animation wave = Level.Clips(flag, "wave");
+		wave["wave"].clip.AddEvent(new AnimationEvent { functionName = "PostSoundEvent", time = 0.5f });
+		wave.clip = wave["wave"].clip;
+		flag.AddComponent<AnimationEventSound>().eventName = "SFX_Flag";
+		GameObject robot = new GameObject("Robot");
+		robot.transform.position = new Vector3(-30, 0, 0);
+		robot.AddComponent<CharacterController>().center = new Vector3(0, 1, 0);
+		robot.AddComponent<Listener>();
+		GameObject fabric = GameObject.Find("FabricManager");
+		Level.Child(fabric, "Audio_Fabric_SFX_Test").AddComponent<Fabric.GroupComponent>();
+		Level.Child(fabric, "Music").AddComponent<Fabric.Component>();
+		Fabric.Component group = Level.Child(fabric, "Audio_Group1").AddComponent<Fabric.GroupComponent>();
+		Fabric.Component hit = Level.Child(group.gameObject, "Audio_Hit").AddComponent<Fabric.Component>();
+		GameObject track = new GameObject("Track1");
+		Engine.MakeAsset(track);
+		Resources.Assets["Track1"] = track;
+		GameObject tools = new GameObject("AudioTools");
+		tools.AddComponent<GetComponentByName>();
+		LoadAsset loader = tools.AddComponent<LoadAsset>();
+		loader.asset = "Track1";
+		loader.targetComponent = "Music";
+		StopAll stopper = tools.AddComponent<StopAll>();
+		Engine.EndScene();
+
+		// the forest zone sets its volume at start; walking through both zones fades each in and out
+		Play.Run(0.1f);
+		Assert.Equal(new[] { "Amb_Forest PlaySound", "Amb_Forest SetVolume", "Amb_Forest StopSoundWithFade" }, Posted("Amb_Forest"));
+		Assert.Equal(0.3f, Fabric.EventManager.Instance.Volumes["Amb_Forest"]);
+		Input.SetKey(KeyCode.RightArrow, true);
+		Until(() => Fabric.EventManager.Instance.IsPlaying("Amb_Forest"));
+		Assert.InRange(Player.Instance.mrLight.transform.position.x, 0.5f, 2.5f);
+		Until(() => Fabric.EventManager.Instance.IsPlaying("Amb_River"));
+		Assert.False(Fabric.EventManager.Instance.IsPlaying("Amb_Forest"));
+		Until(() => !Fabric.EventManager.Instance.IsPlaying("Amb_River"));
+		Input.SetKey(KeyCode.RightArrow, false);
+		Assert.Equal(new[] { "Amb_River PlaySoundWithFade", "Amb_River StopSoundWithFade" }, Posted("Amb_River"));
+		Assert.Equal("Amb_Forest StopSoundWithFade", Posted("Amb_Forest").Last());
+
+		// the flag's clip event posted its sound; the robot walked right with the keys and jumps with Space
+		Assert.Contains(new KeyValuePair<string, GameObject>("SFX_Flag", flag), Fabric.EventManager.Instance.Playing);
+		Assert.True(robot.transform.position.x > -29);
+		Play.Hold(0.1f, KeyCode.Space);
+		Assert.Contains(new KeyValuePair<string, GameObject>("Jump", robot), Fabric.EventManager.Instance.Playing);
+		Assert.True(robot.transform.position.y > 0.1f);
+
+		// the Fabric helpers: mute by name, load a prefab into a component and unload it, stop a group
+		Assert.Equal(0, fabric.transform.FindChild("Audio_Fabric_SFX_Test").GetComponent<Fabric.Component>()._volume);
+		loader.loadAsset = true;
+		Play.Run(0.04f);
+		Assert.NotNull(fabric.transform.FindChild("Music").FindChild("Music_Track1"));
+		loader.unloadAsset = true;
+		Play.Run(0.04f);
+		Assert.Null(fabric.transform.FindChild("Music").FindChild("Music_Track1"));
+		group.Play();
+		hit.Play();
+		stopper.stopAll = true;
+		Play.Run(0.04f);
+		Assert.False(group.IsPlaying || hit.IsPlaying);
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -61,6 +61,7 @@ namespace UnityEngine
 			states.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode });
 		}
 
+		bool started;
 		void Start()
 		{
 			if (playAutomatically && clip != null) Play(clip.name);
@@ -126,6 +127,7 @@ namespace UnityEngine
 		/// <summary>Advances the playing states by dt, fires clip events, and starts queued states.</summary>
 		internal void Tick(float dt)
 		{
+			if (!started) { started = true; Start(); } // the loop starts only scripts: the default clip plays on the first tick
 			foreach (AnimationState s in states.Where(s => s.enabled && !s.queued).ToList())
 			{
 				float before = s.time;
