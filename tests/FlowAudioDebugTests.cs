@@ -285,4 +285,43 @@ public class FlowAudioDebugTests
 		Assert.False(group.IsPlaying || hit.IsPlaying);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void DebugHelpersDrawLogAndPlace()
+	{
+		Play.ExampleLevel();
+		Engine.BeginScene();
+		new GameObject("Arc_A").AddComponent<LightningSettings>();
+		new GameObject("Arc_B").AddComponent<LightningSettings>();
+		new GameObject("LightningManager").AddComponent<LightningManager>();
+		GameObject lamp = Level.Child(GameObject.Find("SpotLight"), "Lamp");
+		lamp.transform.localPosition = new Vector3(1, 0, 0);
+		lamp.AddComponent<posausgbe>();
+		GameObject follower = new GameObject("CheckPointFollower");
+		follower.transform.position = new Vector3(50, 50, 0);
+		follower.AddComponent<InitializeCheckPointFollower>();
+		GameObject markers = new GameObject("Markers");
+		markers.AddComponent<MessengerDebug>();
+		markers.AddComponent<GameInput>();
+		markers.AddComponent<LightDetermination>();
+		markers.AddComponent<EnableObjectMoving>();
+		Engine.EndScene();
+
+		// every arc is a toolbar button, the selected arc draws its settings; a click selects another
+		Play.Run(0.04f);
+		Assert.Equal(new[] { "Button: Arc 0", "Button: Arc 1", "TextArea: Arc_A" }, GUI.Drawn);
+		GUI.Click("Arc 1");
+		Play.Run(0.04f);
+		Assert.Equal("TextArea: Arc_B", GUI.Drawn.Last());
+
+		// the position logger: world and local pose of its object, every frame
+		int logged = Engine.Log.Count;
+		Engine.Step(Program.FrameTime);
+		Assert.Equal(new[] { "Log: Lamp Position: (11.0, 8.0, 0.0)", "Log: Lamp Local Position: (1.0, 0.0, 0.0)",
+			"Log: Lamp Rotation: (0.0, 0.0, 0.0, 1.0)", "Log: Lamp Local Rotation: (-0.7, 0.0, 0.0, 0.7)" }, Engine.Log.Skip(logged));
+
+		// the checkpoint follower starts at the player
+		Assert.Equal(GameObject.Find("Player").transform.position, follower.transform.position);
+		Assert.Empty(Engine.Errors);
+	}
 }
