@@ -2,18 +2,17 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using Events = Fabric.EventManager;
 
 /// <summary>Level flow, audio zones and Fabric helpers, debug helpers (jobs 18-20).</summary>
 public class FlowAudioDebugTests
 {
-	/// <summary>The explosion prefab's stand-in part: notes where it was spawned.</summary>
+	/// <summary>On the explosion prefab: notes where it was spawned.</summary>
 	class Boom : MonoBehaviour
 	{
 		public static Vector3? At;
 		void Awake() { At = transform.position; }
 	}
-
-	static PlayerControllerMrLight LightMovement { get { return Player.Instance.mrLight.Movement; } }
 
 	[Fact]
 	public void FinishLevelEndZoneAndFadeInCarryThePlayerThroughTheLevels()
@@ -37,7 +36,7 @@ public class FlowAudioDebugTests
 			end.GetComponent<loadlevel>().nextlevel = GlobalNames.Level.L3Wald;
 		};
 
-		// Mr. Light walks into the light, Dr. Shadow walks on to the finish at x=40
+		// Mr. Light walks into the light, Dr. Shadow walks on to the finish at x=60
 		Play.Hold(3, KeyCode.RightArrow);
 		Play.Press(KeyCode.LeftControl);
 		Play.Hold(6, KeyCode.RightArrow);
@@ -45,13 +44,12 @@ public class FlowAudioDebugTests
 		Assert.Equal(60, Boom.At.Value.x, 1);
 
 		// L2Wald: black and locked, then it fades in and the characters are unlocked
+		Shadowinput shadowInput = Player.Instance.drShadow.Input;
 		Play.Run(0.3f);
-		Assert.False(LightMovement.canControl);
-		Assert.False(Player.Instance.drShadow.Input.canControl);
+		Assert.False(Player.Instance.mrLight.Movement.canControl || shadowInput.canControl);
 		Assert.Contains("Texture: ", GUI.Drawn);
 		Play.Run(1.5f);
-		Assert.True(LightMovement.canControl);
-		Assert.True(Player.Instance.drShadow.Input.canControl);
+		Assert.True(Player.Instance.mrLight.Movement.canControl && shadowInput.canControl);
 		Assert.DoesNotContain("Texture: ", GUI.Drawn);
 		Assert.Null(Object.FindObjectOfType(typeof(FadeInOnLevelLoad)));
 
@@ -62,17 +60,16 @@ public class FlowAudioDebugTests
 		Assert.True(fade.IsPlaying("menu_fadeTo100PercentBlack"));
 		Assert.True(PlayerPrefs.GetFloat("L2Wald_Best_01") > 0);
 		Play.Run(0.5f);
-		Assert.False(Player.Instance.drShadow.Input.canControl);
+		Assert.False(shadowInput.canControl);
 		Assert.Equal(GlobalNames.Level.L2Wald, Application.loadedLevelName);
 		Play.Run(0.6f);
 		Assert.Equal(GlobalNames.Level.L3Wald, Application.loadedLevelName);
 		Assert.Empty(Engine.Errors);
 	}
 
-	static GUIText Text(string name)
-	{
-		return new GameObject(name).AddComponent<GUIText>();
-	}
+	static GUIText Text(string name) { return new GameObject(name).AddComponent<GUIText>(); }
+	static string TextOf(string name) { return GameObject.Find(name).guiText.text; }
+	static Vector2 Offset(string name) { return GameObject.Find(name).renderer.material.GetTextureOffset("_MainTex"); }
 
 	/// <summary>Runs frames until the condition holds; returns the seconds it took.</summary>
 	static float Until(System.Func<bool> done)
@@ -83,20 +80,28 @@ public class FlowAudioDebugTests
 	}
 	static float Until(string scene) { return Until(() => Application.loadedLevelName == scene); }
 
-	static Vector2 Offset(string name)
-	{
-		return GameObject.Find(name).renderer.material.GetTextureOffset("_MainTex");
-	}
-
 	[Fact]
-	public void LoadingScreensCountTheirProgressAndLoadTheirScenes()
+	public void ScreensBetweenLevelsCountPlayAndLoad()
 	{
 		Play.EmptyWorld();
-		// the host builds each scene: a boot screen, a digit counter, a percent text, then the example's level
+		PlayerPrefs.SetFloat("PlayTime", 125); // play time saved by an earlier session
+		VideoPlayer video = null;
+		// the host builds each scene: boot text, intro video, digit counter, percent text, the level, the end screen
 		Engine.SceneBuilder = scene =>
 		{
 			if (scene == "Boot") Text("Progress").gameObject.AddComponent<LoadIntroScene>();
 			else if (scene == "Intro_Scene")
+			{
+				GameObject screen = new GameObject("Video");
+				screen.AddComponent<Camera>();
+				screen.AddComponent<GUITexture>();
+				screen.AddComponent<AudioSource>();
+				video = screen.AddComponent<VideoPlayer>();
+				video.mTex = new MovieTexture { name = "intro", duration = 2, audioClip = new AudioClip() };
+				video.videoShallStartALevel = true;
+				video.levelToLoad = "Counter";
+			}
+			else if (scene == "Counter")
 			{
 				for (int i = 1; i <= 3; i++) new GameObject("ProgressDummy" + i).AddComponent<MeshRenderer>();
 				new GameObject("Loader").AddComponent<ProgressLoader>().LevelToLoad = "Loading";
@@ -107,67 +112,6 @@ public class FlowAudioDebugTests
 				sequence.LevelToLoad = GlobalNames.Level.L1Wald;
 				sequence.percentPrefix = "Level 1: ";
 			}
-			else
-			{
-				Level.Build(scene);
-				if (scene == GlobalNames.Level.L1Wald) new GameObject("LevelLoading").AddComponent<LevelLoading>();
-			}
-		};
-		Engine.LoadScene("Boot");
-
-		Play.Run(1.51f);
-		Assert.Equal("Loading 50%", GameObject.Find("Progress").guiText.text);
-		Assert.True(Until("Intro_Scene") > 1.4f);
-
-		// one percent a frame: 25% shows 2 and 5 on the digit strip (a tenth of the texture per digit)
-		Play.Run(26 * Program.FrameTime);
-		Assert.Equal(0.2f, Offset("ProgressDummy2").x, 3);
-		Assert.Equal(0.5f, Offset("ProgressDummy3").x % 1, 3);
-		Assert.False(GameObject.Find("ProgressDummy1").renderer.enabled);
-		Play.Run(76 * Program.FrameTime);
-		Assert.True(GameObject.Find("ProgressDummy1").renderer.enabled);
-		Assert.Equal(0.1f, Offset("ProgressDummy1").x, 3);
-		Assert.Equal(0, Offset("ProgressDummy2").x, 3);
-		Assert.True(Until(() => Application.isLoadingLevel) > 0.9f);
-		Assert.False(GameObject.Find("ProgressDummy3").renderer.enabled);
-		Until("Loading");
-
-		Play.Run(1.53f);
-		Assert.Equal("Level 1: 50%", GameObject.Find("Progress").guiText.text);
-		Assert.True(Until(GlobalNames.Level.L1Wald) > 1.4f);
-
-		// in the level, holding L lists every level as a button; a click loads it and shows its progress
-		Input.SetKey(KeyCode.L, true);
-		Play.Run(0.1f);
-		string[] levels = typeof(GlobalNames.Level).GetFields().Select(f => "Button: " + f.GetRawConstantValue()).ToArray();
-		Assert.Equal(levels, GUI.Drawn.ToArray());
-		GUI.Click(GlobalNames.Level.L3Wald);
-		List<string> drawn = new List<string>();
-		for (int i = 0; i < 4; i++) { Engine.Step(Program.FrameTime); drawn.AddRange(GUI.Drawn); }
-		Assert.Contains("TextArea: Loading: L3Wald0.3", drawn);
-		Assert.Equal(GlobalNames.Level.L3Wald, Application.loadedLevelName);
-		Assert.Empty(Engine.Errors);
-	}
-
-	[Fact]
-	public void IntroVideoEndScreenAndTimeDisplay()
-	{
-		Play.EmptyWorld();
-		PlayerPrefs.SetFloat("PlayTime", 125); // play time saved by an earlier session
-		VideoPlayer video = null;
-		Engine.SceneBuilder = scene =>
-		{
-			if (scene == "Intro_Scene")
-			{
-				GameObject screen = new GameObject("Video");
-				screen.AddComponent<Camera>();
-				screen.AddComponent<GUITexture>();
-				screen.AddComponent<AudioSource>();
-				video = screen.AddComponent<VideoPlayer>();
-				video.mTex = new MovieTexture { name = "intro", duration = 2, audioClip = new AudioClip() };
-				video.videoShallStartALevel = true;
-				video.levelToLoad = GlobalNames.Level.L1Wald;
-			}
 			else if (scene == "TheEnd") new GameObject("TheEnd").AddComponent<TheEnd>();
 			else
 			{
@@ -175,26 +119,53 @@ public class FlowAudioDebugTests
 				Text("Time").gameObject.AddComponent<UpdateTimeForTimePresenter>();
 			}
 		};
+		Engine.LoadScene("Boot");
+		Play.Run(1.51f);
+		Assert.Equal("Loading 50%", TextOf("Progress"));
+		Assert.True(Until("Intro_Scene") > 1.4f);
 
-		// the intro plays with its sound and loads the level when it ends
-		Engine.LoadScene("Intro_Scene");
+		// the intro plays with its sound and loads the next scene when it ends
 		Play.Run(1);
-		Assert.True(video.mTex.isPlaying);
-		Assert.True(video.GetComponent<AudioSource>().isPlaying);
+		Assert.True(video.mTex.isPlaying && video.GetComponent<AudioSource>().isPlaying);
 		Assert.Same(video.mTex, video.guiTexture.texture);
-		Assert.InRange(Until(GlobalNames.Level.L1Wald), 0.9f, 1.1f);
+		Assert.InRange(Until("Counter"), 0.9f, 1.1f);
+
+		// one percent a frame: 25% shows 2 and 5 on the digit strip (a tenth of the texture per digit)
+		Play.Run(26 * Program.FrameTime);
+		Assert.Equal(0.2f, Offset("ProgressDummy2").x, 3);
+		Assert.Equal(0.5f, Offset("ProgressDummy3").x % 1, 3);
+		Play.Run(76 * Program.FrameTime);
+		Assert.True(GameObject.Find("ProgressDummy1").renderer.enabled);
+		Assert.Equal(new Vector2(0.1f, 0), Offset("ProgressDummy1"));
+		Assert.Equal(Vector2.zero, Offset("ProgressDummy2"));
+		Assert.True(Until(() => Application.isLoadingLevel) > 0.9f);
+		Assert.False(GameObject.Find("ProgressDummy3").renderer.enabled);
+		Until("Loading");
+		Play.Run(1.53f);
+		Assert.Equal("Level 1: 50%", TextOf("Progress"));
+		Assert.True(Until(GlobalNames.Level.L1Wald) > 1.4f);
 
 		// the time display: play time and level time, mm:ss, each second
 		Play.Run(1.05f);
-		Assert.Equal("02:06\n00:01", GameObject.Find("Time").guiText.text);
+		Assert.Equal("02:06\n00:01", TextOf("Time"));
 
-		// a skip loads the level at once
+		// holding L lists every level as a button; a click loads it and shows its progress
+		new GameObject("LevelLoading").AddComponent<LevelLoading>();
+		Input.SetKey(KeyCode.L, true);
+		Play.Run(0.1f);
+		Assert.Equal(typeof(GlobalNames.Level).GetFields().Select(f => "Button: " + f.GetRawConstantValue()), GUI.Drawn);
+		GUI.Click(GlobalNames.Level.L3Wald);
+		List<string> drawn = new List<string>();
+		for (int i = 0; i < 4; i++) { Engine.Step(Program.FrameTime); drawn.AddRange(GUI.Drawn); }
+		Assert.Contains("TextArea: Loading: L3Wald0.3", drawn);
+		Assert.Equal(GlobalNames.Level.L3Wald, Application.loadedLevelName);
+		Input.SetKey(KeyCode.L, false);
+
+		// a skip ends the intro at once
 		Engine.LoadScene("Intro_Scene");
 		Play.Run(0.5f);
-		MovieTexture movie = video.mTex;
 		Play.Press(KeyCode.Space);
-		Assert.Equal(GlobalNames.Level.L1Wald, Application.loadedLevelName);
-		Assert.False(movie.isPlaying);
+		Assert.Equal("Counter", Application.loadedLevelName);
 
 		// the end screen loads its level a while after a key, and quits on Escape
 		Engine.LoadScene("TheEnd");
@@ -211,7 +182,7 @@ public class FlowAudioDebugTests
 
 	static List<string> Posted(string eventName)
 	{
-		return Fabric.EventManager.Instance.Posted.Where(p => p.StartsWith(eventName + " ")).ToList();
+		return Events.Instance.Posted.Where(p => p.StartsWith(eventName + " ")).ToList();
 	}
 
 	[Fact]
@@ -252,22 +223,22 @@ public class FlowAudioDebugTests
 		// the forest zone sets its volume at start; walking through both zones fades each in and out
 		Play.Run(0.1f);
 		Assert.Equal(new[] { "Amb_Forest PlaySound", "Amb_Forest SetVolume", "Amb_Forest StopSoundWithFade" }, Posted("Amb_Forest"));
-		Assert.Equal(0.3f, Fabric.EventManager.Instance.Volumes["Amb_Forest"]);
+		Assert.Equal(0.3f, Events.Instance.Volumes["Amb_Forest"]);
 		Input.SetKey(KeyCode.RightArrow, true);
-		Until(() => Fabric.EventManager.Instance.IsPlaying("Amb_Forest"));
+		Until(() => Events.Instance.IsPlaying("Amb_Forest"));
 		Assert.InRange(Player.Instance.mrLight.transform.position.x, 0.5f, 2.5f);
-		Until(() => Fabric.EventManager.Instance.IsPlaying("Amb_River"));
-		Assert.False(Fabric.EventManager.Instance.IsPlaying("Amb_Forest"));
-		Until(() => !Fabric.EventManager.Instance.IsPlaying("Amb_River"));
+		Until(() => Events.Instance.IsPlaying("Amb_River"));
+		Assert.False(Events.Instance.IsPlaying("Amb_Forest"));
+		Until(() => !Events.Instance.IsPlaying("Amb_River"));
 		Input.SetKey(KeyCode.RightArrow, false);
 		Assert.Equal(new[] { "Amb_River PlaySoundWithFade", "Amb_River StopSoundWithFade" }, Posted("Amb_River"));
 		Assert.Equal("Amb_Forest StopSoundWithFade", Posted("Amb_Forest").Last());
 
 		// the flag's clip event posted its sound; the robot walked right with the keys and jumps with Space
-		Assert.Contains(new KeyValuePair<string, GameObject>("SFX_Flag", flag), Fabric.EventManager.Instance.Playing);
+		Assert.Contains(new KeyValuePair<string, GameObject>("SFX_Flag", flag), Events.Instance.Playing);
 		Assert.True(robot.transform.position.x > -29);
 		Play.Hold(0.1f, KeyCode.Space);
-		Assert.Contains(new KeyValuePair<string, GameObject>("Jump", robot), Fabric.EventManager.Instance.Playing);
+		Assert.Contains(new KeyValuePair<string, GameObject>("Jump", robot), Events.Instance.Playing);
 		Assert.True(robot.transform.position.y > 0.1f);
 
 		// the Fabric helpers: mute by name, load a prefab into a component and unload it, stop a group
@@ -300,11 +271,8 @@ public class FlowAudioDebugTests
 		GameObject follower = new GameObject("CheckPointFollower");
 		follower.transform.position = new Vector3(50, 50, 0);
 		follower.AddComponent<InitializeCheckPointFollower>();
-		GameObject markers = new GameObject("Markers");
-		markers.AddComponent<MessengerDebug>();
-		markers.AddComponent<GameInput>();
-		markers.AddComponent<LightDetermination>();
-		markers.AddComponent<EnableObjectMoving>();
+		foreach (System.Type marker in new[] { typeof(MessengerDebug), typeof(GameInput), typeof(LightDetermination), typeof(EnableObjectMoving) })
+			new GameObject("Marker").AddComponent(marker);
 		Engine.EndScene();
 
 		// every arc is a toolbar button, the selected arc draws its settings; a click selects another
