@@ -134,6 +134,8 @@ public class Game : Singleton<Game>
                 // no highscore level
                 break;
         }
+        PlayerPrefs.SetFloat("PlayTime", playTime);
+        PlayerPrefs.SetInt("Deaths", amountOfDeaths);
 
 		if (completed && highScores != null)
 		{

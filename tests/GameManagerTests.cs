@@ -1,0 +1,91 @@
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using UnityEngine;
+using XInputDotNetPure;
+using Xunit;
+
+/// <summary>Game manager, highscores, name entry and the pause menu, played through keys.</summary>
+public class GameManagerTests
+{
+	const string Settings = "menu_03_optionsActivate/", Levels = "menu_09_levelSelectActivate/", Main = "menu_01_gamePausedActivate/";
+
+	/// <summary>The example's level on the given server, with a pad plugged in.</summary>
+	static void Boot(HighscoreServer server)
+	{
+		Fabric.EventManager.Reset();
+		GamePad.Connected = true;
+		Program.Start(server, Path.GetTempFileName());
+		Engine.Step(Program.FrameTime);
+	}
+
+	static GameObject Menu(string path)
+	{
+		Transform t = GameObject.Find("menuMain_Root").transform;
+		foreach (string name in path.TrimEnd('/').Split('/')) t = t.FindChild(name);
+		return t.gameObject;
+	}
+	static Vector2 Offset(string path) { return Menu(path).GetComponent<MeshRenderer>().materials[0].GetTextureOffset("_MainTex"); }
+	static bool Shown(string path) { return Menu(path).activeInHierarchy; }
+	/// <summary>A glyph's cell in the 8x5 letter texture: A-Z, then 0-9.</summary>
+	static Vector2 Glyph(char c) { int i = c >= 'A' ? c - 'A' : 26 + c - '0'; return new Vector2(i % 8 * 0.125f, -(i / 8) * 0.125f); }
+	static void Open(params KeyCode[] keys) { foreach (KeyCode key in keys) { Play.Press(key); Play.Run(0.6f); } }
+	static void Post(string name, string level, float seconds)
+	{
+		HSController hs = Game.Instance.highScores;
+		hs.StartCoroutine(hs.PostScores(name, level, seconds));
+	}
+
+	[Fact]
+	public void GameManagerCountsSavesRestartsAndStoresTheBestTime()
+	{
+		using (HighscoreServer server = new HighscoreServer("YOUR_SECRET_KEY", 0))
+		{
+			Boot(server);
+			Game game = Game.Instance;
+			Assert.Same(game.GetComponent<GameSettings>(), game.Settings);
+			Assert.Equal(1.0f, game.Settings.playerSettings.killTime);
+			Assert.True(PlayerPrefs.HasKey("L1Wald_Best_01"));
+			Transform cam = GameObject.Find("Main Camera").transform;
+			Vector3 still = cam.position;
+			Play.Press(KeyCode.K);
+			Assert.True((cam.position - still).magnitude > 0.1f);
+			Play.Run(3); // Mr. Light dies in the dark and respawns
+			Assert.InRange(game.playTime, 3.0f, 3.1f);
+			Assert.InRange(game.amountOfDeaths, 1, 5);
+
+			Open(KeyCode.Escape);
+			Play.Press(KeyCode.N); // no restart while paused
+			Assert.Same(game, Game.Instance);
+			Open(KeyCode.Escape);
+			Play.Press(KeyCode.G);
+			Assert.InRange(game.playTime - PlayerPrefs.GetFloat("PlayTime"), 0, 0.05f);
+			Assert.Equal(game.amountOfDeaths, PlayerPrefs.GetInt("Deaths"));
+			PlayerPrefs.SetString("PlayerName", "Q7Z");
+			Play.Press(KeyCode.N);
+			Game restarted = Game.Instance;
+			Assert.NotSame(game, restarted);
+			Assert.InRange(restarted.playTime - PlayerPrefs.GetFloat("PlayTime"), 0, 0.05f);
+			Assert.Equal(game.amountOfDeaths, restarted.amountOfDeaths);
+			Assert.Equal("Q7Z", restarted.playerName);
+
+			Play.Run(1);
+			restarted.SaveGame(true);
+			float best = PlayerPrefs.GetFloat("L1Wald_Best_01");
+			Assert.InRange(best, 1.0f, 1.1f); // the level time, counted from the restart
+			Play.Run(0.1f);
+			string board = new HttpClient().GetStringAsync("http://" + server.Url + "display.php?level=L1Wald").Result;
+			Assert.Equal("Q7Z\t" + best.ToString(System.Globalization.CultureInfo.InvariantCulture), board);
+			restarted.AddDeath();
+			restarted.nextLevel();
+			Assert.Equal(game.amountOfDeaths + 1, PlayerPrefs.GetInt("Deaths"));
+			Play.Run(0.1f);
+			restarted.SaveGame(true);
+			Assert.InRange(PlayerPrefs.GetFloat("L1Wald_Best_01"), 0.05f, 0.15f);
+			restarted.loadOutro();
+			Engine.Step(Program.FrameTime);
+			Assert.Equal("Outro", Application.loadedLevelName);
+			Assert.Empty(Engine.Errors);
+		}
+	}
+}
