@@ -88,4 +88,42 @@ public class GameManagerTests
 			Assert.Empty(Engine.Errors);
 		}
 	}
+
+	[Fact]
+	public void HighscoresAreFetchedPostedOnCompletionAndTheGameGoesOnWithoutServer()
+	{
+		using (HighscoreServer server = new HighscoreServer("YOUR_SECRET_KEY", 0))
+		{
+			Boot(server);
+			Post("DDD", "L8FabrikS2", 100); Post("CCC", "L8FabrikS2", 70); Post("AAA", "L8FabrikS2", 90); Post("BBB", "L8FabrikS2", 80);
+			PlayerPrefs.SetString("PlayerName", "Q7Z");
+			Play.Press(KeyCode.N); // the restarted level fetches again
+			Assert.True(Game.Instance.gotOnlineScore);
+			ScoreEntry[] top = Game.Instance.highScores.highscores.level[6].scores;
+			Assert.Equal(new[] { "CCC", "BBB", "AAA" }, top.Select(e => e.name));
+			Assert.Equal(70, top[0].bestTime.TotalSeconds, 3);
+
+			// The level ends where Mr. Light stands: the end trigger saves, posts and loads the next level.
+			Play.Run(1);
+			Level.Box("LevelEnd", new Vector3(0, 1, 0), new Vector3(3, 3, 3), true).AddComponent<FadeOutOnLevelEnd>().GetComponent<loadlevel>().nextlevel = "L2Wald";
+			Play.Run(2);
+			Assert.Equal("L2Wald", Application.loadedLevelName);
+			float best = PlayerPrefs.GetFloat("L1Wald_Best_01");
+			Assert.InRange(best, 1.0f, 1.1f);
+			ScoreEntry posted = Game.Instance.highScores.highscores.level[0].scores[0];
+			Assert.Equal("Q7Z", posted.name);
+			Assert.Equal(best, posted.bestTime.TotalSeconds, 3);
+
+			Level.HighscoreUrl = "127.0.0.1:1/";
+			try
+			{
+				Play.Press(KeyCode.N);
+				Assert.False(Game.Instance.gotOnlineScore);
+				Play.Hold(1.5f, KeyCode.RightArrow);
+				Assert.True(Player.Instance.mrLight.transform.position.x > 1, "x " + Player.Instance.mrLight.transform.position);
+			}
+			finally { Level.HighscoreUrl = server.Url; }
+			Assert.Empty(Engine.Errors);
+		}
+	}
 }
