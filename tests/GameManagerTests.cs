@@ -126,4 +126,46 @@ public class GameManagerTests
 			Assert.Empty(Engine.Errors);
 		}
 	}
+
+	[Fact]
+	public void NameEntryStepsLettersMovesSlotsBlinksAndStoresTheName()
+	{
+		Play.EmptyWorld();
+		Engine.BeginScene();
+		GameObject manager = new GameObject("Game");
+		manager.AddComponent<Game>();
+		HSController hs = manager.AddComponent<HSController>();
+		hs.addScoreURL = Play.Server.Url + "addscore.php?";
+		hs.highscoreURL = Play.Server.Url + "display.php?";
+		MenuBuilder.Build();
+		Renderer[] slots = new Renderer[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject letter = new GameObject("Letter_" + (i + 1));
+			slots[i] = letter.AddComponent<MeshRenderer>();
+			letter.AddComponent<EnterName>();
+		}
+		new GameObject("NameEntry").AddComponent<ChangeLetters>();
+		Engine.EndScene();
+		Engine.Step(Program.FrameTime);
+
+		System.Action<KeyCode> press = key => { Play.Press(key); Play.Run(0.25f); };
+		press(KeyCode.UpArrow); press(KeyCode.UpArrow);     // slot 1: A, B, C
+		press(KeyCode.LeftArrow); press(KeyCode.DownArrow); // slot 3 (wraps), A down to * (wraps)
+		press(KeyCode.LeftArrow); press(KeyCode.UpArrow);   // slot 2: B
+		Assert.Equal(Glyph('C'), slots[0].material.GetTextureOffset("_MainTex"));
+		Assert.Equal(new Vector2(0.875f, -0.5f), slots[2].material.GetTextureOffset("_MainTex"));
+		bool[] blink = Enumerable.Range(0, 25).Select(i => { Engine.Step(Program.FrameTime); return slots[1].enabled; }).ToArray();
+		Assert.Contains(true, blink);
+		Assert.Contains(false, blink);
+		Assert.True(slots[0].enabled && slots[2].enabled);
+
+		Play.Press(KeyCode.Return);
+		Assert.Equal("CB*", PlayerPrefs.GetString("PlayerName"));
+		Assert.Equal("CB*", Game.Instance.playerName);
+		press(KeyCode.UpArrow); // entry is over: no slot takes input
+		Assert.Equal(Glyph('B'), slots[1].material.GetTextureOffset("_MainTex"));
+		Assert.True(slots[1].enabled);
+		Assert.Empty(Engine.Errors);
+	}
 }
