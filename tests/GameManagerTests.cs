@@ -168,4 +168,46 @@ public class GameManagerTests
 		Assert.True(slots[1].enabled);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void PauseMenuPausesFadesOnRealTimeNavigatesAndResumes()
+	{
+		Boot(Play.Server);
+		Play.Run(0.4f); // Mr. Light stands in the dark: the pad rumbles
+		Assert.True(GamePad.LeftMotor + GamePad.RightMotor > 0);
+		Play.Press(KeyCode.JoystickButton7); // Start
+		Assert.True(Game.Instance.isPaused);
+		Assert.Equal(0, Time.timeScale);
+		Assert.Equal(0, GamePad.LeftMotor + GamePad.RightMotor);
+		Assert.True(Shown(Main) && Shown("msh_UI_background"));
+		AnimationState fade = Menu(Main).GetComponent<Animation>()["fade"];
+		Assert.InRange(fade.normalizedTime, 0.01f, 0.5f);
+		Play.Press(KeyCode.Escape); // locked while the fade runs
+		Assert.True(Game.Instance.isPaused);
+		Play.Run(0.5f);
+		Assert.True(fade.normalizedTime >= 1);
+
+		Play.Press(KeyCode.UpArrow); // wraps from Resume to Exit Game
+		Assert.Equal(new Vector2(0.5f, 0), Offset(Main + "msh_menu_quitGameInactive"));
+		Assert.Equal(Vector2.zero, Offset(Main + "msh_menu_resumeInactive"));
+		Input.SetAxis("Vertical", -1); Engine.Step(Program.FrameTime); Engine.Step(Program.FrameTime); // held stick steps once
+		Input.SetAxis("Vertical", 0); Engine.Step(Program.FrameTime);
+		Assert.Equal(new Vector2(0.5f, 0), Offset(Main + "msh_menu_resumeInactive"));
+
+		Play.Press(KeyCode.DownArrow); Play.Press(KeyCode.DownArrow);
+		Open(KeyCode.Return); // Settings
+		Assert.True(Shown(Settings) && !Shown(Main));
+		Open(KeyCode.Escape); // back to its entry
+		Assert.True(Shown(Main) && !Shown(Settings));
+		Assert.Equal(new Vector2(0.5f, 0), Offset(Main + "msh_menu_optionsInactive"));
+
+		Play.Press(KeyCode.UpArrow); Play.Press(KeyCode.UpArrow);
+		Open(KeyCode.Return); // Resume
+		Assert.False(Game.Instance.isPaused);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(Shown(Main) || Shown("msh_UI_background"));
+		foreach (string group in new[] { "Main_Grp_Music", "Main_Grp_SFX", "Main_Grp_Env" })
+			Assert.Equal(1, Fabric.EventManager.Instance.Volumes[group]);
+		Assert.Empty(Engine.Errors);
+	}
 }
