@@ -607,31 +607,31 @@ public bool clearSaves;
 		
 		
 		// SoundVolume
-		if (Mathf.RoundToInt (savedMusicVolume * 100) < 100) {
+		if (Mathf.RoundToInt (savedSoundVolume * 100) < 100) {
 			settingsSubmenu.transform.FindChild ("msh_menuSoundVolumeDummy_01").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [0]);
 		} else {
 			settingsSubmenu.transform.FindChild ("msh_menuSoundVolumeDummy_01").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [1]);
 		}
-		if (Mathf.RoundToInt (savedMusicVolume * 100) < 100) {
-			settingsSubmenu.transform.FindChild ("msh_menuSoundVolumeDummy02").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedMusicVolume * 100) / 10]);
+		if (Mathf.RoundToInt (savedSoundVolume * 100) < 100) {
+			settingsSubmenu.transform.FindChild ("msh_menuSoundVolumeDummy02").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedSoundVolume * 100) / 10]);
 		} else {
 			settingsSubmenu.transform.FindChild ("msh_menuSoundVolumeDummy02").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [0]);
 		}
-		settingsSubmenu.transform.FindChild ("msh_menuSoundVolumeDummy03").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedMusicVolume * 100) % 10]);
+		settingsSubmenu.transform.FindChild ("msh_menuSoundVolumeDummy03").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedSoundVolume * 100) % 10]);
 		
 		
 		// MusicVolume
-		if (Mathf.RoundToInt (savedSoundVolume * 100) < 100) {
+		if (Mathf.RoundToInt (savedMusicVolume * 100) < 100) {
 			settingsSubmenu.transform.FindChild ("msh_menuMusicVolumeDummy_01").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [0]);
 		} else {
 			settingsSubmenu.transform.FindChild ("msh_menuMusicVolumeDummy_01").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [1]);
 		}
-		if (Mathf.RoundToInt (savedSoundVolume * 100) < 100) {
-			settingsSubmenu.transform.FindChild ("msh_menuMusicVolumeDummy_02").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedSoundVolume * 100) / 10]);
+		if (Mathf.RoundToInt (savedMusicVolume * 100) < 100) {
+			settingsSubmenu.transform.FindChild ("msh_menuMusicVolumeDummy_02").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedMusicVolume * 100) / 10]);
 		} else {
 			settingsSubmenu.transform.FindChild ("msh_menuMusicVolumeDummy_02").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [0]);
 		}
-		settingsSubmenu.transform.FindChild ("msh_menuMusicVolumeDummy_03").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedSoundVolume * 100) % 10]);
+		settingsSubmenu.transform.FindChild ("msh_menuMusicVolumeDummy_03").GetComponent<MeshRenderer>().material.SetTextureOffset ("_MainTex", numberoffsetsResolution [Mathf.RoundToInt (savedMusicVolume * 100) % 10]);
 	}
 	
 	
@@ -1319,7 +1319,7 @@ public bool clearSaves;
 						selectedQualityLevelIndex++;
 					}
 					break;
-				case 30:
+				case 40:
 					
 					// Steps of 0.05, clamped to 0..1. The new value is posted immediately, so the
 					// change is heard before the menu closes.
@@ -1328,7 +1328,7 @@ public bool clearSaves;
 						savedMusicVolume = 1.0f;
 					EventManager.Instance.PostEvent ("Main_Grp_Music", EventAction.SetVolume, savedMusicVolume);
 					break;
-				case 40:
+				case 30:
 					savedSoundVolume = savedSoundVolume + 5.0f / 100.0f;
 					if (savedSoundVolume >= 1.0f)
 						savedSoundVolume = 1.0f;
@@ -1351,13 +1351,13 @@ public bool clearSaves;
 						selectedQualityLevelIndex--;
 					}
 					break;
-				case 30:
+				case 40:
 					savedMusicVolume = savedMusicVolume - 5.0f / 100.0f;
 					if (savedMusicVolume < 0)
 						savedMusicVolume = 0;
 					EventManager.Instance.PostEvent ("Main_Grp_Music", EventAction.SetVolume, savedMusicVolume);
 					break;
-				case 40:
+				case 30:
 					savedSoundVolume = savedSoundVolume - 5.0f / 100.0f;
 					if (savedSoundVolume < 0)
 						savedSoundVolume = 0;

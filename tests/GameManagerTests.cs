@@ -210,4 +210,61 @@ public class GameManagerTests
 			Assert.Equal(1, Fabric.EventManager.Instance.Volumes[group]);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void SettingsChooseResolutionQualityAndVolumesAndApply()
+	{
+		int quality = QualitySettings.GetQualityLevel();
+		try
+		{
+			Play.ExampleLevel();
+			Open(KeyCode.Escape);
+			Play.Press(KeyCode.DownArrow); Play.Press(KeyCode.DownArrow);
+			Open(KeyCode.Return);
+			// Resolutions offered: 1280x720, 1600x900, 1920x1080; digit 6 and 9 sit on the second row.
+			MeshRenderer apply = Menu(Settings + "msh_menu_okayOptions").GetComponent<MeshRenderer>();
+			Assert.False(apply.enabled);
+			Play.Press(KeyCode.LeftArrow); // wraps to 1920x1080
+			Engine.Step(Program.FrameTime); // Apply shows from the frame after the choice
+			Assert.Equal(new Vector2(0.455f, -0.239f), Offset(Settings + "msh_menuResDummy_02"));
+			Assert.True(apply.enabled);
+			Play.Press(KeyCode.RightArrow); Play.Press(KeyCode.RightArrow); // wraps to 1280x720, on to 1600x900
+			Assert.Equal(new Vector2(0, -0.239f), Offset(Settings + "msh_menuResDummy_02"));
+
+			Play.Press(KeyCode.DownArrow);
+			for (int i = 0; i < 5; i++) Play.Press(KeyCode.LeftArrow); // Good (3) down to Fastest, clamped
+			Play.Press(KeyCode.RightArrow);
+			Assert.Equal(Vector2.zero, Offset(Settings + "msh_menu_highInactive")); // Fast is marked
+			for (int i = 0; i < 6; i++) Play.Press(KeyCode.RightArrow); // up to Fantastic (5), clamped
+
+			Play.Press(KeyCode.DownArrow); Play.Press(KeyCode.LeftArrow); // Sound Volume 0.95
+			Assert.Equal(0.95f, Fabric.EventManager.Instance.Volumes["Main_Grp_SFX"], 3);
+			Assert.Equal(0.95f, Fabric.EventManager.Instance.Volumes["Main_Grp_Env"], 3);
+			Play.Press(KeyCode.DownArrow); Play.Press(KeyCode.LeftArrow); Play.Press(KeyCode.LeftArrow); // Music Volume 0.9
+			Assert.Equal(0.9f, Fabric.EventManager.Instance.Volumes["Main_Grp_Music"], 3);
+			Assert.Equal(new Vector2(0.755f, 0), Offset(Settings + "msh_menuSoundVolumeDummy03")); // 095
+			Assert.Equal(new Vector2(0.455f, -0.239f), Offset(Settings + "msh_menuMusicVolumeDummy_02")); // 090
+
+			Play.Press(KeyCode.DownArrow);
+			Open(KeyCode.Return); // Controls
+			Assert.True(Shown("menu_05_controllerConfigActivate") && !Shown(Settings));
+			Open(KeyCode.Escape);
+			Assert.True(Shown(Settings) && !Shown("menu_05_controllerConfigActivate"));
+			Play.Press(KeyCode.DownArrow);
+			Open(KeyCode.Return); // Apply
+			Assert.Equal(5, QualitySettings.GetQualityLevel());
+			Assert.Equal(1600, Screen.width);
+			Assert.Equal(900, Screen.height);
+			Assert.True(Shown(Main) && !Shown(Settings));
+			Open(KeyCode.Escape);
+			Assert.Equal(0.9f, Fabric.EventManager.Instance.Volumes["Main_Grp_Music"], 3);
+			Assert.Equal(0.95f, Fabric.EventManager.Instance.Volumes["Main_Grp_SFX"], 3);
+			Assert.Empty(Engine.Errors);
+		}
+		finally
+		{
+			QualitySettings.SetQualityLevel(quality);
+			Screen.SetResolution(1280, 720, false);
+		}
+	}
 }
