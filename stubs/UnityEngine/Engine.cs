@@ -47,6 +47,8 @@ namespace UnityEngine
 		/// <summary>Clears the whole world, time, input and log: a fresh start for a test.</summary>
 		public static void Reset()
 		{
+			// The old world goes as a scene does, so its scripts get OnDisable/OnDestroy (and drop listeners).
+			foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) Destroy(go, 0);
 			objects.Clear(); keep.Clear(); assets.Clear(); delayed.Clear(); Log.Clear();
 			fixedAccumulator = 0; building = 0; pendingLevel = null; Physics.Reset(); pendingOperation = null; QuitRequested = false;
 			Time.Reset(); Input.Reset(); GUI.Reset(); Application.loadedLevelName = "";
