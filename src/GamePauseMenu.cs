@@ -1031,8 +1031,8 @@ public bool clearSaves;
 
 				}
 
-				// Requires each online level entry to hold at least three scores, each with a
-				// three-character name made of glyph-table characters.
+				// Each online name must be three glyph-table characters; a level with fewer than three
+				// online scores shows the missing rows blank (see ScoreEntry).
 				if (GameManager.gotOnlineScore) 
 				{
 					developerBestTime1 = tempLevelScores.scores[0].bestTime;
