@@ -89,6 +89,7 @@ public class NewDetermination : MonoBehaviour
 	void PlayerRespawn()
 	{
 		this.isPaused = false;
+		timeInFalseMedium = 0.0f;
 	}
 
     /// <summary>

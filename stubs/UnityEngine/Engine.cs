@@ -47,6 +47,8 @@ namespace UnityEngine
 		/// <summary>Clears the whole world, time, input and log: a fresh start for a test.</summary>
 		public static void Reset()
 		{
+			// the old world unloads first, so scripts unregister from static tables (OnDisable/OnDestroy)
+			foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) Destroy(go, 0);
 			objects.Clear(); keep.Clear(); assets.Clear(); delayed.Clear(); Log.Clear();
 			fixedAccumulator = 0; building = 0; pendingLevel = null; Physics.Reset(); pendingOperation = null; QuitRequested = false;
 			Time.Reset(); Input.Reset(); GUI.Reset(); Application.loadedLevelName = "";
