@@ -126,6 +126,7 @@ public class ExposureDeathTests
 		RunUntilDying(false);
 		Assert.Equal(1, Game.Instance.amountOfDeaths);
 		Assert.True(player.isMrLight);
+		Assert.Equal(0, player.newLightDeterminationScript.timeInFalseMedium); // 1.8 s in the dark before, starts over
 		Assert.Equal(0, player.mrLight.transform.position.x, 1);
 		Assert.StartsWith("Light_spawn", Playing(player.mrLight.animation));
 		Assert.Equal(GlobalNames.CamState.Character, camera.GetState());
