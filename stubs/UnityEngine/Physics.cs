@@ -352,9 +352,11 @@ namespace UnityEngine
 				Send(p, "OnTriggerExit");
 			foreach (var p in nowColliding.Where(p => !colliding.Contains(p)))
 			{
-				if (p.Item1.attachedRigidbody != null && !(p.Item1 is CharacterController))
+				// a contact with a body is heard on both sides, a static collider's too
+				bool body = (p.Item1.attachedRigidbody != null && !(p.Item1 is CharacterController)) || (p.Item2.attachedRigidbody != null && !(p.Item2 is CharacterController));
+				if (body && !(p.Item1 is CharacterController))
 					p.Item1.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = p.Item2 }, SendMessageOptions.DontRequireReceiver);
-				if (p.Item2.attachedRigidbody != null && !(p.Item2 is CharacterController))
+				if (body && !(p.Item2 is CharacterController))
 					p.Item2.gameObject.SendMessage("OnCollisionEnter", new Collision { collider = p.Item1 }, SendMessageOptions.DontRequireReceiver);
 			}
 			touching.Clear(); touching.UnionWith(nowTouching);
