@@ -98,7 +98,7 @@ public class ExposureDeathTests
 	public void DyingInADeathZoneOrPastACheckpointRespawnsThereAsItsCharacterWithResets()
 	{
 		Checkpoint checkpoint = null;
-		GameObject crate = null;
+		GameObject crate = null, rocks = null;
 		ExampleLevelWith(false, () =>
 		{
 			Game.Instance.Settings.playerSettings.killTime = 3;
@@ -112,7 +112,11 @@ public class ExposureDeathTests
 			crate = Level.Box("Crate", new Vector3(27, 5, 0), Vector3.one, false);
 			crate.AddComponent<Rigidbody>();
 			crate.AddComponent<box>();
-			checkpoint.objectsToReset = new[] { crate };
+			rocks = new GameObject("Rocks");
+			rocks.AddComponent<Animation>().AddClip(new AnimationClip("CollisionTriggerAnimation_fall", 10), "CollisionTriggerAnimation_fall");
+			GameObject trap = Level.Box("RockTrap", new Vector3(22, 1.5f, 0), new Vector3(1, 3, 4), true);
+			trap.AddComponent<StartAnimationOnCollision>().objectsWithAnimation = new[] { rocks };
+			checkpoint.objectsToReset = new[] { crate, trap };
 		});
 		Player player = Player.Instance;
 		GameCamera camera = Singleton<GameCamera>.Instance;
@@ -136,6 +140,7 @@ public class ExposureDeathTests
 		Assert.Equal("Checkpoint_W_activation", Playing(checkpoint.checkpointAnimationObject.animation));
 		Assert.True(checkpoint.checkpointParticles.GetComponent<ParticleEmitter>().emit);
 		Assert.Equal(0.5f, crate.transform.position.y, 1);
+		Assert.Equal("CollisionTriggerAnimation_fall", Playing(rocks.animation));
 		RunUntilDying(true); // dark past the spot for killTime
 		RunUntilDying(false);
 		Assert.Equal(2, Game.Instance.amountOfDeaths);
@@ -144,6 +149,8 @@ public class ExposureDeathTests
 		Assert.Equal(5, crate.transform.position.y, 1);
 		Assert.Equal(GlobalNames.CamState.Character, camera.GetState());
 		Play.Run(2);
+		Assert.Equal("", Playing(rocks.animation));
+		Assert.Equal(0, rocks.animation["CollisionTriggerAnimation_fall"].time);
 		Assert.Equal(2, Game.Instance.amountOfDeaths);
 		Assert.Single(sound.Posted, "SFX_Misc_Checkpoint_Active PlaySound");
 		Assert.Empty(Engine.Errors);
