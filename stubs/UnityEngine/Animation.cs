@@ -61,6 +61,8 @@ namespace UnityEngine
 			states.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode });
 		}
 
+		// Unity plays the default clip when the component comes alive; a script that plays or stops
+		// the animation before its first frame overrides that, as it does in Unity.
 		bool started;
 		void Start()
 		{
@@ -74,6 +76,7 @@ namespace UnityEngine
 		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
 		public bool Play(string name, PlayMode mode)
 		{
+			started = true;
 			AnimationState s = this[name];
 			if (s == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
 			foreach (AnimationState o in states.Where(o => o != s && (mode == PlayMode.StopAll || o.layer == s.layer)).ToList()) StopState(o);
@@ -107,7 +110,7 @@ namespace UnityEngine
 			return q;
 		}
 
-		public void Stop() { foreach (AnimationState s in states.ToList()) StopState(s); }
+		public void Stop() { started = true; foreach (AnimationState s in states.ToList()) StopState(s); }
 		public void Stop(string name) { foreach (AnimationState s in states.Where(s => s.name == name).ToList()) StopState(s); }
 		void StopState(AnimationState s)
 		{
