@@ -84,7 +84,10 @@ public static class Level
 		CharacterController controller = mrLight.AddComponent<CharacterController>();
 		controller.center = new Vector3(0, 1, 0);
 		controller.radius = 0.4f;
-		Clips(mrLight, LightClips);
+		Animation lightClips = Clips(mrLight, LightClips);
+		// the step sounds are events on the walk and run clips
+		foreach (string walk in new[] { "walk", "walk_02", "walk_03", "walk_04", "run" })
+			lightClips[walk].clip.AddEvent(new AnimationEvent { functionName = walk == "run" ? "PostEventLightRun" : "PostEventLightWalk", time = 0.5f });
 		mrLight.AddComponent<TrailRenderer>();
 		PlayerControllerMrLight movement = mrLight.AddComponent<PlayerControllerMrLight>();
 		// the values a level designer sets in the inspector
@@ -102,6 +105,7 @@ public static class Level
 		movement.gravity = 30;
 		movement.inAirTurnSpeed = 3;
 		movement.rotationSmoothing = 10;
+		movement.trailDisappearSpeed = 0.1f;
 		movement.woodMaterial = Wood;
 		movement.weedsMaterial = new PhysicMaterial("Weeds");
 		movement.stoneMaterial = new PhysicMaterial("Stone");
@@ -110,6 +114,7 @@ public static class Level
 		mrLight.AddComponent<PlayerAnimationLight>();
 		mrLight.AddComponent<SoundTriggerLight>();
 		mrLight.AddComponent<MrLight>();
+		mrLight.AddComponent<PlayerPushBodies>();
 		Child(mrLight, "Head").transform.localPosition = new Vector3(0, 1.8f, 0);
 		Child(mrLight, "Foot").transform.localPosition = new Vector3(0, 0.2f, 0);
 		Child(Child(mrLight, "geometry_grp"), "Light_msh").AddComponent<SkinnedMeshRenderer>().sharedMaterials = new[] { new Material("Light_body"), new Material("Light_head") };
@@ -124,6 +129,9 @@ public static class Level
 		capsule.center = new Vector3(0, 1, 0);
 		capsule.radius = 0.4f;
 		shadow.AddComponent<Shadow>();
+		Shadowmovement shadowMovement = shadow.GetComponent<Shadowmovement>();
+		shadowMovement.TimeGlueIsAvailableAfterDrop = 0.5f;
+		shadowMovement.rotationSpeedWhileGlueing = 200;
 		Child(shadow, "Head").transform.localPosition = new Vector3(0, 1.8f, 0);
 		Child(shadow, "Foot").transform.localPosition = new Vector3(0, 0.2f, 0);
 		Child(shadow, "Particles_Shadow").AddComponent<ParticleEmitter>();
@@ -145,7 +153,7 @@ public static class Level
 		groundedScript.mudMaterial = movement.mudMaterial;
 
 		GameObject model = Child(player, "DrShadowModel");
-		Clips(model, ShadowClips);
+		Clips(model, ShadowClips)["walk_straight"].clip.AddEvent(new AnimationEvent { functionName = "PostEventShadowWalk", time = 0.5f });
 		model.AddComponent<PlayerAnimationShadow>();
 		model.AddComponent<SoundTriggerShadow>();
 		Child(model, "shadow_robo").AddComponent<SkinnedMeshRenderer>().sharedMaterials = new[] { new Material("robo_legs"), new Material("robo_arms"), new Material("robo_body") };

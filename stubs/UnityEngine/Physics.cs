@@ -267,6 +267,7 @@ namespace UnityEngine
 			foreach (Collider c in Colliders())
 			{
 				float d; Vector3 n;
+				if (c.bounds.Penetrates(new Bounds(origin, Vector3.zero))) continue; // as in Unity: no hit on a collider the ray starts inside
 				if (!InMask(c, layerMask) || !c.bounds.IntersectRay(origin, dir, out d, out n) || d > distance || d >= best) continue;
 				best = d;
 				hitInfo = new RaycastHit { collider = c, distance = d, normal = n, point = origin + dir * d };

@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The two characters, the switch between them and the crates, played from the example's level
+/// (plus the few objects a scene would add: walls, a lift, switch zones, a crate) with keys.
+/// Mr. Light stays in the spot light at x 7..13; Dr. Shadow stays out of it.
+/// </summary>
+public class CharacterTests
+{
+	static bool Posted(string e) { return Fabric.EventManager.Instance.Posted.Contains(e + " PlaySound"); }
+
+	/// <summary>Runs frames until the condition holds (at most the given seconds); says whether it held.</summary>
+	static bool Until(Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds; t += Program.FrameTime)
+		{
+			if (done()) return true;
+			Engine.Step(Program.FrameTime);
+		}
+		return done();
+	}
+
+	static GameObject Solid(string name, Vector3 position, Vector3 size)
+	{
+		GameObject box = Level.Box(name, position, size, false);
+		box.layer = LayerMask.NameToLayer("Env");
+		return box;
+	}
+
+	static GameObject Lift(Vector3 position, float speed)
+	{
+		GameObject lift = Solid("Lift", position, new Vector3(4, 0.5f, 4));
+		lift.collider.sharedMaterial = new PhysicMaterial("Metal");
+		lift.AddComponent<Rigidbody>().isKinematic = true;
+		lift.AddComponent<LinearMovePlatform>().movement = new Vector3(speed, 0, 0);
+		return lift;
+	}
+
+	/// <summary>A second spot light, high over x 14, as a level lights the stretch Mr. Light plays on.</summary>
+	static void SpotLight(float x)
+	{
+		GameObject spot = new GameObject("SpotLight2");
+		spot.transform.position = new Vector3(x, 14, 0);
+		spot.transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
+		Light light = spot.AddComponent<Light>();
+		light.type = LightType.Spot;
+		light.spotAngle = 60;
+		spot.AddComponent<SphereCollider>().radius = 14;
+		spot.AddComponent<GameplayLight>();
+	}
+
+	[Fact]
+	public void MrLightRidesALiftGhostJumpsLandsJumpsHigherWhenHeldRunsAndLeavesAFadingTrail()
+	{
+		Play.ExampleLevel();
+		SpotLight(14);
+		GameObject lift = Lift(new Vector3(10, 2.45f, 0), -0.5f);
+		PlayerControllerMrLight light = Player.Instance.mrLight.Movement;
+		Animation clips = light.animation;
+		TrailRenderer trail = light.GetComponent<TrailRenderer>();
+		light.transform.position = new Vector3(11, 2.7f, 0);
+
+		// stands on the lift and rides it
+		Play.Run(0.5f);
+		Assert.True(light.controller.isGrounded);
+		Assert.Equal(lift.transform, light.activePlatform);
+		Assert.InRange(light.transform.position.x, 10.7f, 10.85f);
+
+		// walks off its right edge and jumps just after leaving it
+		Input.SetKey(KeyCode.RightArrow, true);
+		Assert.True(Until(() => !light.controller.isGrounded, 3));
+		Assert.True(light.speed < light.maxRunSpeed && clips.IsPlaying("walk") && Posted("SFX_Steps_Metal_Light_Walk"));
+		Play.Run(0.06f);
+		float ledge = light.transform.position.y;
+		Play.Press(KeyCode.Space);
+		Input.SetKey(KeyCode.RightArrow, false);
+		Assert.True(light.IsJumping && clips.IsPlaying("jump") && Posted("SFX_Chars_Light_Jump"));
+		Play.Run(0.1f);
+		Assert.True(light.transform.position.y > ledge + 0.3f);
+		// falls with gravity and lands on the wooden floor
+		Assert.True(Until(() => light.controller.isGrounded, 3));
+		Assert.Equal(0, light.transform.position.y, 2);
+		Assert.True(clips.IsPlaying("land") && Posted("SFX_Steps_Wood_Land"));
+
+		// a tap is a hop; holding Jump goes higher
+		Func<float, float> jump = hold =>
+		{
+			float top = 0;
+			Input.SetKey(KeyCode.Space, true);
+			Play.Run(hold);
+			Input.SetKey(KeyCode.Space, false);
+			Until(() => { top = Math.Max(top, light.transform.position.y); return light.controller.isGrounded; }, 3);
+			return top;
+		};
+		float hop = jump(0.02f), high = jump(0.2f);
+		Assert.InRange(hop, 0.2f, 1);
+		Assert.True(high > hop + 2);
+
+		// turns left and runs (the ramp goes on from the first walk), then stops and the trail fades
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Assert.True(Until(() => light.isRunning, 2));
+		Play.Run(0.35f);
+		Assert.InRange(light.transform.eulerAngles.y, 265, 275);
+		Assert.True(clips.IsPlaying("run") && trail.enabled && trail.time == 5);
+		Assert.True(Posted("SFX_Chars_Light_Start_Run") && Posted("SFX_Steps_Wood_Light_Run"));
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Play.Run(0.5f);
+		Assert.True(trail.time < 5 && trail.enabled && !light.IsMoving);
+		Play.Run(1);
+		Assert.False(trail.enabled);
+		Assert.False(Player.Instance.isDying);
+		Assert.Empty(Engine.Errors);
+	}
+}
