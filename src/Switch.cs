@@ -143,6 +143,7 @@ public class Switch : MonoBehaviour {
 
                 Singleton<Player>.Instance.drShadow.Movement.playerAnimationDrShadow.TryToDoUnDash();
             }
+            Singleton<Player>.Instance.drShadow.Movement.tryToDash();
 
         }
         else

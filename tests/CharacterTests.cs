@@ -31,9 +31,9 @@ public class CharacterTests
 		return box;
 	}
 
-	static GameObject Lift(Vector3 position, float speed)
+	static GameObject Lift(Vector3 position, float width, float speed)
 	{
-		GameObject lift = Solid("Lift", position, new Vector3(4, 0.5f, 4));
+		GameObject lift = Solid("Lift", position, new Vector3(width, 0.5f, 4));
 		lift.collider.sharedMaterial = new PhysicMaterial("Metal");
 		lift.AddComponent<Rigidbody>().isKinematic = true;
 		lift.AddComponent<LinearMovePlatform>().movement = new Vector3(speed, 0, 0);
@@ -58,7 +58,7 @@ public class CharacterTests
 	{
 		Play.ExampleLevel();
 		SpotLight(14);
-		GameObject lift = Lift(new Vector3(10, 2.45f, 0), -0.5f);
+		GameObject lift = Lift(new Vector3(10, 2.45f, 0), 4, -0.5f);
 		PlayerControllerMrLight light = Player.Instance.mrLight.Movement;
 		Animation clips = light.animation;
 		TrailRenderer trail = light.GetComponent<TrailRenderer>();
@@ -112,6 +112,63 @@ public class CharacterTests
 		Assert.True(trail.time < 5 && trail.enabled && !light.IsMoving);
 		Play.Run(1);
 		Assert.False(trail.enabled);
+		Assert.False(Player.Instance.isDying);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void DrShadowDashesWalksUpAWallAlongTheCeilingDropsAndRidesALift()
+	{
+		// Mr. Light jumps in the light and leaves it: switching then gives Dr. Shadow a dash
+		Play.ExampleLevel();
+		PlayerControllerMrLight light = Player.Instance.mrLight.Movement;
+		Shadowmovement shadow = Player.Instance.drShadow.Movement;
+		light.transform.position = new Vector3(10, 0, 0);
+		Play.Hold(0.3f, KeyCode.RightArrow);
+		Input.SetKey(KeyCode.Space, true);
+		Assert.True(Until(() => shadow.dashAvailable, 1));
+		Vector3 momentum = light.controller.velocity;
+		Play.Press(KeyCode.LeftControl);
+		Input.SetKey(KeyCode.Space, false);
+		Assert.False(Player.Instance.isMrLight);
+		Assert.True(Player.Instance.drShadow.ShadowModel.animation.IsPlaying("dash"));
+		Assert.True(shadow.rigidbody.velocity.x > momentum.x + 9 && shadow.rigidbody.velocity.y > momentum.y + 8);
+		Assert.Empty(Engine.Errors);
+
+		// away from the light: walks left to a wall, up it (Up), along the ceiling (Right), drops
+		// (Jump) and glues onto a lift that carries it
+		Play.ExampleLevel();
+		shadow = Player.Instance.drShadow.Movement;
+		Animation clips = Player.Instance.drShadow.ShadowModel.animation;
+		Solid("Wall", new Vector3(-8, 3, 0), new Vector3(1, 6, 4));
+		Solid("Ceiling", new Vector3(-4, 6.5f, 0), new Vector3(7, 1, 4));
+		Lift(new Vector3(-2.5f, 2.75f, 0), 3, 0.5f);
+		Play.Press(KeyCode.LeftControl);
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Play.Run(0.3f);
+		Assert.True(shadow.m_isGrounded && clips.IsPlaying("walk_straight") && Posted("SFX_Steps_Wood_Shadow_Walk"));
+		Assert.True(Until(() => shadow.transform.up.x > 0.99f, 1.5f));
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Input.SetKey(KeyCode.UpArrow, true);
+		Assert.True(Until(() => shadow.transform.up.y < -0.99f, 1.5f));
+		Assert.Equal(6, shadow.transform.position.y, 1);
+		Input.SetKey(KeyCode.UpArrow, false);
+		Input.SetKey(KeyCode.RightArrow, true);
+		Assert.True(Until(() => shadow.transform.position.x > -4.2f, 1));
+		Input.SetKey(KeyCode.RightArrow, false);
+		Play.Run(0.4f);
+		Assert.True(shadow.m_isGrounded && shadow.transform.position.y > 5.9f);
+		Play.Press(KeyCode.Space);
+		Assert.True(!shadow.m_isGrounded && clips.IsPlaying("Drop_Top") && clips.IsPlaying("drop"));
+		Assert.True(Until(() => shadow.m_isGlueing, 1));
+		Assert.True(Until(() => shadow.m_isGrounded && shadow.isOnMovingPlatform, 1));
+		Assert.True(Posted("SFX_Steps_Wood_Land"));
+		Play.Run(0.3f);
+		float x = shadow.transform.position.x;
+		Play.Run(0.5f);
+		Assert.Equal(x + 0.25f, shadow.transform.position.x, 1);
+		Assert.Equal(3, shadow.transform.position.y, 1);
+		Assert.StartsWith("idle", string.Join(",", Level.ShadowClips.Where(clips.IsPlaying)));
 		Assert.False(Player.Instance.isDying);
 		Assert.Empty(Engine.Errors);
 	}
