@@ -34,6 +34,7 @@ public class BulletTime : MonoBehaviour
     public void activateBulletTime(float speed, float duration, float delay = 0f)
     {
         TimeScaleAdaptationSpeed = speed;
+        ZeroTimeScaleDuration = duration;
 
         Fabric.EventManager.Instance.PostEvent("SFX_Bullettime_Start", gameObject);
 

@@ -172,4 +172,99 @@ public class CharacterTests
 		Assert.False(Player.Instance.isDying);
 		Assert.Empty(Engine.Errors);
 	}
+
+	static SwitchPlayer Zone(float x, bool toLight)
+	{
+		SwitchPlayer zone = Level.Box("SwitchZone", new Vector3(x, 1.5f, 0), new Vector3(2, 3, 4), true).AddComponent<SwitchPlayer>();
+		zone.switchToLight = toLight;
+		return zone;
+	}
+
+	[Fact]
+	public void SwitchSwapsInPlaceKeepsMomentumWaitsForCooldownIsRefusedWhilePausedDyingOrBlockedAndZonesForceIt()
+	{
+		Play.ExampleLevel();
+		Zone(-4, false);
+		SwitchPlayer delayed = Zone(-10, true);
+		delayed.waitTimeUntilSwitch = 1;
+		delayed.SwitchWithBulletTime = true;
+		delayed.BulletTimeTimeScaleAdaptationSpeed = 3;
+		Player player = Player.Instance;
+		PlayerControllerMrLight light = player.mrLight.Movement;
+		Shadowmovement shadow = player.drShadow.Movement;
+		ParticleSystem switchParticles = player.drShadow.transform.FindChild(Switch.SWITCH_EMITTERDRSHADOW).GetComponent<ParticleSystem>();
+		ParticleEmitter cooldownParticles = player.drShadow.transform.FindChild(Switch.COOLDOWN_EMITTER).GetComponent<ParticleEmitter>();
+
+		// in the air: Dr. Shadow takes Mr. Light's place and speed
+		Play.Hold(0.3f, KeyCode.RightArrow);
+		Input.SetKey(KeyCode.Space, true);
+		Play.Run(0.1f);
+		Vector3 at = light.transform.position, speed = light.controller.velocity;
+		Input.SetKey(KeyCode.LeftControl, true);
+		Engine.Step(Program.FrameTime);
+		Input.SetKey(KeyCode.LeftControl, false);
+		Input.SetKey(KeyCode.Space, false);
+		Assert.False(player.isMrLight);
+		Assert.False(light.gameObject.activeSelf);
+		Assert.Equal(at, shadow.transform.position);
+		Assert.True(speed.y > 5 && speed.x > 0.5f && (shadow.rigidbody.velocity - speed).magnitude < 0.01f);
+		Assert.True(Posted("SFX_Chars_SwitchSound2") && switchParticles.isPlaying);
+
+		// the cooldown refuses a second press, then its particles flash at 0.6 s
+		Play.Press(KeyCode.LeftControl);
+		Assert.False(player.isMrLight);
+		Play.Run(0.58f);
+		Assert.True(cooldownParticles.emit);
+		Play.Run(0.15f);
+		Assert.False(cooldownParticles.emit);
+
+		// back to Mr. Light where Dr. Shadow is
+		at = shadow.transform.position;
+		Play.Press(KeyCode.LeftControl);
+		Assert.True(player.isMrLight && Posted("SFX_Chars_SwitchSound"));
+		Assert.Equal(at.x, light.transform.position.x, 0);
+
+		// not while paused, not while dying
+		Play.Press(KeyCode.Escape);
+		Assert.True(Until(() => Game.Instance.isPaused, 1));
+		Play.Run(1);
+		Play.Press(KeyCode.LeftControl);
+		Play.Press(KeyCode.Escape);
+		Assert.True(Until(() => !Game.Instance.isPaused, 1));
+		Assert.True(player.isMrLight);
+		Assert.True(Until(() => player.isDying, 2));
+		Play.Press(KeyCode.LeftControl);
+		Assert.True(player.isMrLight);
+		Assert.True(Until(() => !player.isDying, 3));
+
+		// a zone switches at once and blocks the button while Dr. Shadow stays in it
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Assert.True(Until(() => !player.isMrLight, 3));
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Play.Run(0.6f);
+		Play.Press(KeyCode.LeftControl);
+		Assert.False(player.isMrLight || player.switchScript.allowSwitching);
+		Input.SetKey(KeyCode.LeftArrow, true);
+		Assert.True(Until(() => player.switchScript.allowSwitching, 1));
+
+		// the next zone eases into bullet time, holds it for its 0.1 s (2 s real), waits while
+		// paused, eases back and then switches to Mr. Light
+		Assert.True(Until(() => Time.timeScale < 1, 1));
+		Input.SetKey(KeyCode.LeftArrow, false);
+		Assert.True(Posted("SFX_Bullettime_Start"));
+		Assert.True(Until(() => Time.timeScale == 0.05f, 2));
+		Play.Run(1);
+		Assert.Equal(0.05f, Time.timeScale);
+		Play.Press(KeyCode.Escape);
+		Assert.True(Until(() => Game.Instance.isPaused, 1));
+		Play.Run(2);
+		Assert.Equal(0, Time.timeScale);
+		Play.Press(KeyCode.Escape);
+		Assert.True(Until(() => !Game.Instance.isPaused, 1));
+		Assert.Equal(0.05f, Time.timeScale);
+		Assert.False(player.isMrLight);
+		Assert.True(Until(() => Time.timeScale == 1, 2.5f));
+		Assert.True(Until(() => player.isMrLight, 1));
+		Assert.Empty(Engine.Errors);
+	}
 }
