@@ -16,6 +16,31 @@ public class LevelPartsTests
 
 	static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected.x + "," + expected.y + "," + expected.z + " != " + actual.x + "," + actual.y + "," + actual.z); }
 
+	/// <summary>A face tagged Button on the switch's left side, which Dr. Shadow's look-ray finds.</summary>
+	static void Face(GameObject button, bool solid)
+	{
+		GameObject face = Level.Child(button, "Face");
+		face.transform.position = button.transform.position + new Vector3(-1.05f, 0, 0);
+		face.tag = "Button";
+		BoxCollider box = face.AddComponent<BoxCollider>();
+		box.size = new Vector3(0.1f, 2, 2);
+		box.isTrigger = !solid;
+	}
+
+	/// <summary>Puts Mr. Light at x and swaps to Dr. Shadow there (walking through the spot light would kill Dr. Shadow).</summary>
+	static void ShadowAt(float x)
+	{
+		Player.Instance.mrLight.transform.position = new Vector3(x, 0, 0);
+		Play.Press(KeyCode.LeftControl);
+	}
+
+	static void Walk(KeyCode key, float x)
+	{
+		Input.SetKey(key, true);
+		for (int i = 0; i < 500 && (key == KeyCode.LeftArrow ? Player.Instance.playerTransform.position.x > x : Player.Instance.playerTransform.position.x < x) && !Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
+		Input.SetKey(key, false);
+	}
+
 	/// <summary>Holds LeftArrow until the active character is left of x.</summary>
 	static void WalkLeftTo(float x)
 	{
@@ -105,6 +130,51 @@ public class LevelPartsTests
 		for (int i = 0; i < 200 && Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
 		Near(new Vector3(0, 10, -35), cam.cameraOffset);
 		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void DrShadowPressesTheLevelsSwitchAndItRewindsOnSecondPressAndAtCheckpointReset()
+	{
+		Play.ExampleLevel();
+		GameObject button = GameObject.Find("Switch");
+		SwitchForObject switchScript = button.GetComponent<SwitchForObject>();
+		AnimationState up = GameObject.Find("Platform").animation["triggerableAnimation_up"];
+		Face(button, true);
+		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
+		Checkpoint checkpoint = Zone<Checkpoint>("Checkpoint2", 27, 1);
+		checkpoint.objectsToReset = new[] { button };
+		checkpoint.spawnAsLightCharacter = false;
+		checkpoint.SpawnTransform = checkpoint.transform;
+		Zone<DeathZone>("Pit", 23, 1);
+		Play.Run(0.1f);
+
+		ShadowAt(26);
+		Walk(KeyCode.RightArrow, 28.4f); // at the switch
+		Assert.True(switchScript.activationPossible);
+		Play.Press(KeyCode.LeftAlt);
+		Assert.True(switchScript.activated);
+		Assert.Contains(Fabric.EventManager.Instance.Posted, e => e.StartsWith("SFX_Misc_Object_Switch"));
+		Assert.False(up.enabled);
+		Play.Run(1.1f);
+		Assert.True(up.enabled);
+		Play.Press(KeyCode.LeftAlt);
+		Assert.False(switchScript.activated);
+		Assert.True(up.speed < 0); // runs back
+		Play.Run(0.6f);
+		Assert.False(up.enabled);
+		Assert.Equal(1, up.speed);
+
+		Play.Press(KeyCode.LeftAlt);
+		Play.Run(1.1f);
+		Assert.True(up.enabled);
+		Walk(KeyCode.LeftArrow, 20); // into the pit: respawn at the checkpoint resets the switch
+		Assert.True(Player.Instance.isDying);
+		for (int i = 0; i < 200 && Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
+		Play.Run(0.3f);
+		Assert.False(switchScript.activated);
+		Assert.False(up.enabled);
+		Assert.False(Player.Instance.isMrLight);
 		Assert.Empty(Engine.Errors);
 	}
 }

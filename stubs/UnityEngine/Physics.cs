@@ -27,6 +27,7 @@ namespace UnityEngine
 			return min.x < b.max.x - e && max.x > b.min.x + e && min.y < b.max.y - e && max.y > b.min.y + e && min.z < b.max.z - e && max.z > b.min.z + e;
 		}
 		public bool Contains(Vector3 p) { return p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z; }
+		internal bool Surrounds(Vector3 p) { return p.x > min.x && p.x < max.x && p.y > min.y && p.y < max.y && p.z > min.z && p.z < max.z; }
 		internal bool IntersectRay(Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
 		{
 			float tmin = 0, tmax = float.MaxValue;
@@ -36,7 +37,7 @@ namespace UnityEngine
 			{
 				if (Math.Abs(dir[i]) < 1e-8f)
 				{
-					if (origin[i] < lo[i] || origin[i] > hi[i]) return false;
+					if (origin[i] <= lo[i] || origin[i] >= hi[i]) return false; // along a face or outside: no hit
 					continue;
 				}
 				float t1 = (lo[i] - origin[i]) / dir[i], t2 = (hi[i] - origin[i]) / dir[i];
@@ -267,7 +268,8 @@ namespace UnityEngine
 			foreach (Collider c in Colliders())
 			{
 				float d; Vector3 n;
-				if (!InMask(c, layerMask) || !c.bounds.IntersectRay(origin, dir, out d, out n) || d > distance || d >= best) continue;
+				// as in Unity, a collider the ray starts inside is not hit
+				if (!InMask(c, layerMask) || c.bounds.Surrounds(origin) || !c.bounds.IntersectRay(origin, dir, out d, out n) || d > distance || d >= best) continue;
 				best = d;
 				hitInfo = new RaycastHit { collider = c, distance = d, normal = n, point = origin + dir * d };
 			}
