@@ -27,6 +27,24 @@ public class LevelPartsTests
 		box.isTrigger = !solid;
 	}
 
+	/// <summary>A wall switch as a scene holds it: a body and four parts with renderers, and a see-through Button face.</summary>
+	static T Button<T>(string name, float x) where T : Component
+	{
+		GameObject button = new GameObject(name);
+		button.transform.position = new Vector3(x, 1, 0);
+		button.AddComponent<MeshRenderer>();
+		for (int i = 0; i < 4; i++) Level.Child(button, "part_" + i).AddComponent<MeshRenderer>();
+		Face(button, false);
+		return button.AddComponent<T>();
+	}
+
+	static Animation Clip(string name, string clip, float length)
+	{
+		Animation animation = new GameObject(name).AddComponent<Animation>();
+		animation.AddClip(new AnimationClip(clip, length), clip);
+		return animation;
+	}
+
 	/// <summary>Puts Mr. Light at x and swaps to Dr. Shadow there (walking through the spot light would kill Dr. Shadow).</summary>
 	static void ShadowAt(float x)
 	{
@@ -34,20 +52,16 @@ public class LevelPartsTests
 		Play.Press(KeyCode.LeftControl);
 	}
 
-	static void Walk(KeyCode key, float x)
+	static float X { get { return Player.Instance.playerTransform.position.x; } }
+
+	/// <summary>Holds the key until done (or the player dies).</summary>
+	static void Walk(KeyCode key, System.Func<bool> done)
 	{
 		Input.SetKey(key, true);
-		for (int i = 0; i < 500 && (key == KeyCode.LeftArrow ? Player.Instance.playerTransform.position.x > x : Player.Instance.playerTransform.position.x < x) && !Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
+		for (int i = 0; i < 500 && !done() && !Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
 		Input.SetKey(key, false);
 	}
 
-	/// <summary>Holds LeftArrow until the active character is left of x.</summary>
-	static void WalkLeftTo(float x)
-	{
-		Input.SetKey(KeyCode.LeftArrow, true);
-		for (int i = 0; i < 500 && Player.Instance.playerTransform.position.x > x && !Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
-		Input.SetKey(KeyCode.LeftArrow, false);
-	}
 
 	[Fact]
 	public void CameraFollowsEasesSwitchesStatesLocksChangesFogAndShakes()
@@ -75,7 +89,7 @@ public class LevelPartsTests
 		Near(new Vector3(0, 5, -35), cam.transform.position - player.position);
 		Play.Hold(0.3f, KeyCode.RightArrow);
 		Assert.InRange(cam.transform.position.x - player.position.x, 0.5f, 10); // looks ahead
-		WalkLeftTo(0);
+		Walk(KeyCode.LeftArrow, () => X <= 0);
 		Input.SetKey(KeyCode.Tab, true);
 		Play.Run(1);
 		Assert.Equal(-135, overview.transform.position.z, 3);
@@ -106,26 +120,26 @@ public class LevelPartsTests
 		Play.Run(2);
 		Assert.InRange(cam.cameraOffset.y, 9.8f, 10);
 
-		WalkLeftTo(-4.6f);
+		Walk(KeyCode.LeftArrow, () => X <= -4.6f);
 		Near(new Vector3(0, 5, -35), cam.newCameraOffset);
 		Assert.Equal(Game.Instance.Settings.renderSettings.FogColor, RenderSettings.fogColor);
 		Assert.Equal(GlobalNames.CamState.Static, cam.GetState());
 		Vector3 held = cam.transform.position;
-		WalkLeftTo(-6.5f);
+		Walk(KeyCode.LeftArrow, () => X <= -6.5f);
 		Near(held, cam.transform.position);
-		WalkLeftTo(-7.5f);
+		Walk(KeyCode.LeftArrow, () => X <= -7.5f);
 		Assert.Equal(GlobalNames.CamState.Target, cam.GetState());
 		Near(target.position + cam.cameraOffset, cam.transform.position);
-		WalkLeftTo(-9.2f);
+		Walk(KeyCode.LeftArrow, () => X <= -9.2f);
 		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
-		WalkLeftTo(-10.6f);
+		Walk(KeyCode.LeftArrow, () => X <= -10.6f);
 		float lockedX = cam.transform.position.x;
-		WalkLeftTo(-12.2f);
+		Walk(KeyCode.LeftArrow, () => X <= -12.2f);
 		Assert.Equal(lockedX, cam.transform.position.x);
 		Assert.Equal(player.position.x, follow.character.transform.position.x);
 		Assert.True(follow.transform.position.x < -1);
 
-		WalkLeftTo(-13); // into the death zone: respawn at the start, inside the modifier
+		Walk(KeyCode.LeftArrow, () => X <= -13); // into the death zone: respawn at the start, inside the modifier
 		Assert.True(Player.Instance.isDying);
 		for (int i = 0; i < 200 && Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
 		Near(new Vector3(0, 10, -35), cam.cameraOffset);
@@ -150,7 +164,7 @@ public class LevelPartsTests
 		Play.Run(0.1f);
 
 		ShadowAt(26);
-		Walk(KeyCode.RightArrow, 28.4f); // at the switch
+		Walk(KeyCode.RightArrow, () => X >= 28.4f); // at the switch
 		Assert.True(switchScript.activationPossible);
 		Play.Press(KeyCode.LeftAlt);
 		Assert.True(switchScript.activated);
@@ -168,13 +182,105 @@ public class LevelPartsTests
 		Play.Press(KeyCode.LeftAlt);
 		Play.Run(1.1f);
 		Assert.True(up.enabled);
-		Walk(KeyCode.LeftArrow, 20); // into the pit: respawn at the checkpoint resets the switch
+		Walk(KeyCode.LeftArrow, () => X <= 20); // into the pit: respawn at the checkpoint resets the switch
 		Assert.True(Player.Instance.isDying);
 		for (int i = 0; i < 200 && Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
 		Play.Run(0.3f);
 		Assert.False(switchScript.activated);
 		Assert.False(up.enabled);
 		Assert.False(Player.Instance.isMrLight);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void PauseAndMasterSwitchesCollisionAnimationsSpeedsAndMaterialsFollowTheirSettings()
+	{
+		Play.ExampleLevel();
+		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
+		Animation gear = Clip("Gear", "pauseableAnimation_turn", 1.5f);
+		gear.playAutomatically = false;
+		Animation gate = Clip("Gate", "continueTriggerAnimation_open", 1);
+		ContinueSwitch go = Button<ContinueSwitch>("ContinueSwitch", -10.45f);
+		go.objectsWithAnimation = new[] { gate.gameObject };
+		AnimationPauseSwitch pause = Button<AnimationPauseSwitch>("PauseSwitch", -7.95f);
+		pause.objectsWithAnimation = new[] { gear.gameObject };
+		LoadNewMaterialOnAnimationFinished sign = new GameObject("Sign").AddComponent<LoadNewMaterialOnAnimationFinished>();
+		sign.gameObject.AddComponent<MeshRenderer>();
+		sign.objectWithTheTriggeringAnimation = gear.gameObject;
+		sign.newMaterial = new Material("lit");
+		Animation hint = Clip("Hint", "master_anim_glow", 1), bridge = Clip("Bridge", "triggerableAnimation_down", 1);
+		SwitchForObject b = Button<SwitchForObject>("SwitchB", -3.95f);
+		b.objectsWithHintAnimation = new[] { hint.gameObject };
+		SwitchForObject a = Button<SwitchForObject>("SwitchA", 0.05f);
+		a.objectsWithAnimation = new[] { bridge.gameObject };
+		a.gameObject.AddComponent<MasterSwitch>().otherSwitchesWhichNeedToBeActivated = new[] { b.gameObject };
+		Animation lift = Clip("Lift", "CollisionTriggerAnimation_rise", 1);
+		lift.tag = "Player";
+		lift.transform.position = new Vector3(3, 1.5f, 0);
+		lift.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		lift.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+		lift.GetComponent<BoxCollider>().size = new Vector3(3, 3, 4);
+		StartAnimationOnCollision onContact = lift.gameObject.AddComponent<StartAnimationOnCollision>();
+		onContact.objectsWithAnimation = new[] { lift.gameObject };
+		Zone<RestartCollisionAnimationByZone>("RestartZone", 3, 4).objectWithCollisionTriggerScript = lift.gameObject;
+		Animation fan = Clip("Fan", "spin", 1);
+		animationSpeedModifyer speed = fan.gameObject.AddComponent<animationSpeedModifyer>();
+		speed.animationName = "spin";
+		Animation door = Clip("Door", "open_door", 1);
+		GameObject lamp = new GameObject("Lamp"); // under the level's spot light
+		lamp.transform.position = new Vector3(10, 1, 0);
+		lamp.AddComponent<MeshRenderer>();
+		ActivateAnimation opens = lamp.AddComponent<ActivateAnimation>();
+		opens.objectsWhichShouldBeAnimated = new[] { door.gameObject };
+		opens.ANIMATION_PREFIX = "open";
+		Play.Run(0.1f);
+
+		Assert.Equal(0.5f, fan["spin"].speed);
+		speed.speed = 2;
+		Play.Run(0.1f);
+		Assert.Equal(2, fan["spin"].speed);
+		Assert.True(door["open_door"].enabled);
+		AnimationState turn = gear["pauseableAnimation_turn"];
+		Assert.True(turn.enabled);
+		Assert.Equal(0, turn.time);
+
+		ShadowAt(-12.5f);
+		Walk(KeyCode.RightArrow, () => go.activationPossible);
+		Play.Press(KeyCode.LeftAlt);
+		Play.Run(1.1f);
+		Assert.True(gate["continueTriggerAnimation_open"].enabled);
+		Play.Press(KeyCode.LeftAlt);
+		Play.Run(0.6f);
+		Assert.False(gate["continueTriggerAnimation_open"].enabled);
+		Assert.False(go.activated);
+		Walk(KeyCode.RightArrow, () => pause.activationPossible);
+		Play.Press(KeyCode.LeftAlt); // resume
+		Play.Run(0.5f);
+		Assert.InRange(turn.time, 0.4f, 0.6f);
+		Play.Press(KeyCode.LeftAlt); // pause
+		float held = turn.time;
+		Play.Run(0.3f);
+		Assert.Equal(held, turn.time);
+		Assert.Equal("Default-Material (Instance)", sign.renderer.material.name);
+		Play.Press(KeyCode.LeftAlt);
+
+		Walk(KeyCode.RightArrow, () => b.activationPossible);
+		Play.Press(KeyCode.LeftAlt);
+		Assert.True(b.activated);
+		Assert.True(hint["master_anim_glow"].enabled);
+		Walk(KeyCode.RightArrow, () => a.activationPossible);
+		Play.Press(KeyCode.LeftAlt);
+		Assert.False(bridge["triggerableAnimation_down"].enabled);
+		Play.Run(1.1f);
+		Assert.True(bridge["triggerableAnimation_down"].enabled);
+		Assert.Equal("lit", sign.renderer.material.name);
+
+		Walk(KeyCode.RightArrow, () => X >= 1.5f);
+		Assert.True(lift["CollisionTriggerAnimation_rise"].enabled);
+		Assert.False(onContact.animationCanBeStarted);
+		Walk(KeyCode.LeftArrow, () => X <= -1.5f);
+		Play.Run(1);
+		Assert.True(onContact.animationCanBeStarted);
 		Assert.Empty(Engine.Errors);
 	}
 }
