@@ -30,8 +30,8 @@ public class InputLockByZone : MonoBehaviour {
 	
 		if(other.gameObject.CompareTag("Player")) {
 
-			// OnTriggerStay starts a new delayed lock every physics step while inside; a negative
-			// wait never locks.
+			// OnTriggerStay starts a new delayed lock every physics step while inside (leaving
+			// cancels those still waiting); a negative wait never locks.
 			if(waitTimeUntilLock > 0.0f)
 				StartCoroutine(lockInput());
 			else if(waitTimeUntilLock == 0.0f){
@@ -43,6 +43,7 @@ public class InputLockByZone : MonoBehaviour {
 	
 	void OnTriggerExit(Collider other) {
 		if(other.gameObject.CompareTag("Player")) {
+			StopAllCoroutines();
 			Singleton<Player>.Instance.mrLight.Movement.canControl = true;
 			Singleton<Player>.Instance.drShadow.Input.canControl = true;
 		}

@@ -283,4 +283,75 @@ public class LevelPartsTests
 		Assert.True(onContact.animationCanBeStarted);
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void PlatformsMoveAndTurnAndZonesChangeStepLockInputShowHintsAndEmit()
+	{
+		Play.ExampleLevel();
+		Engine.BeginScene();
+		Rigidbody mover = Level.Box("Mover", new Vector3(70, 1.5f, 0), new Vector3(1, 0.5f, 1), false).AddComponent<Rigidbody>();
+		mover.isKinematic = true;
+		mover.gameObject.AddComponent<LinearMovePlatform>().movement = new Vector3(4, 0, 0);
+		ParticleSystem sparks = mover.gameObject.AddComponent<ParticleSystem>();
+		sparks.enableEmission = false;
+		Zone<EmitParticlesOnTrigger>("Sparkle", 74, 2).ObjectsWithPArticlesToEmit = new[] { mover.gameObject };
+		Portal portal = Zone<Portal>("Portal", 78, 1);
+		portal.target = new GameObject("Start").transform;
+		portal.target.position = new Vector3(70, 1.5f, 0);
+		GameObject wheel = new GameObject("Wheel");
+		wheel.AddComponent<LinearRotation>().zRotation = 1;
+		GameObject arm = new GameObject("Arm");
+		arm.transform.position = new Vector3(51, 5, 0);
+		CSB_RotateScript turn = arm.AddComponent<CSB_RotateScript>();
+		turn.Rotator = new GameObject("Pivot");
+		turn.Rotator.transform.position = new Vector3(50, 5, 0);
+		turn.axis = Vector3.up;
+		turn.angle = 90;
+		Animation hint = Clip("Hint", "keyBoardHint_jump", 1);
+		PopupHintWithAnimation popup = Zone<PopupHintWithAnimation>("HintZone", 8, 1.5f);
+		popup.objectsWithHintAnimations = new[] { hint.gameObject };
+		popup.timeUntilHintPopsUp = 0.5f;
+		Zone<StepOffsetZone>("Steps", 10, 1).StepOffsetToSet = 0.8f;
+		InputLockByZone inputLock = Level.Box("Lock", new Vector3(12, 3.5f, 0), new Vector3(2, 1, 4), true).AddComponent<InputLockByZone>();
+		inputLock.waitTimeUntilLock = 0.1f;
+		Engine.EndScene();
+		Player.Instance.mrLight.transform.position = new Vector3(7.5f, 0, 0); // in the light: from the start Mr. Light dies in the dark before he gets there
+		Play.Run(0.4f);
+
+		Assert.False(hint["keyBoardHint_jump"].enabled);
+		Assert.False(sparks.enableEmission);
+		float turned = Vector3.Angle(Vector3.forward, wheel.transform.forward);
+		Vector3 swung = arm.transform.position - turn.Rotator.transform.position;
+		Play.Run(0.6f);
+		Assert.Equal(0.6f * Mathf.Rad2Deg, Vector3.Angle(Vector3.forward, wheel.transform.forward) - turned, 1);
+		Assert.Equal(0.6f * 90, Vector3.Angle(swung, arm.transform.position - turn.Rotator.transform.position), 1);
+		Assert.True(hint["keyBoardHint_jump"].enabled);
+		Assert.True(sparks.enableEmission);
+		Play.Run(0.6f);
+		Assert.False(sparks.enableEmission);
+		CharacterController controller = (CharacterController)Player.Instance.mrLight.collider;
+		Walk(KeyCode.RightArrow, () => X >= 10);
+		Assert.Equal(0.8f, controller.stepOffset);
+		Walk(KeyCode.RightArrow, () => X >= 11.5f);
+		Assert.Equal(0.3f, controller.stepOffset);
+		Play.Run(0.5f);
+		Input.SetKey(KeyCode.Space, true);
+		for (int i = 0; i < 50 && Player.Instance.mrLight.Movement.canControl; i++) Engine.Step(Program.FrameTime);
+		Input.SetKey(KeyCode.Space, false);
+		Assert.False(Player.Instance.mrLight.Movement.canControl);
+		Assert.False(Player.Instance.drShadow.Input.canControl);
+		Play.Run(2);
+		Assert.True(Player.Instance.isGrounded);
+		Assert.True(Player.Instance.mrLight.Movement.canControl);
+		Assert.True(Player.Instance.drShadow.Input.canControl);
+		Assert.False(hint["keyBoardHint_jump"].enabled); // played once
+
+		Assert.InRange(mover.position.x, 70, 77); // sent back by the portal
+		Vector3 armAt = arm.transform.position;
+		Play.Press(KeyCode.R);
+		Assert.Equal(1, Vector3.Distance(armAt, turn.Rotator.transform.position), 3);
+		Play.Run(0.2f);
+		Assert.Equal(armAt, arm.transform.position);
+		Assert.Empty(Engine.Errors);
+	}
 }
