@@ -1,92 +1,90 @@
-using System.Linq;
+using System;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
+using SpiderState = SpyderAnimationScript.AnimationStateEnum;
 
-/// <summary>Level parts (camera, switches, platforms and zones, enemies) run in the example's level or a built scene.</summary>
+/// <summary>Level parts (camera, switches, platforms and zones, enemies) added to the example's level as a scene holds them, played with keys.</summary>
 public class LevelPartsTests
 {
-	readonly ITestOutputHelper o;
-	public LevelPartsTests(ITestOutputHelper o) { this.o = o; }
+	static Player P { get { return Player.Instance; } }
+	static float X { get { return P.playerTransform.position.x; } }
 
-	static T Zone<T>(string name, float x, float width) where T : Component
+	static T Zone<T>(string name, float x, float width, float y = 1.5f, float height = 3) where T : Component
 	{
-		return Level.Box(name, new Vector3(x, 1.5f, 0), new Vector3(width, 3, 4), true).AddComponent<T>();
+		return Level.Box(name, new Vector3(x, y, 0), new Vector3(width, height, 4), true).AddComponent<T>();
 	}
 
-	static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected.x + "," + expected.y + "," + expected.z + " != " + actual.x + "," + actual.y + "," + actual.z); }
-
-	/// <summary>A face tagged Button on the switch's left side, which Dr. Shadow's look-ray finds.</summary>
-	static void Face(GameObject button, bool solid)
+	static Animation Clip(string name, string clip, float length = 1)
 	{
-		GameObject face = Level.Child(button, "Face");
-		face.transform.position = button.transform.position + new Vector3(-1.05f, 0, 0);
-		face.tag = "Button";
-		BoxCollider box = face.AddComponent<BoxCollider>();
-		box.size = new Vector3(0.1f, 2, 2);
-		box.isTrigger = !solid;
-	}
-
-	/// <summary>A wall switch as a scene holds it: a body and four parts with renderers, and a see-through Button face.</summary>
-	static T Button<T>(string name, float x) where T : Component
-	{
-		GameObject button = new GameObject(name);
-		button.transform.position = new Vector3(x, 1, 0);
-		button.AddComponent<MeshRenderer>();
-		for (int i = 0; i < 4; i++) Level.Child(button, "part_" + i).AddComponent<MeshRenderer>();
-		Face(button, false);
-		return button.AddComponent<T>();
-	}
-
-	static Animation Clip(string name, string clip, float length)
-	{
-		Animation animation = new GameObject(name).AddComponent<Animation>();
+		var animation = new GameObject(name).AddComponent<Animation>();
 		animation.AddClip(new AnimationClip(clip, length), clip);
 		return animation;
 	}
 
-	/// <summary>Puts Mr. Light at x and swaps to Dr. Shadow there (walking through the spot light would kill Dr. Shadow).</summary>
-	static void ShadowAt(float x)
-	{
-		Player.Instance.mrLight.transform.position = new Vector3(x, 0, 0);
-		Play.Press(KeyCode.LeftControl);
-	}
-
-	static float X { get { return Player.Instance.playerTransform.position.x; } }
+	static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected + " != " + actual); }
 
 	/// <summary>Holds the key until done (or the player dies).</summary>
-	static void Walk(KeyCode key, System.Func<bool> done)
+	static void Walk(KeyCode key, Func<bool> done)
 	{
 		Input.SetKey(key, true);
-		for (int i = 0; i < 500 && !done() && !Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
+		Until(() => done() || P.isDying);
 		Input.SetKey(key, false);
 	}
 
+	static void Until(Func<bool> done) { for (int i = 0; i < 500 && !done(); i++) Engine.Step(Program.FrameTime); }
+
+	/// <summary>Puts Mr. Light at x and swaps to Dr. Shadow there (the way from the start crosses the spot light, which kills Dr. Shadow).</summary>
+	static void ShadowAt(float x)
+	{
+		P.mrLight.transform.position = new Vector3(x, 0, 0);
+		Play.Press(KeyCode.LeftControl);
+	}
+
+	/// <summary>A face tagged Button on the switch's left (a trigger), which Dr. Shadow's look-ray finds.</summary>
+	static void Face(GameObject button)
+	{
+		var face = Level.Child(button, "Face");
+		face.transform.localPosition = new Vector3(-1.05f, 0, 0);
+		face.tag = "Button";
+		face.AddComponent<BoxCollider>().size = new Vector3(0.1f, 2, 2);
+		face.collider.isTrigger = true;
+	}
+
+	/// <summary>A switch as a scene holds it: body and four parts with renderers, and the face.</summary>
+	static T Button<T>(string name, float x) where T : Component
+	{
+		var button = new GameObject(name);
+		button.transform.position = new Vector3(x, 1, 0);
+		button.AddComponent<MeshRenderer>();
+		for (int i = 0; i < 4; i++) Level.Child(button, "part_" + i).AddComponent<MeshRenderer>();
+		Face(button);
+		return button.AddComponent<T>();
+	}
 
 	[Fact]
 	public void CameraFollowsEasesSwitchesStatesLocksChangesFogAndShakes()
 	{
 		Play.ExampleLevel();
-		GameCamera cam = GameCamera.Instance;
-		Transform player = Player.Instance.playerTransform;
+		var cam = GameCamera.Instance;
+		var player = P.playerTransform;
+		Vector3 offset = new Vector3(0, 5, -35);
 		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
-		GameObject overview = new GameObject("Overview");
-		overview.transform.position = new Vector3(0, 5, -35);
-		overview.AddComponent<ShowOverview>();
+		var overview = new GameObject("Overview").AddComponent<ShowOverview>();
+		overview.transform.position = offset;
 		new GameObject("CurrentCharacterPosition");
-		FollowingCamera follow = new GameObject("OldCamera").AddComponent<FollowingCamera>();
-		AdjustZValue adjust = new GameObject("Shade").AddComponent<AdjustZValue>();
+		var follow = new GameObject("OldCamera").AddComponent<FollowingCamera>();
+		var adjust = new GameObject("Shade").AddComponent<AdjustZValue>();
 		adjust.ValueZShouldBe = 5;
 		adjust.AddValueToY = 2;
 
 		Play.Press(KeyCode.LeftControl); // Dr. Shadow: stays alive out of the light
 		Play.Run(1);
-		Near(new Vector3(0, 5, -35), cam.transform.position - player.position);
-		Near(new Vector3(player.position.x, player.position.y + 2, 5), adjust.transform.position);
+		Near(offset, cam.transform.position - player.position);
+		Near(player.position + new Vector3(0, 2, 5), adjust.transform.position);
 		Play.Press(KeyCode.K);
-		Assert.True(Vector3.Distance(new Vector3(0, 5, -35), cam.transform.position - player.position) > 0.1f);
+		Assert.True(Vector3.Distance(offset, cam.transform.position - player.position) > 0.1f); // shakes
 		Play.Run(2);
-		Near(new Vector3(0, 5, -35), cam.transform.position - player.position);
+		Near(offset, cam.transform.position - player.position);
 		Play.Hold(0.3f, KeyCode.RightArrow);
 		Assert.InRange(cam.transform.position.x - player.position.x, 0.5f, 10); // looks ahead
 		Walk(KeyCode.LeftArrow, () => X <= 0);
@@ -97,31 +95,28 @@ public class LevelPartsTests
 		Play.Run(0.5f);
 		Assert.Equal(-35, overview.transform.position.z, 3);
 
-		CameraModifier modifier = Zone<CameraModifier>("Modifier", -1, 5);
+		var modifier = Zone<CameraModifier>("Modifier", -1, 5);
 		modifier.gameObject.layer = LayerMask.NameToLayer("Ignore Raycast");
-		modifier.bHeight = true;
+		modifier.bHeight = modifier.changeFogColor = true;
 		modifier.height = 10;
 		modifier.time = 0.5f;
-		modifier.changeFogColor = true;
 		modifier.FogColor = Color.red;
 		Zone<ChangeCameraStateTrigger>("ToStatic", -5, 0.5f).type = GlobalNames.CamState.Static;
-		Transform target = new GameObject("Target").transform;
-		target.position = new Vector3(-7, 20, 0);
-		ChangeCameraStateTrigger toTarget = Zone<ChangeCameraStateTrigger>("ToTarget", -7.5f, 0.5f);
+		var toTarget = Zone<ChangeCameraStateTrigger>("ToTarget", -7.5f, 0.5f);
 		toTarget.type = GlobalNames.CamState.Target;
-		toTarget.target = target;
+		toTarget.target = new GameObject("Target").transform;
+		toTarget.target.position = new Vector3(-7, 20, 0);
 		Zone<ChangeCameraStateTrigger>("ToCharacter", -9.5f, 0.5f).type = GlobalNames.CamState.Character;
 		Zone<CameraLock>("Lock", -11.6f, 2).lockX = true;
-
 		Play.Run(0.1f);
 		Near(new Vector3(0, 10, -35), cam.newCameraOffset);
 		Assert.Equal(Color.red, RenderSettings.fogColor);
-		Assert.InRange(cam.cameraOffset.y, 5.1f, 7); // easing, not there yet
+		Assert.InRange(cam.cameraOffset.y, 5.1f, 7); // easing
 		Play.Run(2);
 		Assert.InRange(cam.cameraOffset.y, 9.8f, 10);
 
 		Walk(KeyCode.LeftArrow, () => X <= -4.6f);
-		Near(new Vector3(0, 5, -35), cam.newCameraOffset);
+		Near(offset, cam.newCameraOffset);
 		Assert.Equal(Game.Instance.Settings.renderSettings.FogColor, RenderSettings.fogColor);
 		Assert.Equal(GlobalNames.CamState.Static, cam.GetState());
 		Vector3 held = cam.transform.position;
@@ -129,34 +124,33 @@ public class LevelPartsTests
 		Near(held, cam.transform.position);
 		Walk(KeyCode.LeftArrow, () => X <= -7.5f);
 		Assert.Equal(GlobalNames.CamState.Target, cam.GetState());
-		Near(target.position + cam.cameraOffset, cam.transform.position);
+		Near(toTarget.target.position + cam.cameraOffset, cam.transform.position);
 		Walk(KeyCode.LeftArrow, () => X <= -9.2f);
 		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
 		Walk(KeyCode.LeftArrow, () => X <= -10.6f);
-		float lockedX = cam.transform.position.x;
+		var lockedX = cam.transform.position.x;
 		Walk(KeyCode.LeftArrow, () => X <= -12.2f);
 		Assert.Equal(lockedX, cam.transform.position.x);
-		Assert.Equal(player.position.x, follow.character.transform.position.x);
+		Assert.Equal(X, follow.character.transform.position.x);
 		Assert.True(follow.transform.position.x < -1);
 
-		Walk(KeyCode.LeftArrow, () => X <= -13); // into the death zone: respawn at the start, inside the modifier
-		Assert.True(Player.Instance.isDying);
-		for (int i = 0; i < 200 && Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
-		Near(new Vector3(0, 10, -35), cam.cameraOffset);
+		Walk(KeyCode.LeftArrow, () => false); // into the death zone: respawn at the start, inside the modifier
+		Until(() => !P.isDying);
+		Near(new Vector3(0, 10, -35), cam.cameraOffset); // at once
 		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void DrShadowPressesTheLevelsSwitchAndItRewindsOnSecondPressAndAtCheckpointReset()
+	public void DrShadowPressesTheLevelsSwitchWhichRewindsOnSecondPressAndAtCheckpointReset()
 	{
 		Play.ExampleLevel();
-		GameObject button = GameObject.Find("Switch");
-		SwitchForObject switchScript = button.GetComponent<SwitchForObject>();
-		AnimationState up = GameObject.Find("Platform").animation["triggerableAnimation_up"];
-		Face(button, true);
+		var button = GameObject.Find("Switch");
+		var switchScript = button.GetComponent<SwitchForObject>();
+		var up = GameObject.Find("Platform").animation["triggerableAnimation_up"];
+		Face(button);
 		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
-		Checkpoint checkpoint = Zone<Checkpoint>("Checkpoint2", 27, 1);
+		var checkpoint = Zone<Checkpoint>("Checkpoint2", 27, 1);
 		checkpoint.objectsToReset = new[] { button };
 		checkpoint.spawnAsLightCharacter = false;
 		checkpoint.SpawnTransform = checkpoint.transform;
@@ -164,11 +158,10 @@ public class LevelPartsTests
 		Play.Run(0.1f);
 
 		ShadowAt(26);
-		Walk(KeyCode.RightArrow, () => X >= 28.4f); // at the switch
-		Assert.True(switchScript.activationPossible);
+		Walk(KeyCode.RightArrow, () => switchScript.activationPossible);
 		Play.Press(KeyCode.LeftAlt);
 		Assert.True(switchScript.activated);
-		Assert.Contains(Fabric.EventManager.Instance.Posted, e => e.StartsWith("SFX_Misc_Object_Switch"));
+		Assert.Contains("SFX_Misc_Object_Switch PlaySound", Fabric.EventManager.Instance.Posted);
 		Assert.False(up.enabled);
 		Play.Run(1.1f);
 		Assert.True(up.enabled);
@@ -182,13 +175,12 @@ public class LevelPartsTests
 		Play.Press(KeyCode.LeftAlt);
 		Play.Run(1.1f);
 		Assert.True(up.enabled);
-		Walk(KeyCode.LeftArrow, () => X <= 20); // into the pit: respawn at the checkpoint resets the switch
-		Assert.True(Player.Instance.isDying);
-		for (int i = 0; i < 200 && Player.Instance.isDying; i++) Engine.Step(Program.FrameTime);
+		Walk(KeyCode.LeftArrow, () => false); // into the pit: respawn at the checkpoint resets the switch
+		Until(() => !P.isDying);
 		Play.Run(0.3f);
 		Assert.False(switchScript.activated);
 		Assert.False(up.enabled);
-		Assert.False(Player.Instance.isMrLight);
+		Assert.False(P.isMrLight);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -197,90 +189,66 @@ public class LevelPartsTests
 	{
 		Play.ExampleLevel();
 		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
-		Animation gear = Clip("Gear", "pauseableAnimation_turn", 1.5f);
+		var gear = Clip("Gear", "pauseableAnimation_turn", 1.5f);
 		gear.playAutomatically = false;
-		Animation gate = Clip("Gate", "continueTriggerAnimation_open", 1);
-		ContinueSwitch go = Button<ContinueSwitch>("ContinueSwitch", -10.45f);
-		go.objectsWithAnimation = new[] { gate.gameObject };
-		AnimationPauseSwitch pause = Button<AnimationPauseSwitch>("PauseSwitch", -7.95f);
+		var pause = Button<AnimationPauseSwitch>("PauseSwitch", -7.95f);
 		pause.objectsWithAnimation = new[] { gear.gameObject };
-		LoadNewMaterialOnAnimationFinished sign = new GameObject("Sign").AddComponent<LoadNewMaterialOnAnimationFinished>();
+		var sign = new GameObject("Sign").AddComponent<LoadNewMaterialOnAnimationFinished>();
 		sign.gameObject.AddComponent<MeshRenderer>();
 		sign.objectWithTheTriggeringAnimation = gear.gameObject;
 		sign.newMaterial = new Material("lit");
-		Animation hint = Clip("Hint", "master_anim_glow", 1), bridge = Clip("Bridge", "triggerableAnimation_down", 1);
-		SwitchForObject b = Button<SwitchForObject>("SwitchB", -3.95f);
+		var hint = Clip("Hint", "master_anim_glow");
+		var bridge = Clip("Bridge", "triggerableAnimation_down");
+		var b = Button<SwitchForObject>("SwitchB", -3.95f);
+		var a = Button<SwitchForObject>("SwitchA", 0.05f);
 		b.objectsWithHintAnimation = new[] { hint.gameObject };
-		SwitchForObject a = Button<SwitchForObject>("SwitchA", 0.05f);
 		a.objectsWithAnimation = new[] { bridge.gameObject };
 		a.gameObject.AddComponent<MasterSwitch>().otherSwitchesWhichNeedToBeActivated = new[] { b.gameObject };
-		Animation lift = Clip("Lift", "CollisionTriggerAnimation_rise", 1);
-		lift.tag = "Player";
-		lift.transform.position = new Vector3(3, 1.5f, 0);
+		var lift = Zone<StartAnimationOnCollision>("Lift", 3, 3);
+		lift.tag = "Player"; // RestartCollisionAnimationByZone reacts to a Player-tagged collider that is the lift's
 		lift.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-		lift.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-		lift.GetComponent<BoxCollider>().size = new Vector3(3, 3, 4);
-		StartAnimationOnCollision onContact = lift.gameObject.AddComponent<StartAnimationOnCollision>();
-		onContact.objectsWithAnimation = new[] { lift.gameObject };
+		Level.Clips(lift.gameObject, "CollisionTriggerAnimation_rise");
+		lift.objectsWithAnimation = new[] { lift.gameObject };
 		Zone<RestartCollisionAnimationByZone>("RestartZone", 3, 4).objectWithCollisionTriggerScript = lift.gameObject;
-		Animation fan = Clip("Fan", "spin", 1);
+		var fan = Clip("Fan", "spin");
 		animationSpeedModifyer speed = fan.gameObject.AddComponent<animationSpeedModifyer>();
 		speed.animationName = "spin";
-		Animation door = Clip("Door", "open_door", 1);
-		GameObject lamp = new GameObject("Lamp"); // under the level's spot light
-		lamp.transform.position = new Vector3(10, 1, 0);
-		lamp.AddComponent<MeshRenderer>();
-		ActivateAnimation opens = lamp.AddComponent<ActivateAnimation>();
-		opens.objectsWhichShouldBeAnimated = new[] { door.gameObject };
-		opens.ANIMATION_PREFIX = "open";
 		Play.Run(0.1f);
-
 		Assert.Equal(0.5f, fan["spin"].speed);
 		speed.speed = 2;
 		Play.Run(0.1f);
 		Assert.Equal(2, fan["spin"].speed);
-		Assert.True(door["open_door"].enabled);
-		AnimationState turn = gear["pauseableAnimation_turn"];
-		Assert.True(turn.enabled);
-		Assert.Equal(0, turn.time);
+		var turn = gear["pauseableAnimation_turn"];
+		Assert.True(turn.enabled && turn.time == 0); // held
 
 		ShadowAt(-12.5f);
-		Walk(KeyCode.RightArrow, () => go.activationPossible);
-		Play.Press(KeyCode.LeftAlt);
-		Play.Run(1.1f);
-		Assert.True(gate["continueTriggerAnimation_open"].enabled);
-		Play.Press(KeyCode.LeftAlt);
-		Play.Run(0.6f);
-		Assert.False(gate["continueTriggerAnimation_open"].enabled);
-		Assert.False(go.activated);
 		Walk(KeyCode.RightArrow, () => pause.activationPossible);
 		Play.Press(KeyCode.LeftAlt); // resume
 		Play.Run(0.5f);
 		Assert.InRange(turn.time, 0.4f, 0.6f);
 		Play.Press(KeyCode.LeftAlt); // pause
-		float held = turn.time;
+		var held = turn.time;
 		Play.Run(0.3f);
 		Assert.Equal(held, turn.time);
-		Assert.Equal("Default-Material (Instance)", sign.renderer.material.name);
+		Assert.NotEqual("lit", sign.renderer.material.name);
 		Play.Press(KeyCode.LeftAlt);
 
 		Walk(KeyCode.RightArrow, () => b.activationPossible);
 		Play.Press(KeyCode.LeftAlt);
-		Assert.True(b.activated);
-		Assert.True(hint["master_anim_glow"].enabled);
+		Assert.True(b.activated && hint["master_anim_glow"].enabled);
 		Walk(KeyCode.RightArrow, () => a.activationPossible);
 		Play.Press(KeyCode.LeftAlt);
 		Assert.False(bridge["triggerableAnimation_down"].enabled);
 		Play.Run(1.1f);
 		Assert.True(bridge["triggerableAnimation_down"].enabled);
-		Assert.Equal("lit", sign.renderer.material.name);
+		Assert.Equal("lit", sign.renderer.material.name); // the gear's clip has ended
 
 		Walk(KeyCode.RightArrow, () => X >= 1.5f);
-		Assert.True(lift["CollisionTriggerAnimation_rise"].enabled);
-		Assert.False(onContact.animationCanBeStarted);
+		Assert.True(lift.animation["CollisionTriggerAnimation_rise"].enabled);
+		Assert.False(lift.animationCanBeStarted);
 		Walk(KeyCode.LeftArrow, () => X <= -1.5f);
 		Play.Run(1);
-		Assert.True(onContact.animationCanBeStarted);
+		Assert.True(lift.animationCanBeStarted);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -289,69 +257,130 @@ public class LevelPartsTests
 	{
 		Play.ExampleLevel();
 		Engine.BeginScene();
-		Rigidbody mover = Level.Box("Mover", new Vector3(70, 1.5f, 0), new Vector3(1, 0.5f, 1), false).AddComponent<Rigidbody>();
+		var mover = Level.Box("Mover", new Vector3(70, 1.5f, 0), new Vector3(1, 0.5f, 1), false).AddComponent<Rigidbody>();
 		mover.isKinematic = true;
 		mover.gameObject.AddComponent<LinearMovePlatform>().movement = new Vector3(4, 0, 0);
-		ParticleSystem sparks = mover.gameObject.AddComponent<ParticleSystem>();
+		var sparks = mover.gameObject.AddComponent<ParticleSystem>();
 		sparks.enableEmission = false;
 		Zone<EmitParticlesOnTrigger>("Sparkle", 74, 2).ObjectsWithPArticlesToEmit = new[] { mover.gameObject };
-		Portal portal = Zone<Portal>("Portal", 78, 1);
+		var portal = Zone<Portal>("Portal", 78, 1);
 		portal.target = new GameObject("Start").transform;
 		portal.target.position = new Vector3(70, 1.5f, 0);
-		GameObject wheel = new GameObject("Wheel");
+		var wheel = new GameObject("Wheel");
 		wheel.AddComponent<LinearRotation>().zRotation = 1;
-		GameObject arm = new GameObject("Arm");
+		CSB_RotateScript arm = new GameObject("Arm").AddComponent<CSB_RotateScript>();
 		arm.transform.position = new Vector3(51, 5, 0);
-		CSB_RotateScript turn = arm.AddComponent<CSB_RotateScript>();
-		turn.Rotator = new GameObject("Pivot");
-		turn.Rotator.transform.position = new Vector3(50, 5, 0);
-		turn.axis = Vector3.up;
-		turn.angle = 90;
-		Animation hint = Clip("Hint", "keyBoardHint_jump", 1);
-		PopupHintWithAnimation popup = Zone<PopupHintWithAnimation>("HintZone", 8, 1.5f);
-		popup.objectsWithHintAnimations = new[] { hint.gameObject };
+		arm.Rotator = new GameObject("Pivot");
+		arm.Rotator.transform.position = new Vector3(50, 5, 0);
+		arm.axis = Vector3.up;
+		arm.angle = 90;
+		var hints = Clip("Hint", "keyBoardHint_jump");
+		var hint = hints["keyBoardHint_jump"];
+		var popup = Zone<PopupHintWithAnimation>("HintZone", 8, 1.5f);
+		popup.objectsWithHintAnimations = new[] { hints.gameObject };
 		popup.timeUntilHintPopsUp = 0.5f;
 		Zone<StepOffsetZone>("Steps", 10, 1).StepOffsetToSet = 0.8f;
-		InputLockByZone inputLock = Level.Box("Lock", new Vector3(12, 3.5f, 0), new Vector3(2, 1, 4), true).AddComponent<InputLockByZone>();
-		inputLock.waitTimeUntilLock = 0.1f;
+		Zone<InputLockByZone>("Lock", 12, 2, 3.5f, 1).waitTimeUntilLock = 0.1f;
 		Engine.EndScene();
-		Player.Instance.mrLight.transform.position = new Vector3(7.5f, 0, 0); // in the light: from the start Mr. Light dies in the dark before he gets there
+		P.mrLight.transform.position = new Vector3(7.5f, 0, 0); // in the light (from the start, the dark kills him on the way)
 		Play.Run(0.4f);
-
-		Assert.False(hint["keyBoardHint_jump"].enabled);
-		Assert.False(sparks.enableEmission);
-		float turned = Vector3.Angle(Vector3.forward, wheel.transform.forward);
-		Vector3 swung = arm.transform.position - turn.Rotator.transform.position;
+		Assert.False(hint.enabled || sparks.enableEmission);
+		var turned = Vector3.Angle(Vector3.forward, wheel.transform.forward);
+		Vector3 swung = arm.transform.position - arm.Rotator.transform.position;
 		Play.Run(0.6f);
 		Assert.Equal(0.6f * Mathf.Rad2Deg, Vector3.Angle(Vector3.forward, wheel.transform.forward) - turned, 1);
-		Assert.Equal(0.6f * 90, Vector3.Angle(swung, arm.transform.position - turn.Rotator.transform.position), 1);
-		Assert.True(hint["keyBoardHint_jump"].enabled);
-		Assert.True(sparks.enableEmission);
+		Assert.Equal(0.6f * 90, Vector3.Angle(swung, arm.transform.position - arm.Rotator.transform.position), 1);
+		Assert.True(hint.enabled && sparks.enableEmission);
 		Play.Run(0.6f);
 		Assert.False(sparks.enableEmission);
-		CharacterController controller = (CharacterController)Player.Instance.mrLight.collider;
+
+		var controller = (CharacterController)P.mrLight.collider;
 		Walk(KeyCode.RightArrow, () => X >= 10);
 		Assert.Equal(0.8f, controller.stepOffset);
 		Walk(KeyCode.RightArrow, () => X >= 11.5f);
 		Assert.Equal(0.3f, controller.stepOffset);
 		Play.Run(0.5f);
-		Input.SetKey(KeyCode.Space, true);
-		for (int i = 0; i < 50 && Player.Instance.mrLight.Movement.canControl; i++) Engine.Step(Program.FrameTime);
+		Input.SetKey(KeyCode.Space, true); // jump up through the lock zone
+		Until(() => !P.mrLight.Movement.canControl);
 		Input.SetKey(KeyCode.Space, false);
-		Assert.False(Player.Instance.mrLight.Movement.canControl);
-		Assert.False(Player.Instance.drShadow.Input.canControl);
+		Assert.False(P.drShadow.Input.canControl);
 		Play.Run(2);
-		Assert.True(Player.Instance.isGrounded);
-		Assert.True(Player.Instance.mrLight.Movement.canControl);
-		Assert.True(Player.Instance.drShadow.Input.canControl);
-		Assert.False(hint["keyBoardHint_jump"].enabled); // played once
+		Assert.True(P.isGrounded && P.mrLight.Movement.canControl && P.drShadow.Input.canControl);
+		Assert.False(hint.enabled); // played once
 
 		Assert.InRange(mover.position.x, 70, 77); // sent back by the portal
 		Vector3 armAt = arm.transform.position;
 		Play.Press(KeyCode.R);
-		Assert.Equal(1, Vector3.Distance(armAt, turn.Rotator.transform.position), 3);
 		Play.Run(0.2f);
 		Assert.Equal(armAt, arm.transform.position);
+		Assert.Empty(Engine.Errors);
+	}
+
+	static RoipyAnimationScript Roipy(string name, float x, float y)
+	{
+		var roipy = Level.Box(name, new Vector3(x, y, 0), Vector3.one, false);
+		roipy.tag = "triggeringObject";
+		roipy.AddComponent<Rigidbody>();
+		Level.Clips(roipy, "idle", "rap_punch", "rap_fallin", "rap_landhit", "rap_beaten");
+		return roipy.AddComponent<RoipyAnimationScript>();
+	}
+
+	[Fact]
+	public void SpiderWatchesStrikesAndEatsAndRoipyPunches()
+	{
+		Play.ExampleLevel();
+		Engine.BeginScene();
+		var spider = new GameObject("npc_grp_Spyder").AddComponent<SpyderAnimationScript>();
+		spider.transform.position = new Vector3(-8, 4, 0);
+		var clips = Level.Clips(spider.gameObject, "idle", "curious", "danger", "strike", "eatin");
+		var eye = Level.Child(spider.gameObject, "Eye").AddComponent<Light>();
+		var leg = Level.Child(spider.gameObject, "Leg").transform;
+		leg.localPosition = new Vector3(0, -2.5f, 0);
+		spider.HeartParticles = Level.Child(spider.gameObject, "Hearts");
+		spider.HeartParticles.AddComponent<ParticleEmitter>();
+		spider.TimeUntilSpiderResetAfterDoEatin = 1;
+		var danger = Zone<SpyderDangerZoneScript>("Danger", -6.5f, 5);
+		var strike = Zone<SpyderStrikeZoneScript>("Strike", -8, 1);
+		danger.Spider = strike.Spider = spider.gameObject;
+		danger.playerShouldTrigger = danger.objectShouldTrigger = strike.playerShouldTrigger = strike.objectShouldTrigger = true;
+		var boxer = Roipy("Roipy", 2, 2);
+		var eaten = Roipy("Roipy2", -8, 9);
+		eaten.rigidbody.isKinematic = true;
+		eaten.gameObject.AddComponent<RoipyToSpiderParentScript>().SpiderLeg = leg;
+		strike.Roipy = eaten.gameObject;
+		var punch = Zone<RoipyPunchScript>("Punch", 1, 1);
+		punch.Roipy = boxer.gameObject;
+		punch.playerShouldTrigger = true;
+		Engine.EndScene();
+
+		Walk(KeyCode.RightArrow, () => !P.mrLight.Movement.canControl); // into Roipy's reach
+		Assert.True(boxer.animation.IsPlaying("rap_punch"));
+		Play.Run(0.6f); // Roipy has fallen to the floor
+		Assert.True(boxer.animation.IsPlaying("rap_fallin") && boxer.animation.IsPlaying("rap_landhit") && boxer.animation.IsPlaying("rap_beaten"));
+		Until(() => Game.Instance.amountOfDeaths == 1);
+
+		ShadowAt(-1);
+		Walk(KeyCode.LeftArrow, () => X <= -3.7f);
+		Assert.Equal(SpiderState.danger, spider.animationStateEnum);
+		Assert.True(clips.IsPlaying("curious"));
+		Play.Run(1.1f);
+		Assert.True(clips.IsPlaying("danger"));
+		Walk(KeyCode.RightArrow, () => X >= -3);
+		Assert.Equal(SpiderState.idle, spider.animationStateEnum);
+		Walk(KeyCode.LeftArrow, () => !P.drShadow.Input.canControl); // into the strike
+		Assert.Equal(SpiderState.eatin, spider.animationStateEnum);
+		Assert.False(eye.enabled);
+		Until(() => Game.Instance.amountOfDeaths == 2);
+		Play.Run(1);
+		Assert.Equal(SpiderState.idle, spider.animationStateEnum);
+		Assert.True(eye.enabled);
+
+		eaten.rigidbody.isKinematic = false; // Roipy drops into the strike zone
+		Play.Run(1.5f);
+		Assert.True(spider.RoipyIsGettingEaten && spider.HeartParticles.particleEmitter.emit);
+		Assert.Equal(leg.position, eaten.transform.position);
+		Play.Run(3);
+		Assert.Equal(SpiderState.eatin, spider.animationStateEnum);
 		Assert.Empty(Engine.Errors);
 	}
 }

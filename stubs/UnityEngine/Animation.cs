@@ -100,7 +100,8 @@ namespace UnityEngine
 		{
 			AnimationState s = this[name];
 			if (s == null) return null;
-			if (queue == QueueMode.PlayNow || !isPlaying) { Play(name); return s; }
+			// the queue waits for the states on the clip's layer (see Tick): none playing there, it starts now
+			if (queue == QueueMode.PlayNow || !states.Any(o => o.enabled && o.layer == s.layer)) { Play(name); return s; }
 			AnimationState q = new AnimationState { owner = this, name = s.name, clip = s.clip, wrapMode = s.wrapMode, layer = s.layer, speed = s.speed, queued = true };
 			states.Add(q);
 			return q;
