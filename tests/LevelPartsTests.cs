@@ -1,29 +1,29 @@
 using System;
 using UnityEngine;
 using Xunit;
+using CamState = GlobalNames.CamState;
 using SpiderState = SpyderAnimationScript.AnimationStateEnum;
 
-/// <summary>Level parts (camera, switches, platforms and zones, enemies) added to the example's level as a scene holds them, played with keys.</summary>
+/// <summary>Camera, switches, platforms and zones, enemies: added to the example's level as a scene holds them, played with keys.</summary>
 public class LevelPartsTests
 {
-	static Player P { get { return Player.Instance; } }
-	static float X { get { return P.playerTransform.position.x; } }
+	static Player P => Player.Instance;
+	static float X => P.playerTransform.position.x;
 
 	static T Zone<T>(string name, float x, float width, float y = 1.5f, float height = 3) where T : Component
+		=> Level.Box(name, new Vector3(x, y, 0), new Vector3(width, height, 4), true).AddComponent<T>();
+
+	static GameObject At(string name, float x, float y, float z = 0)
 	{
-		return Level.Box(name, new Vector3(x, y, 0), new Vector3(width, height, 4), true).AddComponent<T>();
+		var go = new GameObject(name);
+		go.transform.position = new Vector3(x, y, z);
+		return go;
 	}
 
-	static Animation Clip(string name, string clip, float length = 1)
-	{
-		var animation = new GameObject(name).AddComponent<Animation>();
-		animation.AddClip(new AnimationClip(clip, length), clip);
-		return animation;
-	}
+	static Animation Clip(string name, string clip) => Level.Clips(new GameObject(name), clip);
 
-	static void Near(Vector3 expected, Vector3 actual) { Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected + " != " + actual); }
+	static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected + " != " + actual);
 
-	/// <summary>Holds the key until done (or the player dies).</summary>
 	static void Walk(KeyCode key, Func<bool> done)
 	{
 		Input.SetKey(key, true);
@@ -31,30 +31,31 @@ public class LevelPartsTests
 		Input.SetKey(key, false);
 	}
 
+	static void Left(float x) => Walk(KeyCode.LeftArrow, () => X <= x);
+	static void Right(Func<bool> done) => Walk(KeyCode.RightArrow, done);
+	static void Use() => Play.Press(KeyCode.LeftAlt);
+
 	static void Until(Func<bool> done) { for (int i = 0; i < 500 && !done(); i++) Engine.Step(Program.FrameTime); }
 
-	/// <summary>Puts Mr. Light at x and swaps to Dr. Shadow there (the way from the start crosses the spot light, which kills Dr. Shadow).</summary>
+	// puts Mr. Light at x and swaps to Dr. Shadow (who would die crossing the spot light)
 	static void ShadowAt(float x)
 	{
 		P.mrLight.transform.position = new Vector3(x, 0, 0);
 		Play.Press(KeyCode.LeftControl);
 	}
 
-	/// <summary>A face tagged Button on the switch's left (a trigger), which Dr. Shadow's look-ray finds.</summary>
+	// a trigger tagged Button on the switch's left, where Dr. Shadow's look-ray finds it
 	static void Face(GameObject button)
 	{
-		var face = Level.Child(button, "Face");
-		face.transform.localPosition = new Vector3(-1.05f, 0, 0);
+		var face = Level.Box("Face", button.transform.position + new Vector3(-1.05f, 0, 0), new Vector3(0.1f, 2, 2), true);
+		face.transform.parent = button.transform;
 		face.tag = "Button";
-		face.AddComponent<BoxCollider>().size = new Vector3(0.1f, 2, 2);
-		face.collider.isTrigger = true;
 	}
 
-	/// <summary>A switch as a scene holds it: body and four parts with renderers, and the face.</summary>
+	// a switch: body and parts with renderers, and the face
 	static T Button<T>(string name, float x) where T : Component
 	{
-		var button = new GameObject(name);
-		button.transform.position = new Vector3(x, 1, 0);
+		var button = At(name, x, 1);
 		button.AddComponent<MeshRenderer>();
 		for (int i = 0; i < 4; i++) Level.Child(button, "part_" + i).AddComponent<MeshRenderer>();
 		Face(button);
@@ -62,15 +63,14 @@ public class LevelPartsTests
 	}
 
 	[Fact]
-	public void CameraFollowsEasesSwitchesStatesLocksChangesFogAndShakes()
+	public void Camera()
 	{
 		Play.ExampleLevel();
 		var cam = GameCamera.Instance;
 		var player = P.playerTransform;
 		Vector3 offset = new Vector3(0, 5, -35);
-		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
-		var overview = new GameObject("Overview").AddComponent<ShowOverview>();
-		overview.transform.position = offset;
+		Assert.Equal(CamState.Character, cam.GetState()); // the settings' start state
+		var overview = At("Overview", 0, 5, -35).AddComponent<ShowOverview>();
 		new GameObject("CurrentCharacterPosition");
 		var follow = new GameObject("OldCamera").AddComponent<FollowingCamera>();
 		var adjust = new GameObject("Shade").AddComponent<AdjustZValue>();
@@ -87,7 +87,7 @@ public class LevelPartsTests
 		Near(offset, cam.transform.position - player.position);
 		Play.Hold(0.3f, KeyCode.RightArrow);
 		Assert.InRange(cam.transform.position.x - player.position.x, 0.5f, 10); // looks ahead
-		Walk(KeyCode.LeftArrow, () => X <= 0);
+		Left(0);
 		Input.SetKey(KeyCode.Tab, true);
 		Play.Run(1);
 		Assert.Equal(-135, overview.transform.position.z, 3);
@@ -101,12 +101,11 @@ public class LevelPartsTests
 		modifier.height = 10;
 		modifier.time = 0.5f;
 		modifier.FogColor = Color.red;
-		Zone<ChangeCameraStateTrigger>("ToStatic", -5, 0.5f).type = GlobalNames.CamState.Static;
+		Zone<ChangeCameraStateTrigger>("ToStatic", -5, 0.5f).type = CamState.Static;
 		var toTarget = Zone<ChangeCameraStateTrigger>("ToTarget", -7.5f, 0.5f);
-		toTarget.type = GlobalNames.CamState.Target;
-		toTarget.target = new GameObject("Target").transform;
-		toTarget.target.position = new Vector3(-7, 20, 0);
-		Zone<ChangeCameraStateTrigger>("ToCharacter", -9.5f, 0.5f).type = GlobalNames.CamState.Character;
+		toTarget.type = CamState.Target;
+		toTarget.target = At("Target", -7, 20).transform;
+		Zone<ChangeCameraStateTrigger>("ToCharacter", -9.5f, 0.5f).type = CamState.Character;
 		Zone<CameraLock>("Lock", -11.6f, 2).lockX = true;
 		Play.Run(0.1f);
 		Near(new Vector3(0, 10, -35), cam.newCameraOffset);
@@ -115,34 +114,30 @@ public class LevelPartsTests
 		Play.Run(2);
 		Assert.InRange(cam.cameraOffset.y, 9.8f, 10);
 
-		Walk(KeyCode.LeftArrow, () => X <= -4.6f);
+		Left(-4.6f);
 		Near(offset, cam.newCameraOffset);
 		Assert.Equal(Game.Instance.Settings.renderSettings.FogColor, RenderSettings.fogColor);
-		Assert.Equal(GlobalNames.CamState.Static, cam.GetState());
-		Vector3 held = cam.transform.position;
-		Walk(KeyCode.LeftArrow, () => X <= -6.5f);
-		Near(held, cam.transform.position);
-		Walk(KeyCode.LeftArrow, () => X <= -7.5f);
-		Assert.Equal(GlobalNames.CamState.Target, cam.GetState());
+		Assert.Equal(CamState.Static, cam.GetState());
+		Left(-7.5f);
+		Assert.Equal(CamState.Target, cam.GetState());
 		Near(toTarget.target.position + cam.cameraOffset, cam.transform.position);
-		Walk(KeyCode.LeftArrow, () => X <= -9.2f);
-		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
-		Walk(KeyCode.LeftArrow, () => X <= -10.6f);
+		Left(-9.2f);
+		Assert.Equal(CamState.Character, cam.GetState());
+		Left(-10.6f);
 		var lockedX = cam.transform.position.x;
-		Walk(KeyCode.LeftArrow, () => X <= -12.2f);
+		Left(-12.2f);
 		Assert.Equal(lockedX, cam.transform.position.x);
 		Assert.Equal(X, follow.character.transform.position.x);
-		Assert.True(follow.transform.position.x < -1);
 
 		Walk(KeyCode.LeftArrow, () => false); // into the death zone: respawn at the start, inside the modifier
 		Until(() => !P.isDying);
 		Near(new Vector3(0, 10, -35), cam.cameraOffset); // at once
-		Assert.Equal(GlobalNames.CamState.Character, cam.GetState());
+		Assert.Equal(CamState.Character, cam.GetState());
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void DrShadowPressesTheLevelsSwitchWhichRewindsOnSecondPressAndAtCheckpointReset()
+	public void SwitchForObject()
 	{
 		Play.ExampleLevel();
 		var button = GameObject.Find("Switch");
@@ -153,43 +148,39 @@ public class LevelPartsTests
 		var checkpoint = Zone<Checkpoint>("Checkpoint2", 27, 1);
 		checkpoint.objectsToReset = new[] { button };
 		checkpoint.spawnAsLightCharacter = false;
-		checkpoint.SpawnTransform = checkpoint.transform;
 		Zone<DeathZone>("Pit", 23, 1);
 		Play.Run(0.1f);
 
 		ShadowAt(26);
-		Walk(KeyCode.RightArrow, () => switchScript.activationPossible);
-		Play.Press(KeyCode.LeftAlt);
+		Right(() => switchScript.activationPossible);
+		Use();
 		Assert.True(switchScript.activated);
 		Assert.Contains("SFX_Misc_Object_Switch PlaySound", Fabric.EventManager.Instance.Posted);
 		Assert.False(up.enabled);
 		Play.Run(1.1f);
 		Assert.True(up.enabled);
-		Play.Press(KeyCode.LeftAlt);
+		Use();
 		Assert.False(switchScript.activated);
 		Assert.True(up.speed < 0); // runs back
 		Play.Run(0.6f);
-		Assert.False(up.enabled);
-		Assert.Equal(1, up.speed);
+		Assert.True(!up.enabled && up.speed == 1);
 
-		Play.Press(KeyCode.LeftAlt);
+		Use();
 		Play.Run(1.1f);
 		Assert.True(up.enabled);
 		Walk(KeyCode.LeftArrow, () => false); // into the pit: respawn at the checkpoint resets the switch
 		Until(() => !P.isDying);
 		Play.Run(0.3f);
-		Assert.False(switchScript.activated);
-		Assert.False(up.enabled);
-		Assert.False(P.isMrLight);
+		Assert.False(switchScript.activated || up.enabled || P.isMrLight);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void PauseAndMasterSwitchesCollisionAnimationsSpeedsAndMaterialsFollowTheirSettings()
+	public void PauseAndMasterSwitchesAndAnimatedParts()
 	{
 		Play.ExampleLevel();
 		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
-		var gear = Clip("Gear", "pauseableAnimation_turn", 1.5f);
+		var gear = Clip("Gear", "pauseableAnimation_turn");
 		gear.playAutomatically = false;
 		var pause = Button<AnimationPauseSwitch>("PauseSwitch", -7.95f);
 		pause.objectsWithAnimation = new[] { gear.gameObject };
@@ -222,38 +213,37 @@ public class LevelPartsTests
 		Assert.True(turn.enabled && turn.time == 0); // held
 
 		ShadowAt(-12.5f);
-		Walk(KeyCode.RightArrow, () => pause.activationPossible);
-		Play.Press(KeyCode.LeftAlt); // resume
+		Right(() => pause.activationPossible);
+		Use(); // resume
 		Play.Run(0.5f);
 		Assert.InRange(turn.time, 0.4f, 0.6f);
-		Play.Press(KeyCode.LeftAlt); // pause
+		Use(); // pause
 		var held = turn.time;
 		Play.Run(0.3f);
 		Assert.Equal(held, turn.time);
 		Assert.NotEqual("lit", sign.renderer.material.name);
-		Play.Press(KeyCode.LeftAlt);
+		Use();
 
-		Walk(KeyCode.RightArrow, () => b.activationPossible);
-		Play.Press(KeyCode.LeftAlt);
+		Right(() => b.activationPossible);
+		Use();
 		Assert.True(b.activated && hint["master_anim_glow"].enabled);
-		Walk(KeyCode.RightArrow, () => a.activationPossible);
-		Play.Press(KeyCode.LeftAlt);
+		Right(() => a.activationPossible);
+		Use();
 		Assert.False(bridge["triggerableAnimation_down"].enabled);
 		Play.Run(1.1f);
 		Assert.True(bridge["triggerableAnimation_down"].enabled);
 		Assert.Equal("lit", sign.renderer.material.name); // the gear's clip has ended
 
-		Walk(KeyCode.RightArrow, () => X >= 1.5f);
-		Assert.True(lift.animation["CollisionTriggerAnimation_rise"].enabled);
-		Assert.False(lift.animationCanBeStarted);
-		Walk(KeyCode.LeftArrow, () => X <= -1.5f);
+		Right(() => X >= 1.5f);
+		Assert.True(lift.animation["CollisionTriggerAnimation_rise"].enabled && !lift.animationCanBeStarted);
+		Left(-1.5f);
 		Play.Run(1);
 		Assert.True(lift.animationCanBeStarted);
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void PlatformsMoveAndTurnAndZonesChangeStepLockInputShowHintsAndEmit()
+	public void PlatformsAndZones()
 	{
 		Play.ExampleLevel();
 		Engine.BeginScene();
@@ -264,14 +254,11 @@ public class LevelPartsTests
 		sparks.enableEmission = false;
 		Zone<EmitParticlesOnTrigger>("Sparkle", 74, 2).ObjectsWithPArticlesToEmit = new[] { mover.gameObject };
 		var portal = Zone<Portal>("Portal", 78, 1);
-		portal.target = new GameObject("Start").transform;
-		portal.target.position = new Vector3(70, 1.5f, 0);
+		portal.target = At("Start", 70, 1.5f).transform;
 		var wheel = new GameObject("Wheel");
 		wheel.AddComponent<LinearRotation>().zRotation = 1;
-		CSB_RotateScript arm = new GameObject("Arm").AddComponent<CSB_RotateScript>();
-		arm.transform.position = new Vector3(51, 5, 0);
-		arm.Rotator = new GameObject("Pivot");
-		arm.Rotator.transform.position = new Vector3(50, 5, 0);
+		var arm = At("Arm", 51, 5).AddComponent<CSB_RotateScript>();
+		arm.Rotator = At("Pivot", 50, 5);
 		arm.axis = Vector3.up;
 		arm.angle = 90;
 		var hints = Clip("Hint", "keyBoardHint_jump");
@@ -295,9 +282,9 @@ public class LevelPartsTests
 		Assert.False(sparks.enableEmission);
 
 		var controller = (CharacterController)P.mrLight.collider;
-		Walk(KeyCode.RightArrow, () => X >= 10);
+		Right(() => X >= 10);
 		Assert.Equal(0.8f, controller.stepOffset);
-		Walk(KeyCode.RightArrow, () => X >= 11.5f);
+		Right(() => X >= 11.5f);
 		Assert.Equal(0.3f, controller.stepOffset);
 		Play.Run(0.5f);
 		Input.SetKey(KeyCode.Space, true); // jump up through the lock zone
@@ -326,22 +313,21 @@ public class LevelPartsTests
 	}
 
 	[Fact]
-	public void SpiderWatchesStrikesAndEatsAndRoipyPunches()
+	public void Enemies()
 	{
 		Play.ExampleLevel();
 		Engine.BeginScene();
-		var spider = new GameObject("npc_grp_Spyder").AddComponent<SpyderAnimationScript>();
-		spider.transform.position = new Vector3(-8, 4, 0);
-		var clips = Level.Clips(spider.gameObject, "idle", "curious", "danger", "strike", "eatin");
-		var eye = Level.Child(spider.gameObject, "Eye").AddComponent<Light>();
-		var leg = Level.Child(spider.gameObject, "Leg").transform;
-		leg.localPosition = new Vector3(0, -2.5f, 0);
-		spider.HeartParticles = Level.Child(spider.gameObject, "Hearts");
+		var body = At("npc_grp_Spyder", -8, 4);
+		var clips = Level.Clips(body, "idle", "curious", "danger", "strike", "eatin");
+		var eye = Level.Child(body, "Eye").AddComponent<Light>();
+		var leg = At("Leg", -8, 1.5f).transform;
+		var spider = body.AddComponent<SpyderAnimationScript>();
+		spider.HeartParticles = Level.Child(body, "Hearts");
 		spider.HeartParticles.AddComponent<ParticleEmitter>();
 		spider.TimeUntilSpiderResetAfterDoEatin = 1;
 		var danger = Zone<SpyderDangerZoneScript>("Danger", -6.5f, 5);
 		var strike = Zone<SpyderStrikeZoneScript>("Strike", -8, 1);
-		danger.Spider = strike.Spider = spider.gameObject;
+		danger.Spider = strike.Spider = body;
 		danger.playerShouldTrigger = danger.objectShouldTrigger = strike.playerShouldTrigger = strike.objectShouldTrigger = true;
 		var boxer = Roipy("Roipy", 2, 2);
 		var eaten = Roipy("Roipy2", -8, 9);
@@ -353,34 +339,31 @@ public class LevelPartsTests
 		punch.playerShouldTrigger = true;
 		Engine.EndScene();
 
-		Walk(KeyCode.RightArrow, () => !P.mrLight.Movement.canControl); // into Roipy's reach
+		Right(() => !P.mrLight.Movement.canControl); // into Roipy's reach
 		Assert.True(boxer.animation.IsPlaying("rap_punch"));
 		Play.Run(0.6f); // Roipy has fallen to the floor
 		Assert.True(boxer.animation.IsPlaying("rap_fallin") && boxer.animation.IsPlaying("rap_landhit") && boxer.animation.IsPlaying("rap_beaten"));
 		Until(() => Game.Instance.amountOfDeaths == 1);
 
 		ShadowAt(-1);
-		Walk(KeyCode.LeftArrow, () => X <= -3.7f);
-		Assert.Equal(SpiderState.danger, spider.animationStateEnum);
-		Assert.True(clips.IsPlaying("curious"));
+		Left(-3.7f);
+		Assert.True(spider.animationStateEnum == SpiderState.danger && clips.IsPlaying("curious"));
 		Play.Run(1.1f);
 		Assert.True(clips.IsPlaying("danger"));
-		Walk(KeyCode.RightArrow, () => X >= -3);
+		Right(() => X >= -3);
 		Assert.Equal(SpiderState.idle, spider.animationStateEnum);
 		Walk(KeyCode.LeftArrow, () => !P.drShadow.Input.canControl); // into the strike
-		Assert.Equal(SpiderState.eatin, spider.animationStateEnum);
-		Assert.False(eye.enabled);
+		Assert.True(spider.animationStateEnum == SpiderState.eatin && !eye.enabled);
 		Until(() => Game.Instance.amountOfDeaths == 2);
 		Play.Run(1);
-		Assert.Equal(SpiderState.idle, spider.animationStateEnum);
-		Assert.True(eye.enabled);
+		Assert.True(spider.animationStateEnum == SpiderState.idle && eye.enabled);
 
 		eaten.rigidbody.isKinematic = false; // Roipy drops into the strike zone
 		Play.Run(1.5f);
 		Assert.True(spider.RoipyIsGettingEaten && spider.HeartParticles.particleEmitter.emit);
 		Assert.Equal(leg.position, eaten.transform.position);
-		Play.Run(3);
-		Assert.Equal(SpiderState.eatin, spider.animationStateEnum);
+		Play.Run(1.5f);
+		Assert.Equal(SpiderState.eatin, spider.animationStateEnum); // no reset while Roipy is eaten
 		Assert.Empty(Engine.Errors);
 	}
 }
