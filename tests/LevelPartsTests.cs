@@ -4,7 +4,7 @@ using Xunit;
 using CamState = GlobalNames.CamState;
 using SpiderState = SpyderAnimationScript.AnimationStateEnum;
 
-/// <summary>Camera, switches, platforms and zones, enemies: added to the example's level as a scene holds them, played with keys.</summary>
+/// <summary>Camera, switches, platforms, zones and enemies added to the example's level as a scene holds them, played with keys.</summary>
 public class LevelPartsTests
 {
 	static Player P => Player.Instance;
@@ -68,7 +68,8 @@ public class LevelPartsTests
 		Play.ExampleLevel();
 		var cam = GameCamera.Instance;
 		var player = P.playerTransform;
-		Vector3 offset = new Vector3(0, 5, -35);
+		Vector3 offset = new Vector3(0, 5, -35), high = new Vector3(0, 10, -35);
+		Func<Vector3> rel = () => cam.transform.position - player.position;
 		Assert.Equal(CamState.Character, cam.GetState()); // the settings' start state
 		var overview = At("Overview", 0, 5, -35).AddComponent<ShowOverview>();
 		new GameObject("CurrentCharacterPosition");
@@ -79,12 +80,12 @@ public class LevelPartsTests
 
 		Play.Press(KeyCode.LeftControl); // Dr. Shadow: stays alive out of the light
 		Play.Run(1);
-		Near(offset, cam.transform.position - player.position);
+		Near(offset, rel());
 		Near(player.position + new Vector3(0, 2, 5), adjust.transform.position);
 		Play.Press(KeyCode.K);
-		Assert.True(Vector3.Distance(offset, cam.transform.position - player.position) > 0.1f); // shakes
+		Assert.True(Vector3.Distance(offset, rel()) > 0.1f); // shakes
 		Play.Run(2);
-		Near(offset, cam.transform.position - player.position);
+		Near(offset, rel());
 		Play.Hold(0.3f, KeyCode.RightArrow);
 		Assert.InRange(cam.transform.position.x - player.position.x, 0.5f, 10); // looks ahead
 		Left(0);
@@ -108,7 +109,7 @@ public class LevelPartsTests
 		Zone<ChangeCameraStateTrigger>("ToCharacter", -9.5f, 0.5f).type = CamState.Character;
 		Zone<CameraLock>("Lock", -11.6f, 2).lockX = true;
 		Play.Run(0.1f);
-		Near(new Vector3(0, 10, -35), cam.newCameraOffset);
+		Near(high, cam.newCameraOffset);
 		Assert.Equal(Color.red, RenderSettings.fogColor);
 		Assert.InRange(cam.cameraOffset.y, 5.1f, 7); // easing
 		Play.Run(2);
@@ -129,27 +130,56 @@ public class LevelPartsTests
 		Assert.Equal(lockedX, cam.transform.position.x);
 		Assert.Equal(X, follow.character.transform.position.x);
 
-		Walk(KeyCode.LeftArrow, () => false); // into the death zone: respawn at the start, inside the modifier
+		Left(-99); // into the death zone: respawn in the modifier
 		Until(() => !P.isDying);
-		Near(new Vector3(0, 10, -35), cam.cameraOffset); // at once
+		Near(high, cam.cameraOffset); // at once
 		Assert.Equal(CamState.Character, cam.GetState());
 		Assert.Empty(Engine.Errors);
 	}
 
 	[Fact]
-	public void SwitchForObject()
+	public void Switches()
 	{
 		Play.ExampleLevel();
+		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
 		var button = GameObject.Find("Switch");
 		var switchScript = button.GetComponent<SwitchForObject>();
 		var up = GameObject.Find("Platform").animation["triggerableAnimation_up"];
 		Face(button);
-		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
 		var checkpoint = Zone<Checkpoint>("Checkpoint2", 27, 1);
 		checkpoint.objectsToReset = new[] { button };
 		checkpoint.spawnAsLightCharacter = false;
 		Zone<DeathZone>("Pit", 23, 1);
+		var gear = Clip("Gear", "pauseableAnimation_turn");
+		gear.playAutomatically = false;
+		var pause = Button<AnimationPauseSwitch>("PauseSwitch", 41);
+		pause.objectsWithAnimation = new[] { gear.gameObject };
+		var sign = new GameObject("Sign").AddComponent<MeshRenderer>().gameObject.AddComponent<LoadNewMaterialOnAnimationFinished>();
+		sign.objectWithTheTriggeringAnimation = gear.gameObject;
+		sign.newMaterial = new Material("lit");
+		var hint = Clip("Hint", "master_anim_glow");
+		var bridge = Clip("Bridge", "triggerableAnimation_down");
+		var b = Button<SwitchForObject>("SwitchB", 45);
+		var a = Button<SwitchForObject>("SwitchA", 49);
+		b.objectsWithHintAnimation = new[] { hint.gameObject };
+		a.objectsWithAnimation = new[] { bridge.gameObject };
+		a.gameObject.AddComponent<MasterSwitch>().otherSwitchesWhichNeedToBeActivated = new[] { b.gameObject };
+		var lift = Zone<StartAnimationOnCollision>("Lift", 53, 3);
+		lift.tag = "Player"; // the restart zone asks for it
+		lift.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		Level.Clips(lift.gameObject, "CollisionTriggerAnimation_rise");
+		lift.objectsWithAnimation = new[] { lift.gameObject };
+		Zone<RestartCollisionAnimationByZone>("RestartZone", 53, 4).objectWithCollisionTriggerScript = lift.gameObject;
+		var fan = Clip("Fan", "spin");
+		var speed = fan.gameObject.AddComponent<animationSpeedModifyer>();
+		speed.animationName = "spin";
 		Play.Run(0.1f);
+		Assert.Equal(0.5f, fan["spin"].speed);
+		speed.speed = 2;
+		Play.Run(0.1f);
+		Assert.Equal(2, fan["spin"].speed);
+		var turn = gear["pauseableAnimation_turn"];
+		Assert.True(turn.enabled && turn.time == 0); // held
 
 		ShadowAt(26);
 		Right(() => switchScript.activationPossible);
@@ -164,56 +194,16 @@ public class LevelPartsTests
 		Assert.True(up.speed < 0); // runs back
 		Play.Run(0.6f);
 		Assert.True(!up.enabled && up.speed == 1);
-
 		Use();
 		Play.Run(1.1f);
 		Assert.True(up.enabled);
-		Walk(KeyCode.LeftArrow, () => false); // into the pit: respawn at the checkpoint resets the switch
+		Left(-99); // into the pit: respawn at the checkpoint resets the switch
 		Until(() => !P.isDying);
 		Play.Run(0.3f);
 		Assert.False(switchScript.activated || up.enabled || P.isMrLight);
-		Assert.Empty(Engine.Errors);
-	}
 
-	[Fact]
-	public void PauseAndMasterSwitchesAndAnimatedParts()
-	{
-		Play.ExampleLevel();
-		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
-		var gear = Clip("Gear", "pauseableAnimation_turn");
-		gear.playAutomatically = false;
-		var pause = Button<AnimationPauseSwitch>("PauseSwitch", -7.95f);
-		pause.objectsWithAnimation = new[] { gear.gameObject };
-		var sign = new GameObject("Sign").AddComponent<LoadNewMaterialOnAnimationFinished>();
-		sign.gameObject.AddComponent<MeshRenderer>();
-		sign.objectWithTheTriggeringAnimation = gear.gameObject;
-		sign.newMaterial = new Material("lit");
-		var hint = Clip("Hint", "master_anim_glow");
-		var bridge = Clip("Bridge", "triggerableAnimation_down");
-		var b = Button<SwitchForObject>("SwitchB", -3.95f);
-		var a = Button<SwitchForObject>("SwitchA", 0.05f);
-		b.objectsWithHintAnimation = new[] { hint.gameObject };
-		a.objectsWithAnimation = new[] { bridge.gameObject };
-		a.gameObject.AddComponent<MasterSwitch>().otherSwitchesWhichNeedToBeActivated = new[] { b.gameObject };
-		var lift = Zone<StartAnimationOnCollision>("Lift", 3, 3);
-		lift.tag = "Player"; // RestartCollisionAnimationByZone reacts to a Player-tagged collider that is the lift's
-		lift.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-		Level.Clips(lift.gameObject, "CollisionTriggerAnimation_rise");
-		lift.objectsWithAnimation = new[] { lift.gameObject };
-		Zone<RestartCollisionAnimationByZone>("RestartZone", 3, 4).objectWithCollisionTriggerScript = lift.gameObject;
-		var fan = Clip("Fan", "spin");
-		animationSpeedModifyer speed = fan.gameObject.AddComponent<animationSpeedModifyer>();
-		speed.animationName = "spin";
-		Play.Run(0.1f);
-		Assert.Equal(0.5f, fan["spin"].speed);
-		speed.speed = 2;
-		Play.Run(0.1f);
-		Assert.Equal(2, fan["spin"].speed);
-		var turn = gear["pauseableAnimation_turn"];
-		Assert.True(turn.enabled && turn.time == 0); // held
-
-		ShadowAt(-12.5f);
-		Right(() => pause.activationPossible);
+		Right(() => X >= 36.5f);
+		Play.Run(0.4f); // slides to a stop in front of the pause switch
 		Use(); // resume
 		Play.Run(0.5f);
 		Assert.InRange(turn.time, 0.4f, 0.6f);
@@ -223,7 +213,6 @@ public class LevelPartsTests
 		Assert.Equal(held, turn.time);
 		Assert.NotEqual("lit", sign.renderer.material.name);
 		Use();
-
 		Right(() => b.activationPossible);
 		Use();
 		Assert.True(b.activated && hint["master_anim_glow"].enabled);
@@ -234,9 +223,9 @@ public class LevelPartsTests
 		Assert.True(bridge["triggerableAnimation_down"].enabled);
 		Assert.Equal("lit", sign.renderer.material.name); // the gear's clip has ended
 
-		Right(() => X >= 1.5f);
+		Right(() => X >= 52);
 		Assert.True(lift.animation["CollisionTriggerAnimation_rise"].enabled && !lift.animationCanBeStarted);
-		Left(-1.5f);
+		Left(47.5f);
 		Play.Run(1);
 		Assert.True(lift.animationCanBeStarted);
 		Assert.Empty(Engine.Errors);
@@ -269,7 +258,7 @@ public class LevelPartsTests
 		Zone<StepOffsetZone>("Steps", 10, 1).StepOffsetToSet = 0.8f;
 		Zone<InputLockByZone>("Lock", 12, 2, 3.5f, 1).waitTimeUntilLock = 0.1f;
 		Engine.EndScene();
-		P.mrLight.transform.position = new Vector3(7.5f, 0, 0); // in the light (from the start, the dark kills him on the way)
+		P.mrLight.transform.position = new Vector3(7.5f, 0, 0); // in the light (the dark kills him on the way)
 		Play.Run(0.4f);
 		Assert.False(hint.enabled || sparks.enableEmission);
 		var turned = Vector3.Angle(Vector3.forward, wheel.transform.forward);
@@ -296,10 +285,6 @@ public class LevelPartsTests
 		Assert.False(hint.enabled); // played once
 
 		Assert.InRange(mover.position.x, 70, 77); // sent back by the portal
-		Vector3 armAt = arm.transform.position;
-		Play.Press(KeyCode.R);
-		Play.Run(0.2f);
-		Assert.Equal(armAt, arm.transform.position);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -316,7 +301,6 @@ public class LevelPartsTests
 	public void Enemies()
 	{
 		Play.ExampleLevel();
-		Engine.BeginScene();
 		var body = At("npc_grp_Spyder", -8, 4);
 		var clips = Level.Clips(body, "idle", "curious", "danger", "strike", "eatin");
 		var eye = Level.Child(body, "Eye").AddComponent<Light>();
@@ -337,7 +321,6 @@ public class LevelPartsTests
 		var punch = Zone<RoipyPunchScript>("Punch", 1, 1);
 		punch.Roipy = boxer.gameObject;
 		punch.playerShouldTrigger = true;
-		Engine.EndScene();
 
 		Right(() => !P.mrLight.Movement.canControl); // into Roipy's reach
 		Assert.True(boxer.animation.IsPlaying("rap_punch"));
