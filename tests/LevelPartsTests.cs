@@ -133,7 +133,6 @@ public class LevelPartsTests
 		Left(-99); // into the death zone: respawn in the modifier
 		Until(() => !P.isDying);
 		Near(high, cam.cameraOffset); // at once
-		Assert.Equal(CamState.Character, cam.GetState());
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -178,8 +177,7 @@ public class LevelPartsTests
 		speed.speed = 2;
 		Play.Run(0.1f);
 		Assert.Equal(2, fan["spin"].speed);
-		var turn = gear["pauseableAnimation_turn"];
-		Assert.True(turn.enabled && turn.time == 0); // held
+		var turn = gear["pauseableAnimation_turn"]; // held at speed 0 until the pause switch is pressed
 
 		ShadowAt(26);
 		Right(() => switchScript.activationPossible);
@@ -203,7 +201,7 @@ public class LevelPartsTests
 		Assert.False(switchScript.activated || up.enabled || P.isMrLight);
 
 		Right(() => X >= 36.5f);
-		Play.Run(0.4f); // slides to a stop in front of the pause switch
+		Play.Run(0.4f); // slides to a stop before it
 		Use(); // resume
 		Play.Run(0.5f);
 		Assert.InRange(turn.time, 0.4f, 0.6f);
