@@ -53,7 +53,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name && !s.queued); } }
 		public IEnumerator GetEnumerator() { return states.Where(s => !s.queued).ToList().GetEnumerator(); }
-		public int GetClipCount() { return states.Count(s => !s.queued); }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -97,7 +96,6 @@ namespace UnityEngine
 			s.weight = targetWeight;
 		}
 
-		public AnimationState PlayQueued(string name, QueueMode queue) { return CrossFadeQueued(name, 0, queue); }
 		public AnimationState CrossFadeQueued(string name) { return CrossFadeQueued(name, 0.3f, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string name, float fadeLength) { return CrossFadeQueued(name, fadeLength, QueueMode.CompleteOthers); }
 		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue)

@@ -252,12 +252,11 @@ namespace UnityEngine
 			return n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n;
 		}
 
-		static bool Ready(Coroutine c, bool endOfFrame, bool fixedStep)
+		static bool Ready(Coroutine c, bool endOfFrame)
 		{
 			object w = c.waitFor;
 			if (w is WaitForEndOfFrame) return endOfFrame;
-			if (w is WaitForFixedUpdate) return fixedStep;
-			if (endOfFrame || fixedStep) return false;
+			if (endOfFrame) return false;
 			if (w is WaitForSeconds) return Time.time >= c.resumeAt;
 			if (w is WWW) return ((WWW)w).Settle();
 			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
@@ -284,11 +283,11 @@ namespace UnityEngine
 			c.owner.coroutines.Remove(c);
 		}
 
-		static void RunCoroutines(bool endOfFrame, bool fixedStep)
+		static void RunCoroutines(bool endOfFrame)
 		{
 			foreach (MonoBehaviour b in Behaviours())
 				foreach (Coroutine c in b.coroutines.ToList())
-					if (b.coroutines.Contains(c) && Ready(c, endOfFrame, fixedStep)) Advance(c);
+					if (b.coroutines.Contains(c) && Ready(c, endOfFrame)) Advance(c);
 		}
 
 		// ---- the frame ----
@@ -310,7 +309,6 @@ namespace UnityEngine
 				Time.deltaTime = Time.fixedDeltaTime;
 				Time.fixedTime += Time.fixedDeltaTime;
 				foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled && b.started) Call(b, "FixedUpdate", null, false);
-				RunCoroutines(false, true);
 				Physics.Simulate(Time.fixedDeltaTime);
 			}
 			Time.deltaTime = frameDelta;
@@ -322,12 +320,12 @@ namespace UnityEngine
 					b.invokes.Remove(i);
 					Call(b, i.methodName, null, true);
 				}
-			RunCoroutines(false, false);
+			RunCoroutines(false);
 			foreach (Animation a in AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Animation>()).ToList())
 				if (a.enabled) a.Tick(Time.deltaTime);
 			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled && b.started) Call(b, "LateUpdate", null, false);
 			foreach (MonoBehaviour b in Behaviours()) if (b.isActiveAndEnabled) Call(b, "OnGUI", null, false);
-			RunCoroutines(true, false);
+			RunCoroutines(true);
 
 			foreach (KeyValuePair<float, Object> d in delayed.Where(d => d.Key <= Time.time).ToList())
 			{

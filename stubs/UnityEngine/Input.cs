@@ -46,7 +46,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
 		/// <summary>Host: sets a joystick axis ("Horizontal", "Vertical") from the next frame on.</summary>
 		public static void SetAxis(string axis, float value) { stick[axis] = value; }
-		public static void ReleaseAll() { held.Clear(); stick.Clear(); }
 
 		internal static void Reset() { held.Clear(); now.Clear(); before.Clear(); stick.Clear(); smoothed.Clear(); JoystickNames = new string[0]; }
 		internal static void NewFrame()

@@ -88,7 +88,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
-		public Vector3 relativeVelocity;
 	}
 
 	public class ControllerColliderHit
@@ -96,7 +95,6 @@ namespace UnityEngine
 		public CharacterController controller;
 		public Collider collider;
 		public Vector3 point, normal, moveDirection;
-		public float moveLength;
 		public GameObject gameObject { get { return collider.gameObject; } }
 		public Transform transform { get { return collider.transform; } }
 		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
@@ -167,8 +165,6 @@ namespace UnityEngine
 		internal override Vector3 LocalSize { get { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); } }
 	}
 
-	public class MeshCollider : Collider { }
-
 	public class CharacterController : Collider
 	{
 		public Vector3 center;
@@ -176,7 +172,6 @@ namespace UnityEngine
 		public bool detectCollisions = true;
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
 		internal override Vector3 LocalCenter { get { return center; } }
 		internal override Vector3 LocalSize { get { return new Vector3(radius * 2, Math.Max(height, radius * 2), radius * 2); } }
 
@@ -205,25 +200,21 @@ namespace UnityEngine
 					transform.position += fix;
 					Vector3 n = Vector3.zero; n[axis] = -Math.Sign(motion[axis]);
 					flags |= axis == 1 ? (motion.y < 0 ? CollisionFlags.Below : CollisionFlags.Above) : CollisionFlags.Sides;
-					hits.Add(new ControllerColliderHit { controller = this, collider = c, normal = n, moveDirection = motion.normalized, moveLength = motion.magnitude, point = transform.position - n * (me.extents[axis]) });
+					hits.Add(new ControllerColliderHit { controller = this, collider = c, normal = n, moveDirection = motion.normalized, point = transform.position - n * (me.extents[axis]) });
 				}
 			}
 			isGrounded = (flags & CollisionFlags.Below) != 0;
-			collisionFlags = flags;
 			velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
 			foreach (ControllerColliderHit h in hits) gameObject.SendMessage("OnControllerColliderHit", h, SendMessageOptions.DontRequireReceiver);
 			return flags;
 		}
 	}
 
-	public enum RigidbodyConstraints { None = 0, FreezeRotation = 112 }
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool useGravity = true, isKinematic, freezeRotation;
 		public float mass = 1, drag, angularDrag = 0.05f;
-		public RigidbodyConstraints constraints;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void MovePosition(Vector3 p) { transform.position = p; }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public int width, height;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
 		public void SetPixel(int x, int y, Color c) { pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y) { return pixels[y * width + x]; }
 		public void Apply() { }
 	}
 
@@ -103,15 +102,12 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public float fieldOfView = 60;
 	}
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true, enabled = true;
-		public int particleCount { get; private set; }
-		public void Emit() { particleCount++; }
-		public void ClearParticles() { particleCount = 0; }
+		public void ClearParticles() { }
 	}
 
 	public class ParticleSystem : Component

@@ -11,7 +11,6 @@ namespace UnityEngine
 		public static float fixedTime { get; internal set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static int frameCount { get; private set; }
 		public static float timeScale = 1;
 		public static float fixedDeltaTime = 0.02f;
 		public static float maximumDeltaTime = 0.3333333f;
@@ -19,11 +18,10 @@ namespace UnityEngine
 		internal static void Reset()
 		{
 			deltaTime = time = fixedTime = realtimeSinceStartup = timeSinceLevelLoad = 0;
-			frameCount = 0; timeScale = 1; fixedDeltaTime = 0.02f;
+			timeScale = 1; fixedDeltaTime = 0.02f;
 		}
 		internal static void BeginFrame(float dt)
 		{
-			frameCount++;
 			realtimeSinceStartup += dt;
 			deltaTime = Math.Min(dt, maximumDeltaTime) * timeScale;
 			time += deltaTime;
@@ -34,7 +32,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; }
-		public static int loadedLevel { get { return Math.Max(0, Engine.Scenes.IndexOf(loadedLevelName)); } }
 		public static bool isLoadingLevel { get { return Engine.pendingOperation != null; } }
 
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
