@@ -8,8 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 
 	public class AnimationEvent
@@ -72,13 +70,12 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
-		public bool Play(string name, PlayMode mode)
+		public bool Play(string name)
 		{
 			started = true;
 			AnimationState s = this[name];
 			if (s == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
-			foreach (AnimationState o in states.Where(o => o != s && (mode == PlayMode.StopAll || o.layer == s.layer)).ToList()) StopState(o);
+			foreach (AnimationState o in states.Where(o => o != s && o.layer == s.layer).ToList()) StopState(o);
 			if (!s.enabled) s.time = s.speed < 0 ? s.length : 0;
 			s.enabled = true;
 			s.weight = 1;
@@ -86,24 +83,13 @@ namespace UnityEngine
 		}
 		public void CrossFade(string name) { Play(name); }
 		public void CrossFade(string name, float fadeLength) { Play(name); }
-		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name, mode); }
-		public void Blend(string name, float targetWeight, float fadeLength)
-		{
-			AnimationState s = this[name];
-			if (s == null) return;
-			if (!s.enabled) s.time = 0;
-			s.enabled = true;
-			s.weight = targetWeight;
-		}
 
-		public AnimationState CrossFadeQueued(string name) { return CrossFadeQueued(name, 0.3f, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength) { return CrossFadeQueued(name, fadeLength, QueueMode.CompleteOthers); }
-		public AnimationState CrossFadeQueued(string name, float fadeLength, QueueMode queue)
+		public AnimationState CrossFadeQueued(string name)
 		{
 			AnimationState s = this[name];
 			if (s == null) return null;
 			// the queue waits for the states on the clip's layer (see Tick): none playing there, it starts now
-			if (queue == QueueMode.PlayNow || !states.Any(o => o.enabled && o.layer == s.layer)) { Play(name); return s; }
+			if (!states.Any(o => o.enabled && o.layer == s.layer)) { Play(name); return s; }
 			AnimationState q = new AnimationState { owner = this, name = s.name, clip = s.clip, wrapMode = s.wrapMode, layer = s.layer, speed = s.speed, queued = true };
 			states.Add(q);
 			return q;

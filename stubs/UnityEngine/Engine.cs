@@ -16,7 +16,6 @@ namespace UnityEngine
 		internal class Coroutine : UnityEngine.Coroutine
 		{
 			public MonoBehaviour owner;
-			public string methodName;
 			public Stack<IEnumerator> stack = new Stack<IEnumerator>();
 			public object waitFor;
 			public float resumeAt;
@@ -239,19 +238,13 @@ namespace UnityEngine
 		// ---- coroutines ----
 		internal static UnityEngine.Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			Coroutine c = new Coroutine { owner = owner, methodName = routine == null ? null : MethodName(routine) };
+			Coroutine c = new Coroutine { owner = owner };
 			if (routine == null) { c.done = true; return c; }
 			c.stack.Push(routine);
 			owner.coroutines.Add(c);
 			Advance(c);
 			return c;
 		}
-		static string MethodName(IEnumerator e)
-		{
-			string n = e.GetType().Name; // compiler names iterators "<Name>d__N"
-			return n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n;
-		}
-
 		static bool Ready(Coroutine c, bool endOfFrame)
 		{
 			object w = c.waitFor;

@@ -248,7 +248,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { invokes.Add(new Engine.Invocation { methodName = methodName, time = Time.time + time }); }
 		public void CancelInvoke() { invokes.Clear(); }
-		public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.methodName == methodName); }
 	}
 
 	public class ScriptableObject : Object
