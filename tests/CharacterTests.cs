@@ -10,13 +10,6 @@ public class CharacterTests
 	static bool Posted(string e) { return Fabric.EventManager.Instance.Posted.Contains(e + " PlaySound"); }
 	static void Key(KeyCode key, bool down) { Input.SetKey(key, down); }
 
-	/// <summary>Runs frames until the condition holds, for at most the given seconds.</summary>
-	static bool Until(Func<bool> done, float seconds)
-	{
-		for (float t = 0; t < seconds && !done(); t += Program.FrameTime) Engine.Step(Program.FrameTime);
-		return done();
-	}
-
 	static GameObject Solid(string name, Vector3 position, Vector3 size)
 	{
 		GameObject box = Level.Box(name, position, size, false);
@@ -59,14 +52,14 @@ public class CharacterTests
 
 		// walks off its edge and can still jump just after
 		Key(KeyCode.RightArrow, true);
-		Assert.True(Until(() => !light.controller.isGrounded, 3));
+		Assert.True(Play.Until(() => !light.controller.isGrounded, 3));
 		Assert.True(light.speed < light.maxRunSpeed && clips.IsPlaying("walk") && Posted("SFX_Steps_Metal_Light_Walk"));
 		Play.Run(0.06f);
 		Play.Press(KeyCode.Space);
 		Key(KeyCode.RightArrow, false);
 		Assert.True(light.IsJumping && clips.IsPlaying("jump") && Posted("SFX_Chars_Light_Jump"));
 		// falls with gravity and lands on the wooden floor
-		Assert.True(Until(() => light.controller.isGrounded, 3) && light.transform.position.y < 0.01f);
+		Assert.True(Play.Until(() => light.controller.isGrounded, 3) && light.transform.position.y < 0.01f);
 		Assert.True(clips.IsPlaying("land") && Posted("SFX_Steps_Wood_Land"));
 
 		// a tap is a hop; holding Jump goes higher
@@ -76,7 +69,7 @@ public class CharacterTests
 			Key(KeyCode.Space, true);
 			Play.Run(hold);
 			Key(KeyCode.Space, false);
-			Until(() => { top = Math.Max(top, light.transform.position.y); return light.controller.isGrounded; }, 3);
+			Play.Until(() => { top = Math.Max(top, light.transform.position.y); return light.controller.isGrounded; }, 3);
 			return top;
 		};
 		float hop = jump(0.02f), high = jump(0.2f);
@@ -84,7 +77,7 @@ public class CharacterTests
 
 		// turns left and runs, then stops and the trail fades
 		Key(KeyCode.LeftArrow, true);
-		Assert.True(Until(() => light.isRunning, 2));
+		Assert.True(Play.Until(() => light.isRunning, 2));
 		Play.Run(0.35f);
 		Assert.InRange(light.transform.eulerAngles.y, 265, 275);
 		Assert.True(clips.IsPlaying("run") && trail.enabled && trail.time == 5);
@@ -107,7 +100,7 @@ public class CharacterTests
 		light.transform.position = new Vector3(10, 0, 0);
 		Play.Hold(0.3f, KeyCode.RightArrow);
 		Key(KeyCode.Space, true);
-		Assert.True(Until(() => shadow.dashAvailable, 1));
+		Assert.True(Play.Until(() => shadow.dashAvailable, 1));
 		Vector3 momentum = light.controller.velocity;
 		Play.Press(KeyCode.LeftControl);
 		Key(KeyCode.Space, false);
@@ -126,19 +119,19 @@ public class CharacterTests
 		Key(KeyCode.LeftArrow, true);
 		Play.Run(0.3f);
 		Assert.True(shadow.m_isGrounded && clips.IsPlaying("walk_straight") && Posted("SFX_Steps_Wood_Shadow_Walk"));
-		Assert.True(Until(() => shadow.transform.up.x > 0.99f, 1.5f));
+		Assert.True(Play.Until(() => shadow.transform.up.x > 0.99f, 1.5f));
 		Key(KeyCode.LeftArrow, false);
 		Key(KeyCode.UpArrow, true);
-		Assert.True(Until(() => shadow.transform.up.y < -0.99f, 1.5f) && shadow.transform.position.y > 5.9f);
+		Assert.True(Play.Until(() => shadow.transform.up.y < -0.99f, 1.5f) && shadow.transform.position.y > 5.9f);
 		Key(KeyCode.UpArrow, false);
 		Key(KeyCode.RightArrow, true);
-		Assert.True(Until(() => shadow.transform.position.x > -4.2f, 1));
+		Assert.True(Play.Until(() => shadow.transform.position.x > -4.2f, 1));
 		Key(KeyCode.RightArrow, false);
 		Play.Run(0.4f);
 		Play.Press(KeyCode.Space);
 		Assert.True(!shadow.m_isGrounded && clips.IsPlaying("Drop_Top") && clips.IsPlaying("drop"));
-		Assert.True(Until(() => shadow.m_isGlueing, 1));
-		Assert.True(Until(() => shadow.m_isGrounded && shadow.isOnMovingPlatform, 1));
+		Assert.True(Play.Until(() => shadow.m_isGlueing, 1));
+		Assert.True(Play.Until(() => shadow.m_isGrounded && shadow.isOnMovingPlatform, 1));
 		Assert.True(Posted("SFX_Steps_Wood_Land"));
 		Play.Run(0.3f);
 		float x = shadow.transform.position.x;
@@ -200,42 +193,42 @@ public class CharacterTests
 
 		// not while paused, not while dying
 		Play.Press(KeyCode.Escape);
-		Assert.True(Until(() => Game.Instance.isPaused, 1));
+		Assert.True(Play.Until(() => Game.Instance.isPaused, 1));
 		Play.Run(1);
 		Play.Press(KeyCode.LeftControl);
 		Play.Press(KeyCode.Escape);
-		Assert.True(Until(() => !Game.Instance.isPaused, 1));
+		Assert.True(Play.Until(() => !Game.Instance.isPaused, 1));
 		Assert.True(player.isMrLight);
-		Assert.True(Until(() => player.isDying, 2));
+		Assert.True(Play.Until(() => player.isDying, 2));
 		Play.Press(KeyCode.LeftControl);
 		Assert.True(player.isMrLight);
-		Assert.True(Until(() => !player.isDying, 3));
+		Assert.True(Play.Until(() => !player.isDying, 3));
 
 		// a zone switches at once and blocks the button while Dr. Shadow stays in it
 		Key(KeyCode.LeftArrow, true);
-		Assert.True(Until(() => !player.isMrLight, 3));
+		Assert.True(Play.Until(() => !player.isMrLight, 3));
 		Key(KeyCode.LeftArrow, false);
 		Play.Run(0.6f);
 		Play.Press(KeyCode.LeftControl);
 		Assert.False(player.isMrLight || player.switchScript.allowSwitching);
 		Key(KeyCode.LeftArrow, true);
-		Assert.True(Until(() => player.switchScript.allowSwitching, 1));
+		Assert.True(Play.Until(() => player.switchScript.allowSwitching, 1));
 
 		// the next zone eases into bullet time, holds it 0.1 s (2 s real) but not while paused,
 		// eases back and switches to Mr. Light
-		Assert.True(Until(() => Time.timeScale < 1, 1));
+		Assert.True(Play.Until(() => Time.timeScale < 1, 1));
 		Key(KeyCode.LeftArrow, false);
 		Assert.True(Posted("SFX_Bullettime_Start"));
-		Assert.True(Until(() => Time.timeScale == 0.05f, 2));
+		Assert.True(Play.Until(() => Time.timeScale == 0.05f, 2));
 		Play.Run(1);
 		Assert.Equal(0.05f, Time.timeScale);
 		Play.Press(KeyCode.Escape);
-		Assert.True(Until(() => Game.Instance.isPaused, 1));
+		Assert.True(Play.Until(() => Game.Instance.isPaused, 1));
 		Play.Run(2);
 		Assert.Equal(0, Time.timeScale);
 		Play.Press(KeyCode.Escape);
-		Assert.True(Until(() => !Game.Instance.isPaused, 1) && Time.timeScale == 0.05f && !player.isMrLight);
-		Assert.True(Until(() => Time.timeScale == 1, 2.5f) && Until(() => player.isMrLight, 1));
+		Assert.True(Play.Until(() => !Game.Instance.isPaused, 1) && Time.timeScale == 0.05f && !player.isMrLight);
+		Assert.True(Play.Until(() => Time.timeScale == 1, 2.5f) && Play.Until(() => player.isMrLight, 1));
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -276,13 +269,13 @@ public class CharacterTests
 		Play.Press(KeyCode.LeftControl);
 		Key(KeyCode.LeftArrow, true);
 		Key(KeyCode.LeftAlt, true);
-		Assert.True(Until(() => player.carryCrateScript.shadowIsCarryingACrate, 1));
+		Assert.True(Play.Until(() => player.carryCrateScript.shadowIsCarryingACrate, 1));
 		Assert.True(crate.rigidbody.isKinematic && clips.IsPlaying("Box_take") && Posted("SFX_Chars_Shadow_Pickup_Crate"));
 		Play.Run(0.2f);
 		Assert.True(clips.IsPlaying("BoxWalkForward"));
 		Assert.InRange(player.drShadow.transform.position.x - crate.transform.position.x, 4.3f, 4.9f);
 		// carried into the death zone it goes back to its start, 3 units aside: Dr. Shadow is near
-		Assert.True(Until(() => crate.transform.position.x > -6.5f, 1));
+		Assert.True(Play.Until(() => crate.transform.position.x > -6.5f, 1));
 		Assert.Equal(new Vector3(-4, 0, 0), crate.transform.position);
 		Assert.InRange(player.playerTransform.position.x, -10, -4);
 		// letting go drops it
@@ -293,16 +286,16 @@ public class CharacterTests
 
 		// Dr. Shadow walks into the death zone; at the respawn the checkpoint puts the crate back
 		// at its very start, as the player died far from it
-		Assert.True(Until(() => player.isDying, 2));
+		Assert.True(Play.Until(() => player.isDying, 2));
 		Key(KeyCode.LeftArrow, false);
-		Assert.True(Until(() => !player.isDying, 2));
+		Assert.True(Play.Until(() => !player.isDying, 2));
 		Assert.Equal(new Vector3(-7, 0, 0), crate.transform.position);
 
 		// turned to it and picked up again, a switch to Mr. Light drops it
 		Play.Run(0.5f);
 		Play.Press(KeyCode.LeftArrow);
 		Key(KeyCode.LeftAlt, true);
-		Assert.True(Until(() => player.carryCrateScript.shadowIsCarryingACrate, 1));
+		Assert.True(Play.Until(() => player.carryCrateScript.shadowIsCarryingACrate, 1));
 		Play.Press(KeyCode.LeftControl);
 		Key(KeyCode.LeftAlt, false);
 		Assert.False(!player.isMrLight || player.carryCrateScript.shadowIsCarryingACrate || crate.rigidbody.isKinematic);

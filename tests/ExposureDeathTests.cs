@@ -24,7 +24,7 @@ public class ExposureDeathTests
 	/// <summary>Runs frames until the player's dying is <paramref name="dying"/>, for at most 5 s.</summary>
 	static void RunUntilDying(bool dying)
 	{
-		for (int i = 0; i < 250 && Player.Instance.isDying != dying; i++) Engine.Step(Program.FrameTime);
+		Play.Until(() => Player.Instance.isDying == dying, 5);
 		Assert.Equal(dying, Player.Instance.isDying);
 	}
 

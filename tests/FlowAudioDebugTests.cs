@@ -75,7 +75,7 @@ public class FlowAudioDebugTests
 	static float Until(System.Func<bool> done)
 	{
 		float start = Time.time;
-		for (int i = 0; i < 1000 && !done(); i++) Engine.Step(Program.FrameTime);
+		Play.Until(done, 20);
 		return Time.time - start;
 	}
 	static float Until(string scene) { return Until(() => Application.loadedLevelName == scene); }

@@ -40,6 +40,13 @@ public static class Play
 		Engine.Step(Program.FrameTime);
 	}
 
+	/// <summary>Runs frames until the condition holds, for at most the given seconds; says whether it holds.</summary>
+	public static bool Until(System.Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += Program.FrameTime) Engine.Step(Program.FrameTime);
+		return done();
+	}
+
 	/// <summary>Presses the keys for one frame.</summary>
 	public static void Press(params KeyCode[] keys) { Hold(Program.FrameTime, keys); }
 }
