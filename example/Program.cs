@@ -24,9 +24,9 @@ public static class Program
 			string line;
 			while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
 			{
-				int logged = Engine.Log.Count;
+				int errors = Engine.Errors.Count();
 				Console.WriteLine(Feed(line) ?? Status());
-				foreach (string error in Engine.Log.Skip(logged).Where(l => l.StartsWith("Error") || l.StartsWith("Exception")))
+				foreach (string error in Engine.Errors.Skip(errors))
 					Console.WriteLine("  " + error.Split('\n')[0]);
 			}
 			if (!Engine.QuitRequested) Application.Quit();
@@ -52,21 +52,26 @@ public static class Program
 	public static string Feed(string line)
 	{
 		string[] words = line.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-		float seconds = FrameTime;
+		float seconds;
 		List<KeyCode> keys = new List<KeyCode>();
 		foreach (string word in words)
 		{
 			KeyCode key;
-			if (float.TryParse(word, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) continue;
+			if (Number(word, out seconds)) continue;
 			if (!Enum.TryParse(word, true, out key)) return "unknown key: " + word;
 			keys.Add(key);
 		}
-		if (words.Length > 0 && !float.TryParse(words.Last(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds)) seconds = FrameTime;
+		if (words.Length == 0 || !Number(words.Last(), out seconds)) seconds = FrameTime;
 		foreach (KeyCode key in keys) Input.SetKey(key, true);
 		Engine.Run(seconds, FrameTime);
 		foreach (KeyCode key in keys) Input.SetKey(key, false);
 		Engine.Step(FrameTime);
 		return null;
+	}
+
+	static bool Number(string word, out float value)
+	{
+		return float.TryParse(word, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value);
 	}
 
 	public static string Status()
