@@ -30,7 +30,7 @@ public class SwitchPlayer : MonoBehaviour
 	void OnTriggerStay(Collider other)
 	{
 		// Free switching stays blocked as long as the player is inside the zone.
-		if (Player.Instance.switchScript.allowSwitching) Player.Instance.switchScript.allowSwitching = false;
+		if (other.gameObject.CompareTag("Player") && Player.Instance.switchScript.allowSwitching) Player.Instance.switchScript.allowSwitching = false;
 
 		// isGoingToSwitch keeps repeated stay events from queuing a second delayed switch.
 		if (Player.Instance.isMrLight == switchToLight || isGoingToSwitch) return;

@@ -141,9 +141,9 @@ public class CharacterTests
 		Assert.Empty(Engine.Errors);
 	}
 
-	static SwitchPlayer Zone(float x, bool toLight)
+	static SwitchPlayer Zone(float x, float width, bool toLight)
 	{
-		SwitchPlayer zone = Level.Box("Zone", new Vector3(x, 1.5f, 0), new Vector3(2, 3, 4), true).AddComponent<SwitchPlayer>();
+		SwitchPlayer zone = Level.Box("Zone", new Vector3(x, 1.5f, 0), new Vector3(width, 3, 4), true).AddComponent<SwitchPlayer>();
 		zone.switchToLight = toLight;
 		return zone;
 	}
@@ -152,8 +152,8 @@ public class CharacterTests
 	public void SwitchKeepsPlaceAndMomentumHasACooldownAndZonesForceIt()
 	{
 		Play.ExampleLevel();
-		Zone(-4, false);
-		SwitchPlayer delayed = Zone(-10, true);
+		Zone(-4, 4, false);
+		SwitchPlayer delayed = Zone(-10, 2, true);
 		delayed.waitTimeUntilSwitch = 1;
 		delayed.SwitchWithBulletTime = true;
 		delayed.BulletTimeTimeScaleAdaptationSpeed = 3;
@@ -213,6 +213,15 @@ public class CharacterTests
 		Assert.False(player.isMrLight || player.switchScript.allowSwitching);
 		Key(KeyCode.LeftArrow, true);
 		Assert.True(Play.Until(() => player.switchScript.allowSwitching, 1));
+		// out of it (his glue trigger still in it) the button switches again
+		Key(KeyCode.LeftArrow, false);
+		Play.Run(0.3f);
+		Play.Press(KeyCode.LeftControl);
+		Assert.True(player.isMrLight);
+		Play.Run(0.6f);
+		Play.Press(KeyCode.LeftControl);
+		Assert.False(player.isMrLight);
+		Key(KeyCode.LeftArrow, true);
 
 		// the next zone eases into bullet time, holds it 0.1 s (2 s real) but not while paused,
 		// eases back and switches to Mr. Light
