@@ -47,9 +47,7 @@ public class FollowLight : MonoBehaviour {
 			isFollowing = false;
 			_light.spotAngle = startAngle;
 			
-			// Looks the light up again, and that finds the same first child light only while it
-			// stays active.
-			GetComponentInChildren<Light>().enabled = !enablesLightOnFollow;
+			_light.enabled = !enablesLightOnFollow;
 		}
 	}
 	

@@ -37,6 +37,7 @@ public class LightsTests
 		follow.angleWhenPlayerIsInZone = 40;
 		follow.startAngle = 20;
 		follow.returnToStart = true;
+		follow.lightOffWhenNotInZone = true;
 		zone.AddComponent<FollowLightSound>();
 		GameObject lamp = Level.Child(zone, "Lamp");
 		lamp.transform.position = new Vector3(-8, 8, 0);
@@ -52,14 +53,14 @@ public class LightsTests
 		Play.Hold(1.2f, KeyCode.LeftArrow);
 		Play.Run(0.5f);
 		Assert.InRange(mrLight.position.x, -11, -4);
-		Assert.True(light.enabled);
+		Assert.True(light.enabled && lamp.activeSelf);
 		Assert.Equal(40, light.spotAngle);
 		Assert.Equal(mrLight.position.x, lamp.transform.position.x, tolerance: 0.1);
 		Assert.Equal(8, lamp.transform.position.y);
 
 		Play.Hold(1.2f, KeyCode.RightArrow);
 		Assert.True(mrLight.position.x > -3);
-		Assert.False(light.enabled);
+		Assert.False(light.enabled || lamp.activeSelf);
 		Assert.Equal(20, light.spotAngle);
 		float away = Mathf.Abs(lamp.transform.position.x + 8);
 		Play.Run(1);
