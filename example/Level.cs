@@ -62,6 +62,8 @@ public static class Level
 		button.AddComponent<MeshRenderer>();
 		for (int i = 0; i < 3; i++) Child(button, "switch_part_" + i).AddComponent<MeshRenderer>();
 		button.AddComponent<SwitchForObject>().objectsWithAnimation = new[] { platform };
+		Face(button);
+		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
 
 		GameObject finish = Box("Finish", new Vector3(60, 1.5f, 0), new Vector3(2, 3, 4), true);
 		FinishScript finishScript = finish.AddComponent<FinishScript>();
@@ -172,6 +174,14 @@ public static class Level
 		child.transform.parent = parent.transform;
 		child.transform.localPosition = Vector3.zero;
 		return child;
+	}
+
+	/// <summary>A trigger tagged Button on the switch's left, where Dr. Shadow's look-ray finds it.</summary>
+	public static void Face(GameObject button)
+	{
+		GameObject face = Box("Face", button.transform.position + new Vector3(-1.05f, 0, 0), new Vector3(0.1f, 2, 2), true);
+		face.transform.parent = button.transform;
+		face.tag = "Button";
 	}
 
 	public static GameObject Box(string name, Vector3 position, Vector3 size, bool trigger)

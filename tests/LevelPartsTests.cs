@@ -44,21 +44,13 @@ public class LevelPartsTests
 		Play.Press(KeyCode.LeftControl);
 	}
 
-	// a trigger tagged Button on the switch's left, where Dr. Shadow's look-ray finds it
-	static void Face(GameObject button)
-	{
-		var face = Level.Box("Face", button.transform.position + new Vector3(-1.05f, 0, 0), new Vector3(0.1f, 2, 2), true);
-		face.transform.parent = button.transform;
-		face.tag = "Button";
-	}
-
 	// a switch: body and parts with renderers, and the face
 	static T Button<T>(string name, float x) where T : Component
 	{
 		var button = At(name, x, 1);
 		button.AddComponent<MeshRenderer>();
 		for (int i = 0; i < 4; i++) Level.Child(button, "part_" + i).AddComponent<MeshRenderer>();
-		Face(button);
+		Level.Face(button);
 		return button.AddComponent<T>();
 	}
 
@@ -140,11 +132,9 @@ public class LevelPartsTests
 	public void Switches()
 	{
 		Play.ExampleLevel();
-		new GameObject("SwitchHandling").AddComponent<GameSwitchHandling>();
 		var button = GameObject.Find("Switch");
 		var switchScript = button.GetComponent<SwitchForObject>();
 		var up = GameObject.Find("Platform").animation["triggerableAnimation_up"];
-		Face(button);
 		var checkpoint = Zone<Checkpoint>("Checkpoint2", 27, 1);
 		checkpoint.objectsToReset = new[] { button };
 		checkpoint.spawnAsLightCharacter = false;
