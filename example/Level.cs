@@ -39,13 +39,13 @@ public static class Level
 		floor.collider.sharedMaterial = Wood;
 
 		GameObject spot = new GameObject("SpotLight");
-		spot.transform.position = new Vector3(10, 8, 0);
+		spot.transform.position = new Vector3(7, 10, 0);
 		spot.transform.rotation = Quaternion.LookRotation(Vector3.down, Vector3.forward);
 		Light light = spot.AddComponent<Light>();
 		light.type = LightType.Spot;
 		light.spotAngle = 60;
 		SphereCollider reach = spot.AddComponent<SphereCollider>();
-		reach.radius = 9;
+		reach.radius = 12;
 		reach.isTrigger = true;
 		spot.AddComponent<GameplayLight>();
 

@@ -42,20 +42,20 @@ public class ExposureDeathTests
 		Material body = player.mrLight.lightMaterialBody;
 		EventManager sound = EventManager.Instance;
 
-		Input.SetKey(KeyCode.RightArrow, true);
 		Play.Run(0.6f); // the start is dark: dissolving, humming, rumbling
 		Assert.InRange(body.GetFloat("_AlphaThreshold"), 0.25f, 0.4f);
 		Assert.True(sound.IsPlaying("SFX_Chars_Light_Wrong_Medium"));
 		Assert.InRange(GamePad.RightMotor, 0.1f, 0.4f);
-		Play.Run(0.6f); // past killTime (1 s), short of the spot
+		Play.Run(0.6f); // past killTime (1 s)
 		Assert.True(player.isDying);
+		Input.SetKey(KeyCode.RightArrow, true);
 		Assert.Contains("SFX_Chars_Wrong_Medium_Death PlaySound", sound.Posted);
 		Play.Run(1.2f); // respawned at the start, the exposure starts over
 		Assert.False(player.isDying);
 		Assert.Equal(1, Game.Instance.amountOfDeaths);
 		Assert.InRange(exposure.timeInFalseMedium, 0.01f, 0.2f);
 		Play.Run(0.8f); // head and foot in the spot's cone
-		Assert.InRange(player.mrLight.transform.position.x, 7.5f, 12.5f);
+		Assert.InRange(player.mrLight.transform.position.x, 2.5f, 11.5f);
 		Assert.Equal(0, exposure.timeInFalseMedium);
 		Assert.Equal(0, body.GetFloat("_AlphaThreshold"));
 		Assert.False(sound.IsPlaying("SFX_Chars_Light_Wrong_Medium"));

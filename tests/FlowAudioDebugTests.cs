@@ -36,11 +36,12 @@ public class FlowAudioDebugTests
 			end.GetComponent<loadlevel>().nextlevel = GlobalNames.Level.L3Wald;
 		};
 
-		// Mr. Light walks into the light, Dr. Shadow walks on to the finish at x=60
-		Play.Hold(3, KeyCode.RightArrow);
+		// Mr. Light walks through the light, Dr. Shadow walks on to the finish at x=60
+		Play.Hold(2, KeyCode.RightArrow);
 		Play.Press(KeyCode.LeftControl);
-		Play.Hold(6, KeyCode.RightArrow);
-		Assert.Equal(GlobalNames.Level.L2Wald, Application.loadedLevelName);
+		Input.SetKey(KeyCode.RightArrow, true);
+		Assert.True(Play.Until(() => Application.loadedLevelName == GlobalNames.Level.L2Wald, 6));
+		Input.SetKey(KeyCode.RightArrow, false);
 		Assert.Equal(60, Boom.At.Value.x, 1);
 
 		// L2Wald: black and locked, then it fades in and the characters are unlocked
@@ -54,8 +55,10 @@ public class FlowAudioDebugTests
 		Assert.Null(Object.FindObjectOfType(typeof(FadeInOnLevelLoad)));
 
 		// Dr. Shadow walks into the level-end zone at x=3: fade to black, save, lock input, load L3Wald after the fade
+		Assert.True(Play.Until(() => !Player.Instance.isDying, 3)); // the lock kept Mr. Light in the dark start
 		Play.Press(KeyCode.LeftControl);
-		Play.Hold(0.2f, KeyCode.RightArrow);
+		Play.Run(0.5f);
+		Play.Hold(0.4f, KeyCode.RightArrow);
 		Animation fade = GameObject.Find("msh_UI_background").animation;
 		Assert.True(fade.IsPlaying("menu_fadeTo100PercentBlack"));
 		Assert.True(PlayerPrefs.GetFloat("L2Wald_Best_01") > 0);
@@ -285,7 +288,7 @@ public class FlowAudioDebugTests
 		// the position logger: world and local pose of its object, every frame
 		int logged = Engine.Log.Count;
 		Engine.Step(Program.FrameTime);
-		Assert.Equal(new[] { "Log: Lamp Position: (11.0, 8.0, 0.0)", "Log: Lamp Local Position: (1.0, 0.0, 0.0)",
+		Assert.Equal(new[] { "Log: Lamp Position: (8.0, 10.0, 0.0)", "Log: Lamp Local Position: (1.0, 0.0, 0.0)",
 			"Log: Lamp Rotation: (0.0, 0.0, 0.0, 1.0)", "Log: Lamp Local Rotation: (-0.7, 0.0, 0.0, 0.7)" }, Engine.Log.Skip(logged));
 
 		// the checkpoint follower starts at the player
