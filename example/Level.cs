@@ -146,7 +146,10 @@ public static class Level
 		glueCollider.isTrigger = true;
 		glue.AddComponent<ShadowGlue>();
 		GameObject grounded = Child(shadow, "Grounded");
-		grounded.AddComponent<SphereCollider>().isTrigger = true;
+		SphereCollider groundedCollider = grounded.AddComponent<SphereCollider>();
+		// as far as Shadowmovement's one-unit down ray: a fall touches the floor before the ray grounds him
+		groundedCollider.radius = 1.0f;
+		groundedCollider.isTrigger = true;
 		ShadowGrounded groundedScript = grounded.AddComponent<ShadowGrounded>();
 		groundedScript.woodMaterial = Wood;
 		groundedScript.weedsMaterial = movement.weedsMaterial;

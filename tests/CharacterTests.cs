@@ -112,10 +112,15 @@ public class CharacterTests
 		Play.ExampleLevel();
 		shadow = Player.Instance.drShadow.Movement;
 		Animation clips = Player.Instance.drShadow.ShadowModel.animation;
+		Play.Press(KeyCode.LeftControl);
+		// lifted off the wooden floor, he falls back onto it with its land sound
+		shadow.transform.position = new Vector3(0, 2, 0);
+		Assert.True(Play.Until(() => !shadow.m_isGrounded, 0.1f) && Play.Until(() => shadow.m_isGrounded, 1));
+		Assert.True(Posted("SFX_Steps_Wood_Land"));
+		Play.Run(1); // the land clip ends
 		Solid("Wall", new Vector3(-8, 3, 0), new Vector3(1, 6, 4));
 		Solid("Ceiling", new Vector3(-4, 6.5f, 0), new Vector3(7, 1, 4));
 		Lift(new Vector3(-2.5f, 2.75f, 0), 3, 0.5f);
-		Play.Press(KeyCode.LeftControl);
 		Key(KeyCode.LeftArrow, true);
 		Play.Run(0.3f);
 		Assert.True(shadow.m_isGrounded && clips.IsPlaying("walk_straight") && Posted("SFX_Steps_Wood_Shadow_Walk"));
@@ -132,7 +137,7 @@ public class CharacterTests
 		Assert.True(!shadow.m_isGrounded && clips.IsPlaying("Drop_Top") && clips.IsPlaying("drop"));
 		Assert.True(Play.Until(() => shadow.m_isGlueing, 1));
 		Assert.True(Play.Until(() => shadow.m_isGrounded && shadow.isOnMovingPlatform, 1));
-		Assert.True(Posted("SFX_Steps_Wood_Land"));
+		Assert.Equal(2, Fabric.EventManager.Instance.Posted.Count(p => p == "SFX_Steps_Wood_Land PlaySound")); // and again on the lift
 		Play.Run(0.3f);
 		float x = shadow.transform.position.x;
 		Play.Run(0.5f);
