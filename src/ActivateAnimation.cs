@@ -62,12 +62,10 @@ public class ActivateAnimation : MonoBehaviour {
                         tempAnimationNames.Add(anim.name);
                         tempAnimationsWerePlaying.Add(false);
                     }
-                    // Insert runs once per clip rather than once per object, leaving repeated
-                    // references to the same list; indices 0 to count-1 stay correct only because
-                    // each insert pushes the earlier copies back.
-                    animationNames.Insert(counterOfAnimation, tempAnimationNames);
-                    animationsWerePlaying.Insert(counterOfAnimation, tempAnimationsWerePlaying);
                 }
+                // One entry per object, also for an object without clips, so the lists keep step.
+                animationNames.Insert(counterOfAnimation, tempAnimationNames);
+                animationsWerePlaying.Insert(counterOfAnimation, tempAnimationsWerePlaying);
                 counterOfAnimation++;
             }
         }
@@ -87,7 +85,8 @@ public class ActivateAnimation : MonoBehaviour {
                     animationsWerePlaying[i][j] = true;
                     objectAnimation[animationName].time = 0;
                     objectAnimation[animationName].speed = 1;
-                    objectAnimation.Play(animationName);
+                    // Blend leaves the object's other prefixed clips playing; Play would stop them.
+                    objectAnimation.Blend(animationName);
                 }
             }
             wasTriggeredOnce = true;
@@ -142,7 +141,7 @@ public class ActivateAnimation : MonoBehaviour {
                         mAnimation[nameOfAnimation].time = animationTime;
                         mAnimation[nameOfAnimation].speed = -1;
                     }
-                    mAnimation.Play(nameOfAnimation);
+                    mAnimation.Blend(nameOfAnimation);
                     if (fastMode) {
                         yield return new WaitForSeconds(0.2f);
                     } else {

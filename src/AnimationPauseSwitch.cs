@@ -60,24 +60,21 @@ public class AnimationPauseSwitch : MonoBehaviour {
                         tempAnimationsSpeeds.Add(tempAnimation[anim.name].speed);
                         if (tempAnimation.playAutomatically == false) {
                             // Clips that do not play automatically are started and held at speed
-                            // zero, so pausing and resuming only changes speed.
-                            tempAnimation.Play(anim.name);
+                            // zero, so pausing and resuming only changes speed. Blend keeps the
+                            // object's other pausable clips playing; Play would stop them.
+                            tempAnimation.Blend(anim.name);
                             tempAnimation[anim.name].speed = 0;
                         }
                     }
-                    // These inserts run once per clip, not once per object; each object's lists
-                    // are re-inserted at the same index.
-                    animationNames.Insert(counterOfAnimation, tempAnimationNames);
-                    animationSpeeds.Insert(counterOfAnimation, tempAnimationsSpeeds);
-                    if (tempAnimation.playAutomatically == false) {
-                        // isAnimationPlayingStates gains an entry per clip, but it is read by
-                        // object index, so with several clips per object the object indices fall
-                        // onto repeated entries.
-                        isAnimationPlayingStates.Insert(counterOfAnimation, false);
-                    } else {
-                        isAnimationPlayingStates.Insert(counterOfAnimation, true);
-                    }
                     counterOfClips++;
+                }
+                // One entry per object, also for an object without clips, so the lists keep step.
+                animationNames.Insert(counterOfAnimation, tempAnimationNames);
+                animationSpeeds.Insert(counterOfAnimation, tempAnimationsSpeeds);
+                if (tempAnimation.playAutomatically == false) {
+                    isAnimationPlayingStates.Insert(counterOfAnimation, false);
+                } else {
+                    isAnimationPlayingStates.Insert(counterOfAnimation, true);
                 }
 
                 counterOfAnimation++;
@@ -216,7 +213,7 @@ public class AnimationPauseSwitch : MonoBehaviour {
                 // -1000 for 0.2 s covers any ordinary clip length; ClampForever holds it at the
                 // start without wrapping.
                 mAnimation[nameOfAnimation].speed = -1000;
-                mAnimation.Play(nameOfAnimation);
+                mAnimation.Blend(nameOfAnimation);
 
                 // Clips are rewound one after another, each waiting 0.2 s, so a reset takes 0.2 s
                 // per clip.
@@ -226,7 +223,7 @@ public class AnimationPauseSwitch : MonoBehaviour {
                 mAnimation[nameOfAnimation].time = 0;
                 mAnimation[nameOfAnimation].wrapMode = animationWrapMode;
                 mAnimation[nameOfAnimation].speed = animationSpeed;
-                mAnimation.Play(nameOfAnimation);
+                mAnimation.Blend(nameOfAnimation);
                 counter2++;
             }
             counter++;

@@ -68,8 +68,9 @@ public class AntiFalltrough : MonoBehaviour
 	
 	void OnTriggerExit (Collider other)
 	{
-		// Any collider leaving the trigger clears the flag, not just the player.
-		mrLightIsOnPlatform = false;
+		// Only the character that stepped on clears the flag.
+		if (other.transform == mrLightData.CharTransform)
+			mrLightIsOnPlatform = false;
 	}
 	
 	void Start()

@@ -38,14 +38,17 @@ public class BulletTime : MonoBehaviour
 
         Fabric.EventManager.Instance.PostEvent("SFX_Bullettime_Start", gameObject);
 
+        // With a delay the slowdown starts after half of it.
         if (delay != 0)
         {
             StartCoroutine(waitForDelay(delay / 2));
         }
-       
-        // start decreasing timeScale
-        decreaseTimeScale = true;
-        doBulletTime = true;
+        else
+        {
+            // start decreasing timeScale
+            decreaseTimeScale = true;
+            doBulletTime = true;
+        }
     }
     
     void modifyTimeScale()
@@ -96,5 +99,7 @@ public class BulletTime : MonoBehaviour
     IEnumerator waitForDelay(float delay)
     {
         yield return new WaitForSeconds(delay);
+        decreaseTimeScale = true;
+        doBulletTime = true;
     }
 }

@@ -40,6 +40,10 @@ public class CameraStateCharacter : CameraState {
         {
             offsetFactorX = 1f;
         }
+        else if (offsetFactorX < -1f)
+        {
+            offsetFactorX = -1f;
+        }
 
         tempMovementOffset.x = offsetFactorX*10;
 

@@ -65,13 +65,11 @@ public class ContinueSwitch : MonoBehaviour {
                         myAnimationNames.Add(state.name);
                         myWerePlaying.Add(false);
                     }
-
-                    // Runs once per AnimationState, so slot counter is inserted repeatedly and
-                    // earlier inserts shift right; the later loops only read indices below
-                    // triggerableAnimations.Count.
-                    animationNames.Insert(counter, myAnimationNames);
-                    animationsWerePlaying.Insert(counter, myWerePlaying);
                 }
+
+                // One entry per object, also for an object without clips, so the lists keep step.
+                animationNames.Insert(counter, myAnimationNames);
+                animationsWerePlaying.Insert(counter, myWerePlaying);
 
                 // Advances only for valid objects, keeping all three lists aligned when entries
                 // are null or lack an Animation.
@@ -125,7 +123,8 @@ public class ContinueSwitch : MonoBehaviour {
                 // Marks the clip so rewindAnimation knows it has something to reverse.
                 animationsWerePlaying[counter][counter2] = true;
                 mAnimation[nameOfAnimation].time = 0.0f;
-                mAnimation.Play(nameOfAnimation);
+                // Blend leaves the object's other prefixed clips playing; Play would stop them.
+                mAnimation.Blend(nameOfAnimation);
                 counter2 ++;
             }
             counter++;
@@ -174,14 +173,12 @@ public class ContinueSwitch : MonoBehaviour {
 
     public void resetSwitch(bool fastMode) {
 
-        // Cleared again on the same frame because StartCoroutine returns at the first yield, so
-        // the rewind itself does not keep buttonChangesState set.
+        // Stays set until rewindAnimation has finished, so a press meanwhile starts nothing.
         buttonChangesState                          = true;
 
         Singleton<Player>.Instance.drShadow.Input.canControl= false;
 
         StartCoroutine(rewindAnimation(fastMode));
-        buttonChangesState                          = false;
     }
 
     /// <summary>
@@ -254,7 +251,7 @@ public class ContinueSwitch : MonoBehaviour {
                         mAnimation[nameOfAnimation].time    = animationTime;
                         mAnimation[nameOfAnimation].speed   = -2.0f;
                     }
-                    mAnimation.Play(nameOfAnimation);
+                    mAnimation.Blend(nameOfAnimation);
 
                     if(fastMode)
                         yield return new WaitForSeconds(0.2f);
@@ -275,6 +272,7 @@ public class ContinueSwitch : MonoBehaviour {
             }
             counter++;
         }
+        buttonChangesState                                  = false;
 
         yield return 0;
     }

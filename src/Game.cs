@@ -106,28 +106,34 @@ public class Game : Singleton<Game>
 
     public void SaveGame(bool completed)
     {
+        // The stored best time (0 while there is none) gives way only to a faster completed run.
+        float best = PlayerPrefs.GetFloat(Application.loadedLevelName + "_Best_01");
+        if (completed && (best == 0 || levelTime < best))
+        {
+            best = levelTime;
+        }
         switch (Application.loadedLevelName)
         {
             case "L1Wald":
-                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", (completed) ? levelTime : 0);
+                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", best);
                 break;
             case "L2Wald":
-                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", (completed) ? levelTime : 0);
+                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", best);
                 break;
             case "L3Wald":
-                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", (completed) ? levelTime : 0);
+                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", best);
                 break;
             case "L5Wald":
-                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", (completed) ? levelTime : 0);
+                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", best);
                 break;
             case "L6Fabrik":
-                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", (completed) ? levelTime : 0);
+                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", best);
                 break;
             case "L8Fabrik":
-                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", (completed) ? levelTime : 0);
+                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", best);
                 break;
             case "L8FabrikS2":
-                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", (completed) ? levelTime : 0);
+                PlayerPrefs.SetFloat(Application.loadedLevelName + "_Best_01", best);
                 break;
 
             default:

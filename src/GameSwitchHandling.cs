@@ -55,7 +55,9 @@ public class GameSwitchHandling : MonoBehaviour {
 			// Is any button in range of Shadow?
 			if(Physics.Raycast(Singleton<Player>.Instance.drShadow.ShadowModel.transform.position + Singleton<Player>.Instance.drShadow.ShadowModel.transform.up*0.5f, Singleton<Player>.Instance.drShadow.ShadowModel.transform.forward, out rCInfo, 2) == true) {
 				
-				if(rCInfo.collider.gameObject.CompareTag("Button")) {
+				// Turning straight to another button first clears the previous one (below); the
+				// next frame marks the new one.
+				if(rCInfo.collider.gameObject.CompareTag("Button") && (!activeButtonObject || activeButtonObject == rCInfo.collider.transform.parent.gameObject)) {
 					
 					// The Button tag sits on a child collider while the switch components are on
 					// its parent, so the collider must have a parent.
@@ -75,7 +77,7 @@ public class GameSwitchHandling : MonoBehaviour {
 					}
 					
 				} else {
-					// Button not in range of rCInfo
+					// Button not in range of rCInfo, or another button than the marked one
 					if(activeButtonObject) {
 						// Button Activation not possible
 						switch(activeButtonType) {
@@ -89,6 +91,7 @@ public class GameSwitchHandling : MonoBehaviour {
 								activeButtonObject.GetComponent<ContinueSwitch>().activationPossible = false;
 								break;
 						}
+						activeButtonObject = null;
 					}
 				}
 			} else {

@@ -74,9 +74,9 @@ public class L8S2AnimatedDeathzone : MonoBehaviour
                                 deathZoneArcDeactivation = singleAnimationStateOfBlitzAnimation.name;
                                 if (deactivationTimeSeconds != 0)
                                 {
-                                    // With a 2 s clip and 4 s deactivation, this gives (2 / 4) /
-                                    // 30, about 0.0167.
-                                    blitzAnimation[deathZoneArcDeactivation].speed = (blitzAnimation[deathZoneArcDeactivation].length / deactivationTimeSeconds)/30;
+                                    // Scales the clip to span deactivationTimeSeconds, as for
+                                    // activation.
+                                    blitzAnimation[deathZoneArcDeactivation].speed = blitzAnimation[deathZoneArcDeactivation].length / deactivationTimeSeconds;
                                 }
                             }
                         }

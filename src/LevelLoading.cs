@@ -27,7 +27,8 @@ public class LevelLoading : MonoBehaviour {
 	{
 		if( Application.isLoadingLevel )
 		{
-			LoadingText = levelName + loadOperation.progress.ToString();
+			// A load started elsewhere has no operation of this script to report on.
+			LoadingText = levelName + (loadOperation != null ? loadOperation.progress.ToString() : "");
 			// The box is 20 px wide per character of the text.
 			LoadingTextRect.width = LoadingText.Length * 20;
 			GUI.TextArea( LoadingTextRect, LoadingText );

@@ -455,7 +455,8 @@ public class PlayerControllerMrLight : MonoBehaviour
 				{
 					if (velocity.x >= -runSpeed) 
 					{
-						inAirVelocity += new Vector3(Mathf.Sign(h), 0, 0) * Time.deltaTime * inAirAcceleration;
+						// Leftward, as the right branch is rightward: the sign of a released stick (0) is +1.
+						inAirVelocity += new Vector3(-1, 0, 0) * Time.deltaTime * inAirAcceleration;
 					}
 				}
 				

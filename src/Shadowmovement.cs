@@ -436,7 +436,8 @@ public class Shadowmovement : MonoBehaviour
 			Debug.DrawRay (castposition + m_Transform.forward * 0.1f, -m_Transform.up * 2, Color.yellow);
 		}else{
 			// When carrying a crate the step ray is cast in the direction of input along x, which
-			// may be behind the facing.
+			// may be behind the facing; facing off the x axis it is not cast and counts as a miss.
+			stepRaycastHits = false;
 			if(m_Transform.forward.x >= 0.9f){
 				if(m_moveDirection.x > 0.1f){
 					stepRaycastHits = Physics.Raycast(castposition + m_Transform.forward * WalkSpeed * Time.deltaTime, -m_Transform.up, out stepHit, 2.0f,  movementMask);
@@ -515,8 +516,9 @@ public class Shadowmovement : MonoBehaviour
 				
 				//vector beteween shadows current position and the position where the second upswingwall raycast hits
 				Vector3 offsetVec = stepHit.point - m_Transform.position;
-				//change shadows position by this amount
-				m_Transform.position += offsetVec;
+				//change shadows position by this amount, only if that raycast hit this frame
+				if (stepRaycastHits)
+					m_Transform.position += offsetVec;
 				
 			}
 			else if(!stepRaycastHits)						// shadow has no ground under his feet

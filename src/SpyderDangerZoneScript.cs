@@ -26,10 +26,11 @@ public class SpyderDangerZoneScript : MonoBehaviour {
 		}		
 	
 	/// <summary>
-	/// Any collider leaving asks for a reset, with no tag or Spider null check.
+	/// A collider that may trigger the spider asks for a reset when it leaves.
 	/// </summary>
 	void OnTriggerExit(Collider other){
-		Spider.GetComponent<SpyderAnimationScript>().TryToReset();
+		if(((playerShouldTrigger && other.CompareTag ("Player")) || (objectShouldTrigger && other.gameObject.tag == "triggeringObject")) && Spider != null)
+			Spider.GetComponent<SpyderAnimationScript>().TryToReset();
 		
 		
 	}

@@ -55,13 +55,12 @@ public class StartAnimationOnCollision : MonoBehaviour
 						// while rewinding.
 						tempSpeeds.Add(tempAnimation.animation[aS.name].speed);
 					}
-					
-					// This insert runs once per state rather than once per object, so the
-					// per-object lists can be entered more than once.
-					animationNames.Insert(firstCounter, tempNames);
-					animationsWerePlaying.Insert(firstCounter, tempIsPlaying);
-					animationSpeeds.Insert(firstCounter, tempSpeeds);
 				}
+				
+				// One entry per object, also for an object without clips, so the lists keep step.
+				animationNames.Insert(firstCounter, tempNames);
+				animationsWerePlaying.Insert(firstCounter, tempIsPlaying);
+				animationSpeeds.Insert(firstCounter, tempSpeeds);
 				
 				firstCounter++;
 			}
@@ -105,7 +104,8 @@ public class StartAnimationOnCollision : MonoBehaviour
 						}
 						else
 						{
-							currAnimationFromAnimationsList.Play(nameOfAnimation);
+							// Blend leaves the object's other prefixed clips playing; Play would stop them.
+							currAnimationFromAnimationsList.Blend(nameOfAnimation);
 						}
 						animationsWerePlaying[i][j] = true;
 						animationCanBeStarted = false;
@@ -177,7 +177,7 @@ public class StartAnimationOnCollision : MonoBehaviour
 					}
 					else
 					{
-					    mAnimation.Play(nameOfAnimation);
+					    mAnimation.Blend(nameOfAnimation);
 					}
 					
 					if (fastMode)

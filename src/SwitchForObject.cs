@@ -62,12 +62,10 @@ public class SwitchForObject : MonoBehaviour
 						localAnimationNames.Add(state.name);
 						localAnimationsWerePlaying.Add(false);
 					}
-					// This insert runs once per clip rather than once per object, so the lists can
-					// hold the same name list several times at lower indices. The last inserts sit
-					// at index counter, which keeps counter aligned with triggerableAnimations.
-					animationNames.Insert(counter, localAnimationNames);
-					animationsWerePlaying.Insert(counter, localAnimationsWerePlaying);
 				}
+				// One entry per object, also for an object without clips, so the lists keep step.
+				animationNames.Insert(counter, localAnimationNames);
+				animationsWerePlaying.Insert(counter, localAnimationsWerePlaying);
 				
 				// Counter advances only for valid entries, so null or animation-less slots leave
 				// no gap in the parallel lists.
@@ -92,9 +90,9 @@ public class SwitchForObject : MonoBehaviour
 						localHintAnimationNames.Add(state.name);
 						localHintAnimationsWerePlaying.Add(false);
 					}
-					hintAnimationNames.Insert(counter, localHintAnimationNames);
-					hintAnimationsWerePlaying.Insert(counter, localHintAnimationsWerePlaying);
 				}
+				hintAnimationNames.Insert(counter, localHintAnimationNames);
+				hintAnimationsWerePlaying.Insert(counter, localHintAnimationsWerePlaying);
 				
 				counter += 1;
 			} else {
@@ -152,7 +150,8 @@ public class SwitchForObject : MonoBehaviour
 				// Marks the clip for rewindAnimation. Only marked clips are reversed.
 				animationsWerePlaying[counter][counter2] = true;
 				mAnimation[nameOfAnimation].time = 0;
-				mAnimation.Play(nameOfAnimation);
+				// Blend leaves the object's other prefixed clips playing; Play would stop them.
+				mAnimation.Blend(nameOfAnimation);
 			}
 		}
 		buttonChangesState = false;
@@ -166,7 +165,7 @@ public class SwitchForObject : MonoBehaviour
 				string nameOfAnimation = hintAnimationNames[counter][counter2];
 				hintAnimationsWerePlaying[counter][counter2] = true;
 				mAnimation[nameOfAnimation].time = 0;
-				mAnimation.Play(nameOfAnimation);
+				mAnimation.Blend(nameOfAnimation);
 			}
 		}
 		buttonChangesState = false;
@@ -218,10 +217,8 @@ public class SwitchForObject : MonoBehaviour
 	{
 		buttonChangesState = true;
 		Player.Instance.drShadow.Input.canControl = false;
+		// rewindAnimation clears the flag once it has finished, so a press meanwhile starts nothing.
 		StartCoroutine(rewindAnimation(fastMode));
-		// The rewind coroutine keeps running after this line, so the flag is cleared before the
-		// rewind finishes.
-		buttonChangesState = false;
 	}
 	
 	IEnumerator rewindAnimation(bool fastMode)
@@ -276,7 +273,7 @@ public class SwitchForObject : MonoBehaviour
 						mAnimation[nameOfAnimation].time = animationTime;
 						mAnimation[nameOfAnimation].speed = -2;
 					}
-					mAnimation.Play(nameOfAnimation);
+					mAnimation.Blend(nameOfAnimation);
 					
 					if (fastMode) {
 						yield return new WaitForSeconds(0.2f);
@@ -320,7 +317,7 @@ public class SwitchForObject : MonoBehaviour
 						mAnimation[nameOfAnimation].time = animationTime;
 						mAnimation[nameOfAnimation].speed = -2;
 					}
-					mAnimation.Play(nameOfAnimation);
+					mAnimation.Blend(nameOfAnimation);
 					if (fastMode) {
 						yield return new WaitForSeconds(0.2f);
 					} else {
@@ -334,5 +331,6 @@ public class SwitchForObject : MonoBehaviour
 				mAnimation[nameOfAnimation].speed = animationSpeed;
 			}
 		}
+		buttonChangesState = false;
 	}
 }

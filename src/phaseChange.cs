@@ -40,6 +40,8 @@ public class phaseChange : MonoBehaviour
 		// nextPhase increments again, so this rebuilds the same phase rather than advancing.
 		currentPhase -= 1;
 		
+		// An earlier phase still waiting on its delay must not start the new phase's animations.
+		StopAllCoroutines();
 		StartCoroutine(nextPhase());
 	}
 	
@@ -57,8 +59,10 @@ public class phaseChange : MonoBehaviour
 		
 		timeInPhase += Time.deltaTime;
 		
-		if(timeInPhase > phasen[currentPhase].timeInPhase)
+		if(timeInPhase > phasen[currentPhase].timeInPhase) {
+			StopAllCoroutines();
 			StartCoroutine(nextPhase());
+		}
 	
 	}
 	

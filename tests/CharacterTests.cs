@@ -87,6 +87,20 @@ public class CharacterTests
 		Assert.True(trail.time < 5 && trail.enabled && !light.IsMoving);
 		Play.Run(1);
 		Assert.False(trail.enabled || Player.Instance.isDying);
+
+		// a walking jump to the left (stick half pushed) keeps its way when the stick is let go in the air
+		Game.Instance.Settings.playerSettings.killTime = 100; // out of the light
+		light.transform.position = new Vector3(24, 0, 0);
+		Input.SetAxis("Horizontal", -0.4f);
+		Assert.True(Play.Until(() => light.speed > 4, 2));
+		Key(KeyCode.Space, true);
+		Play.Run(0.1f);
+		Input.SetAxis("Horizontal", 0);
+		Play.Run(0.1f);
+		Key(KeyCode.Space, false);
+		float pace = light.controller.velocity.x, slowest = -100;
+		Assert.True(Play.Until(() => { if (!light.controller.isGrounded) slowest = Math.Max(slowest, light.controller.velocity.x); return light.controller.isGrounded; }, 3));
+		Assert.True(pace < -4 && slowest <= pace, pace + " " + slowest);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -143,6 +157,17 @@ public class CharacterTests
 		Play.Run(0.5f);
 		Assert.True((shadow.transform.position - new Vector3(x + 0.25f, 3, 0)).magnitude < 0.05f);
 		Assert.StartsWith("idle", string.Join(",", Level.ShadowClips.Where(clips.IsPlaying)));
+		Assert.Empty(Engine.Errors);
+
+		// at a ledge's edge, with a wall across the gap ahead, he stays there
+		Play.ExampleLevel();
+		shadow = Player.Instance.drShadow.Movement;
+		Play.Press(KeyCode.LeftControl);
+		Solid("Ledge", new Vector3(45, 1.5f, 0), new Vector3(4, 3, 4));
+		Solid("Wall", new Vector3(48.9f, 3, 0), new Vector3(1, 6, 4));
+		shadow.transform.position = new Vector3(46, 3, 0);
+		Play.Hold(1, KeyCode.RightArrow);
+		Assert.InRange(shadow.transform.position.x, 46, 48);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -228,11 +253,13 @@ public class CharacterTests
 		Assert.False(player.isMrLight);
 		Key(KeyCode.LeftArrow, true);
 
-		// the next zone eases into bullet time, holds it 0.1 s (2 s real) but not while paused,
-		// eases back and switches to Mr. Light
-		Assert.True(Play.Until(() => Time.timeScale < 1, 1));
+		// the next zone eases into bullet time after half its 1 s wait, holds it 0.1 s (2 s real)
+		// but not while paused, eases back and switches to Mr. Light
+		Assert.True(Play.Until(() => Posted("SFX_Bullettime_Start"), 1));
 		Key(KeyCode.LeftArrow, false);
-		Assert.True(Posted("SFX_Bullettime_Start"));
+		Play.Run(0.4f);
+		Assert.Equal(1, Time.timeScale);
+		Assert.True(Play.Until(() => Time.timeScale < 1, 0.2f));
 		Assert.True(Play.Until(() => Time.timeScale == 0.05f, 2));
 		Play.Run(1);
 		Assert.Equal(0.05f, Time.timeScale);

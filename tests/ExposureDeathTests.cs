@@ -182,7 +182,7 @@ public class ExposureDeathTests
 			main.AddComponent<DeathZone>();
 			phases = new GameObject("Phases").AddComponent<phaseChange>();
 			phases.phasen = new[] {
-				new phaseChange.Phase { phase = first, timeInPhase = 1 },
+				new phaseChange.Phase { phase = first, timeInPhase = 1, startDelay = 1.2f }, // still waiting when the arc comes
 				new phaseChange.Phase { phase = arc, timeInPhase = 100, startDelay = 0.5f, dieDelay = 1 } };
 		});
 		Player player = Player.Instance;
@@ -211,6 +211,7 @@ public class ExposureDeathTests
 		Assert.Equal(1, Game.Instance.amountOfDeaths);
 		Assert.False(arcPhase.GetComponentInChildren<DeathZone>().deathZoneIsActive);
 		Assert.Equal(new[] { "SFX_Deathzone_Inactive" }, sound.Playing.Where(p => p.Value == arcPhase).Select(p => p.Key));
+		Assert.Equal(2, arcPhase.transform.Find("blitz").animation["deathZoneArcDeactivation_1"].speed); // its 1 s in the 0.5 s
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -223,12 +224,15 @@ public class ExposureDeathTests
 			Game.Instance.Settings.playerSettings.killTime = 100;
 			lift = Level.Box("Lift", new Vector3(0, 0.5f, 0), new Vector3(4, 0.5f, 4), false); // under the start
 			lift.AddComponent<Rigidbody>().isKinematic = true;
-			lift.AddComponent<LinearMovePlatform>().movement = new Vector3(0, 1, 0);
+			lift.AddComponent<LinearMovePlatform>().movement = new Vector3(0.5f, 1, 0);
 			BoxCollider zone = Level.Child(lift, "AntiFalltrough").AddComponent<BoxCollider>(); // above the lift's top
 			zone.center = new Vector3(0, 0.75f, 0);
 			zone.size = new Vector3(4, 1, 4);
 			zone.isTrigger = true;
 			zone.gameObject.AddComponent<AntiFalltrough>().achtungNichtInL3PreventVerticalFallthrough = true;
+			GameObject bird = Level.Box("Bird", new Vector3(0, 1.2f, 1.5f), new Vector3(0.2f, 0.2f, 0.2f), false); // flies out of the zone
+			bird.AddComponent<Rigidbody>().isKinematic = true;
+			bird.AddComponent<LinearMovePlatform>().movement = new Vector3(0, 1, 1);
 			platform = Level.Box("DissolvingMesh", new Vector3(-5, 0.1f, 0), new Vector3(4, 0.2f, 4), false);
 			platform.AddComponent<MeshRenderer>();
 			Level.Clips(platform, "L8_platformColorStand", "L8_platformColorRegeneration", "L8_platformColorCollapse");
@@ -238,7 +242,11 @@ public class ExposureDeathTests
 			dissolving.resetTime = 1;
 		});
 		Transform mrLight = Player.Instance.mrLight.transform;
-		Play.Run(1.0f);
+		System.Func<float> carried = () => { float x = mrLight.position.x; Play.Run(0.3f); return mrLight.position.x - x; };
+		Play.Run(0.2f);
+		float early = carried();
+		Play.Run(0.2f); // the bird leaves the zone
+		Assert.Equal(early, carried(), 2); // carried on as before
 		Assert.Equal(lift.transform.position.y + 0.25f, mrLight.position.y, 2);
 		Assert.Equal(1.5f, lift.transform.position.y, 1);
 

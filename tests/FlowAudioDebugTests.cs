@@ -92,7 +92,11 @@ public class FlowAudioDebugTests
 		// the host builds each scene: boot text, intro video, digit counter, percent text, the level, the end screen
 		Engine.SceneBuilder = scene =>
 		{
-			if (scene == "Boot") Text("Progress").gameObject.AddComponent<LoadIntroScene>();
+			if (scene == "Boot")
+			{
+				Text("Progress").gameObject.AddComponent<LoadIntroScene>();
+				new GameObject("LevelLoading").AddComponent<LevelLoading>(); // kept through the loads the others start
+			}
 			else if (scene == "Intro_Scene")
 			{
 				GameObject screen = new GameObject("Video");
@@ -153,7 +157,6 @@ public class FlowAudioDebugTests
 		Assert.Equal("02:06\n00:01", TextOf("Time"));
 
 		// holding L lists every level as a button; a click loads it and shows its progress
-		new GameObject("LevelLoading").AddComponent<LevelLoading>();
 		Input.SetKey(KeyCode.L, true);
 		Play.Run(0.1f);
 		Assert.Equal(typeof(GlobalNames.Level).GetFields().Select(f => "Button: " + f.GetRawConstantValue()), GUI.Drawn);

@@ -75,6 +75,11 @@ public class GameManagerTests
 			Play.Run(0.1f);
 			restarted.SaveGame(true);
 			Assert.InRange(PlayerPrefs.GetFloat("L1Wald_Best_01"), 0.05f, 0.15f);
+			Press(KeyCode.G); // a save keeps the best time
+			Assert.InRange(PlayerPrefs.GetFloat("L1Wald_Best_01"), 0.05f, 0.15f);
+			Play.Run(0.5f);
+			restarted.SaveGame(true); // and so does a slower run
+			Assert.InRange(PlayerPrefs.GetFloat("L1Wald_Best_01"), 0.05f, 0.15f);
 			restarted.loadOutro();
 			Engine.Step(Frame);
 			Assert.Equal("Outro", Application.loadedLevelName);

@@ -80,7 +80,10 @@ public class LevelPartsTests
 		Near(offset, rel());
 		Play.Hold(0.3f, KeyCode.RightArrow);
 		Assert.InRange(cam.transform.position.x - player.position.x, 0.5f, 10); // looks ahead
+		Game.Instance.Settings.cameraSettings.characterCamera.maxOffsetX = 1; // walking left is faster: still 10 at most
 		Left(0);
+		Assert.True(cam.transform.position.x - player.position.x > -10.5f);
+		Game.Instance.Settings.cameraSettings.characterCamera.maxOffsetX = 15;
 		Input.SetKey(KeyCode.Tab, true);
 		Play.Run(1);
 		Assert.Equal(-135, overview.transform.position.z, 3);
@@ -139,25 +142,26 @@ public class LevelPartsTests
 		checkpoint.objectsToReset = new[] { button };
 		checkpoint.spawnAsLightCharacter = false;
 		Zone<DeathZone>("Pit", 23, 1);
-		var gear = Clip("Gear", "pauseableAnimation_turn");
+		var bare = new GameObject("Bare").AddComponent<Animation>().gameObject; // no clips
+		var gear = Level.Clips(new GameObject("Gear"), "pauseableAnimation_turn", "pauseableAnimation_glow");
 		gear.playAutomatically = false;
 		var pause = Button<AnimationPauseSwitch>("PauseSwitch", 41);
-		pause.objectsWithAnimation = new[] { gear.gameObject };
+		pause.objectsWithAnimation = new[] { bare, gear.gameObject };
 		var sign = new GameObject("Sign").AddComponent<MeshRenderer>().gameObject.AddComponent<LoadNewMaterialOnAnimationFinished>();
 		sign.objectWithTheTriggeringAnimation = gear.gameObject;
 		sign.newMaterial = new Material("lit");
 		var hint = Clip("Hint", "master_anim_glow");
-		var bridge = Clip("Bridge", "triggerableAnimation_down");
+		var bridge = Level.Clips(new GameObject("Bridge"), "triggerableAnimation_down", "triggerableAnimation_glow");
 		var b = Button<SwitchForObject>("SwitchB", 45);
 		var a = Button<SwitchForObject>("SwitchA", 49);
 		b.objectsWithHintAnimation = new[] { hint.gameObject };
-		a.objectsWithAnimation = new[] { bridge.gameObject };
+		a.objectsWithAnimation = new[] { bare, bridge.gameObject };
 		a.gameObject.AddComponent<MasterSwitch>().otherSwitchesWhichNeedToBeActivated = new[] { b.gameObject };
 		var lift = Zone<StartAnimationOnCollision>("Lift", 53, 3);
 		lift.tag = "Player"; // the restart zone asks for it
 		lift.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		Level.Clips(lift.gameObject, "CollisionTriggerAnimation_rise");
-		lift.objectsWithAnimation = new[] { lift.gameObject };
+		lift.objectsWithAnimation = new[] { bare, lift.gameObject };
 		Zone<RestartCollisionAnimationByZone>("RestartZone", 53, 4).objectWithCollisionTriggerScript = lift.gameObject;
 		var fan = Clip("Fan", "spin");
 		var speed = fan.gameObject.AddComponent<animationSpeedModifyer>();
@@ -180,6 +184,8 @@ public class LevelPartsTests
 		Use();
 		Assert.False(switchScript.activated);
 		Assert.True(up.speed < 0); // runs back
+		Use(); // not while it runs back
+		Assert.False(switchScript.activated);
 		Play.Run(0.6f);
 		Assert.True(!up.enabled && up.speed == 1);
 		Use();
@@ -195,6 +201,7 @@ public class LevelPartsTests
 		Use(); // resume
 		Play.Run(0.5f);
 		Assert.InRange(turn.time, 0.4f, 0.6f);
+		Assert.Equal(turn.time, gear["pauseableAnimation_glow"].time);
 		Use(); // pause
 		var held = turn.time;
 		Play.Run(0.3f);
@@ -208,7 +215,7 @@ public class LevelPartsTests
 		Use();
 		Assert.False(bridge["triggerableAnimation_down"].enabled);
 		Play.Run(1.1f);
-		Assert.True(bridge["triggerableAnimation_down"].enabled);
+		Assert.True(bridge["triggerableAnimation_down"].enabled && bridge["triggerableAnimation_glow"].enabled);
 		Assert.Equal("lit", sign.renderer.material.name); // the gear's clip has ended
 
 		Right(() => X >= 52);
@@ -216,6 +223,27 @@ public class LevelPartsTests
 		Left(47.5f);
 		Play.Run(1);
 		Assert.True(lift.animationCanBeStarted);
+
+		// a continue switch behind him: turning from switch B straight to it marks only it
+		var cont = Button<ContinueSwitch>("ContinueSwitch", X + 1.6f);
+		var belt = Level.Clips(new GameObject("Belt"), "continueTriggerAnimation_run", "continueTriggerAnimation_glow");
+		cont.objectsWithAnimation = new[] { bare, belt.gameObject };
+		Play.Run(0.1f);
+		Assert.True(b.activationPossible);
+		Play.Press(KeyCode.RightArrow);
+		Play.Run(0.1f);
+		Assert.True(cont.activationPossible && !b.activationPossible);
+		Use();
+		Play.Run(1.1f);
+		Assert.True(cont.activated && belt["continueTriggerAnimation_run"].enabled && belt["continueTriggerAnimation_glow"].enabled);
+		Play.Run(1); // the clips have ended
+		Use(); // runs back, 0.5 s a clip
+		Play.Run(0.2f);
+		Use(); // not while it runs back
+		Assert.False(cont.activated);
+		Play.Run(1);
+		Use();
+		Assert.True(cont.activated);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -321,6 +349,11 @@ public class LevelPartsTests
 		Assert.True(spider.animationStateEnum == SpiderState.danger && clips.IsPlaying("curious"));
 		Play.Run(1.1f);
 		Assert.True(clips.IsPlaying("danger"));
+		var leaf = Level.Box("Leaf", new Vector3(-6, 1, 1.5f), new Vector3(0.2f, 0.2f, 0.2f), false).AddComponent<Rigidbody>();
+		leaf.isKinematic = true;
+		leaf.gameObject.AddComponent<LinearMovePlatform>().movement = new Vector3(0, 0, 5); // blows out of the zone
+		Play.Run(0.3f);
+		Assert.Equal(SpiderState.danger, spider.animationStateEnum);
 		Right(() => X >= -3);
 		Assert.Equal(SpiderState.idle, spider.animationStateEnum);
 		Walk(KeyCode.LeftArrow, () => !P.drShadow.Input.canControl); // into the strike

@@ -96,6 +96,10 @@ public class LightsTests
 		GameObject lightSwitch = Level.Box("LightSwitch", new Vector3(20, 1, 0), Vector3.one, false);
 		lightSwitch.AddComponent<MeshRenderer>();
 		LightDependentSwitch switchScript = lightSwitch.AddComponent<LightDependentSwitch>();
+		ActivateAnimation opener = lightSwitch.AddComponent<ActivateAnimation>(); // opens a door while lit
+		Animation door = Level.Clips(new GameObject("Door"), "open_left", "open_right");
+		opener.ANIMATION_PREFIX = "open";
+		opener.objectsWhichShouldBeAnimated = new[] { new GameObject("Bare").AddComponent<Animation>().gameObject, door.gameObject };
 		TurnOnTheLight turnOn = Level.Box("LightZone", new Vector3(30, 1, 0), new Vector3(2, 2, 2), true).AddComponent<TurnOnTheLight>();
 		GameObject sensor = Level.Box("LiftSensor", new Vector3(26, 1, 0), Vector3.one, true);
 		sensor.AddComponent<Rigidbody>().isKinematic = true;
@@ -122,6 +126,7 @@ public class LightsTests
 		Assert.False(flame.enabled);
 		Assert.True(spotLight.enabled);
 		Assert.True(switchScript.Enabled);
+		Assert.True(door["open_left"].enabled && door["open_right"].enabled);
 		Assert.Equal(0.01f, outline.GetFloat("_Outline"));
 		Play.Run(0.4f);
 		Assert.InRange(moving.transform.position.x, 1, 2.5f); // back from the far waypoint

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's legacy Animation: states by clip name with time, speed, wrap
-// mode and layer; Play, CrossFade (switches at once), queues, Sample, Stop; the loop advances the
-// time and sends the clips' events by name. Clips are blank: only a name, a length and events.
+// mode and layer; Play, Blend (plays beside the others), CrossFade (switches at once), queues,
+// Sample, Stop; the loop advances the time and sends the clips' events by name. Clips are blank:
+// only a name, a length and events.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,12 +71,15 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
 
 		public bool Play() { return clip != null && Play(clip.name); }
-		public bool Play(string name)
+		public bool Play(string name) { return Play(name, true); }
+		// the weight is set at once: the stand-in has no fades
+		public void Blend(string name) { Play(name, false); }
+		bool Play(string name, bool stopLayer)
 		{
 			started = true;
 			AnimationState s = this[name];
 			if (s == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
-			foreach (AnimationState o in states.Where(o => o != s && o.layer == s.layer).ToList()) StopState(o);
+			if (stopLayer) foreach (AnimationState o in states.Where(o => o != s && o.layer == s.layer).ToList()) StopState(o);
 			if (!s.enabled) s.time = s.speed < 0 ? s.length : 0;
 			s.enabled = true;
 			s.weight = 1;
