@@ -156,6 +156,10 @@ public class CarryCrate : MonoBehaviour {
 					if(Vector3.Angle(sMove.m_Transform.up, Vector3.up)<=10) {
 						
 						if(shadowIsCarryingACrate == false) {
+							// The crate looked at before loses its outline (it may be another one).
+							if(boxMaterial) {
+								boxMaterial.SetFloat("_Outline", 0);
+							}
 							closestCrate = rCInfo.collider.gameObject;
 							// Requires the crate to have a box component whose boxMaterial has a
 							// MeshRenderer. The outline goes on its first material.

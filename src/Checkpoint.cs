@@ -33,13 +33,13 @@ public class Checkpoint : MonoBehaviour {
     public bool spawnAsLightCharacter = true;
 
     /// <summary>
-    /// Objects with no parent are ordered first; otherwise checkpoints are ordered by their
-    /// parent's name.
+    /// Objects with no parent are ordered first, equal among themselves; otherwise checkpoints are
+    /// ordered by their parent's name.
     /// </summary>
     public static Int32 CheckpointComparer(Checkpoint a, Checkpoint b){
         // The null check uses transform but the comparison uses the Transform field, which is only
         // set in Awake.
-        if(a.transform.parent == null) {return -1;}
+        if(a.transform.parent == null) {return b.transform.parent == null ? 0 : -1;}
         if(b.transform.parent == null) {return 1;}
         return a.Transform.parent.name.CompareTo(b.Transform.parent.name);
     }

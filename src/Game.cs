@@ -36,7 +36,7 @@ public class Game : Singleton<Game>
         if (Settings == null)
         {
             Debug.LogWarning("GameSettings added automatically, please add it manually");
-            gameObject.AddComponent<GameSettings>();
+            Settings = gameObject.AddComponent<GameSettings>();
         }
 
         if (!PlayerPrefs.HasKey(Application.loadedLevelName + "_Best_01"))
@@ -153,7 +153,7 @@ public class Game : Singleton<Game>
     {
         if (PlayerPrefs.HasKey("LevelTime"))
         {
-            levelTime = PlayerPrefs.GetFloat("GameTime");
+            levelTime = PlayerPrefs.GetFloat("LevelTime");
         }
 
         if (PlayerPrefs.HasKey("PlayTime"))

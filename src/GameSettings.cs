@@ -20,7 +20,7 @@ public class InputSettings
 [Serializable]
 public class GamepadSettings
 {
-    public KeyCode startButton  =   KeyCode.Joystick4Button7;
+    public KeyCode startButton  =   KeyCode.JoystickButton7;
     public KeyCode jumpButton   =   KeyCode.JoystickButton0;
     public KeyCode dropButton   =   KeyCode.JoystickButton0;
     public KeyCode useButton    =   KeyCode.JoystickButton1;
@@ -64,7 +64,7 @@ public class RenderingSettings
 {
     public float LinearFogStart = 30;
     public float LinearFogEnd = 150;
-    public Color FogColor = new Vector4(50,55,55, 255);
+    public Color FogColor = new Vector4(50/255f,55/255f,55/255f, 1);
 }
 
 [System.Serializable]

@@ -70,7 +70,7 @@ public class HSController : MonoBehaviour {
 			if(hs_get.text == string.Empty){
 				yield break;
 			}
-			string[] entries = hs_get.text.Split('\n');
+			string[] entries = hs_get.text.Split(new char[] {'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
 			int len = entries.Length;
 			for (int i = 0; i < len && i < 3; ++i){
 				string[] entr = entries[i].Split('\t');

@@ -308,7 +308,7 @@ public class PlayerAnimationLight : MonoBehaviour {
 		this.timeSinceLastIdleAnimationsChange = 0.0f;
 		
 		// Picks the index of the next idle clip in animationsNamesList.
-		this.currentIdleAnimation = Random.Range(0,9);
+		this.currentIdleAnimation = Random.Range(0,10);
 		
 		if (animationsNamesList.Count > 0 && animationsNamesList[currentIdleAnimation] != null) 
 		{

@@ -172,14 +172,13 @@ public class PlayerAnimationShadow : MonoBehaviour {
 					}
 					else if(Singleton<Player>.Instance.drShadow.Movement.m_Transform.forward.x <= -0.9f)
 					{
-						// Facing left, these thresholds overlap, so any x below 0.1 plays forward
-						// and the backward branch only runs for x of 0.1 or more.
-						if(Singleton<Player>.Instance.drShadow.Movement.m_moveDirection.x < 0.1f)
+						// Facing left, the thresholds are mirrored: negative x walks forward.
+						if(Singleton<Player>.Instance.drShadow.Movement.m_moveDirection.x < -0.1f)
 						{
 							animation.CrossFade("BoxWalkForward");
 							currentBoxIdleAnimation=8;
 						}
-						else if(Singleton<Player>.Instance.drShadow.Movement.m_moveDirection.x > -0.1f)
+						else if(Singleton<Player>.Instance.drShadow.Movement.m_moveDirection.x > 0.1f)
 						{
 							animation.CrossFade("BoxWalkBackward");
 							currentBoxIdleAnimation=8;
@@ -244,7 +243,7 @@ public class PlayerAnimationShadow : MonoBehaviour {
 				}
 			}
 		}
-		else
+		else if(!Singleton<Player>.Instance.drShadow.Movement.m_isGrounded)
 		{
 			animation.CrossFade("drop");
 		}
@@ -253,9 +252,9 @@ public class PlayerAnimationShadow : MonoBehaviour {
 	public void setNewIdle()
 	{
 		timeSinceLastIdleAnimationsChange=0.0f;
-		// Random.Range with ints excludes the upper bound, so only indices 0 to 6 are chosen:
-		// "idle_08" and the box idles are never picked.
-		currentIdleAnimation=Random.Range(0,7);
+		// Random.Range with ints excludes the upper bound, so indices 0 to 7 are chosen: the eight
+		// idles, never the box idles.
+		currentIdleAnimation=Random.Range(0,8);
 		
 		if(idleAnimationsNamesList.Count>0)
 		{

@@ -43,8 +43,8 @@ public class Portal : MonoBehaviour
 	
 	void OnDrawGizmos()
 	{
-		// This throws in the editor if target is unassigned.
-		Gizmos.DrawSphere(target.position, 1f);
+		if (target != null)
+			Gizmos.DrawSphere(target.position, 1f);
 		if (m_Transform != null && m_boxCollider != null)
 		{
 			Gizmos.DrawCube(m_Transform.position, m_boxCollider.size);

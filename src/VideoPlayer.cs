@@ -65,11 +65,12 @@ public class VideoPlayer : MonoBehaviour {
 		
 		if(Input.GetKeyDown(KeyCode.Escape) || Input.GetButtonDown("Jump") || Input.GetKeyDown(KeyCode.Joystick1Button7)) {
 			
+			startLoading = true;
 			stopVideo();
 			Application.LoadLevel(levelToLoad);
 		}
 		// startLoading makes the end-of-video path request the load only once while the load is
-		// pending.
+		// pending, and not after a skip.
 		if(!mTex.isPlaying && !startLoading) {
 			startLoading = true;
 			stopVideo();

@@ -8,7 +8,7 @@ public class animationSpeedModifyer : MonoBehaviour {
 	private float startSpeed;
 	// Use this for initialization
 	void Start () {
-		// Speed is written each frame only after it differs from its start value, for example when
+		// Speed is written again only when it differs from the value last written, for example when
 		// it is changed in the inspector.
 		startSpeed = speed;
 		if (animationName.Length > 0) {
@@ -27,6 +27,7 @@ public class animationSpeedModifyer : MonoBehaviour {
 	void Update () {
 		if (startSpeed != speed && animationWasFound) {
 			animation[animationName].speed = speed;
+			startSpeed = speed;
 		}
 	}
 }
