@@ -20,7 +20,7 @@ public class LevelPartsTests
 		return go;
 	}
 
-	static Animation Clip(string name, string clip) => Level.Clips(new GameObject(name), clip);
+	static Animation Clip(string name, params string[] clips) => Level.Clips(new GameObject(name), clips);
 
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True(Vector3.Distance(expected, actual) < 0.05f, expected + " != " + actual);
 
@@ -143,7 +143,7 @@ public class LevelPartsTests
 		checkpoint.spawnAsLightCharacter = false;
 		Zone<DeathZone>("Pit", 23, 1);
 		var bare = new GameObject("Bare").AddComponent<Animation>().gameObject; // no clips
-		var gear = Level.Clips(new GameObject("Gear"), "pauseableAnimation_turn", "pauseableAnimation_glow");
+		var gear = Clip("Gear", "pauseableAnimation_turn", "pauseableAnimation_glow");
 		gear.playAutomatically = false;
 		var pause = Button<AnimationPauseSwitch>("PauseSwitch", 41);
 		pause.objectsWithAnimation = new[] { bare, gear.gameObject };
@@ -151,7 +151,7 @@ public class LevelPartsTests
 		sign.objectWithTheTriggeringAnimation = gear.gameObject;
 		sign.newMaterial = new Material("lit");
 		var hint = Clip("Hint", "master_anim_glow");
-		var bridge = Level.Clips(new GameObject("Bridge"), "triggerableAnimation_down", "triggerableAnimation_glow");
+		var bridge = Clip("Bridge", "triggerableAnimation_down", "triggerableAnimation_glow");
 		var b = Button<SwitchForObject>("SwitchB", 45);
 		var a = Button<SwitchForObject>("SwitchA", 49);
 		b.objectsWithHintAnimation = new[] { hint.gameObject };
@@ -226,7 +226,7 @@ public class LevelPartsTests
 
 		// a continue switch behind him: turning from switch B straight to it marks only it
 		var cont = Button<ContinueSwitch>("ContinueSwitch", X + 1.6f);
-		var belt = Level.Clips(new GameObject("Belt"), "continueTriggerAnimation_run", "continueTriggerAnimation_glow");
+		var belt = Clip("Belt", "continueTriggerAnimation_run", "continueTriggerAnimation_glow");
 		cont.objectsWithAnimation = new[] { bare, belt.gameObject };
 		Play.Run(0.1f);
 		Assert.True(b.activationPossible);
