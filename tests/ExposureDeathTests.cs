@@ -5,7 +5,7 @@ using UnityEngine;
 using XInputDotNetPure;
 using Xunit;
 
-/// <summary>Light and shadow exposure (job 10), death and respawn (job 12), played on the example's level.</summary>
+/// <summary>Light and shadow exposure, death and respawn, played on the example's level.</summary>
 public class ExposureDeathTests
 {
 	/// <summary>The example's level as Play.ExampleLevel starts it, with what <paramref name="scene"/> adds

@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using Events = Fabric.EventManager;
 
-/// <summary>Level flow, audio zones and Fabric helpers, debug helpers (jobs 18-20).</summary>
+/// <summary>Level flow, audio zones and Fabric helpers, debug helpers.</summary>
 public class FlowAudioDebugTests
 {
 	/// <summary>On the explosion prefab: notes where it was spawned.</summary>
