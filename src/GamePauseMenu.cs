@@ -1303,13 +1303,12 @@ public bool clearSaves;
 			}
 			
 			//selection configuration of settings
-			int temp;
 			if (pressedRight()) {
 				switch (selectedControlIndexForNoMouse) {
 				case 10:
 					// Resolution choice wraps at both ends. Quality stops at its ends instead.
-					temp = ++selectedResolutionIndex;
-					if (temp > supportedResolutions.Count-1) {
+					++selectedResolutionIndex;
+					if (selectedResolutionIndex > supportedResolutions.Count-1) {
 						selectedResolutionIndex = 0;
 					}
 					
@@ -1341,8 +1340,8 @@ public bool clearSaves;
 			if (pressedLeft()) {
 				switch (selectedControlIndexForNoMouse) {
 				case 10:
-					temp = --selectedResolutionIndex;
-					if (temp < 0) {
+					--selectedResolutionIndex;
+					if (selectedResolutionIndex < 0) {
 						selectedResolutionIndex = supportedResolutions.Count-1;
 					}
 					break;
