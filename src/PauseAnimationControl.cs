@@ -52,11 +52,11 @@ public class PauseAnimationControl : MonoBehaviour {
         yield return null;
     }
 
-    private void PlayAnimation(string suffix) {
+    private void PlayAnimation(string clipName) {
         // This reads the length of the previously selected state, before the next line replaces
         // it, so a first rewind needs _currState already set.
         _progressTime = rewind ? _currState.length : 0.0f;
-        _currState = this.animation[suffix];
+        _currState = this.animation[clipName];
         _currState.weight = 1.0f;
         _currState.blendMode = AnimationBlendMode.Blend;
         _currState.wrapMode = WrapMode.ClampForever;
