@@ -213,10 +213,10 @@ public class Shadowmovement : MonoBehaviour
 
 		// Shadow and the player object are both moved to the same spawn point so the switch back
 		// starts them together.
-		Vector3 temp = Singleton<Player>.Instance.currentCheckpoint.SpawnPosition;
+		Vector3 spawnPosition = Singleton<Player>.Instance.currentCheckpoint.SpawnPosition;
 
-		m_Transform.position = temp;
-		playerTransform.position = temp;
+		m_Transform.position = spawnPosition;
+		playerTransform.position = spawnPosition;
 
 		m_rigidbody.velocity = Vector3.zero;
 		
