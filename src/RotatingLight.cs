@@ -11,8 +11,8 @@ public class RotatingLight : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// Converts degrees to radians, for example 90 becomes about 1.5708.
-		speed *= 0.017453292f;
-		range *= 0.017453292f;
+		speed *= Mathf.Deg2Rad;
+		range *= Mathf.Deg2Rad;
 	}
 	
 	// Update is called once per frame
