@@ -55,7 +55,7 @@ public class AntiFalltrough : MonoBehaviour
 			return;
 		}
 			
-		Transform charTransform = other.transform as Transform;
+		Transform charTransform = other.transform;
 			
 		// offset describes the distance from the center of mass of the character to the lowest point, plus the vertical offset
 		float yOffset = controllerScript.height / 2.0f - controllerScript.center.y + verticalOffset;
