@@ -147,7 +147,7 @@ public class GameCamera : Singleton<GameCamera> {
 
 	public void changeOffsetAtSpawn(){
 		//rayCast to check if spawn is inside a trigger with different offset
-		LayerMask mask = (LayerMask)(1 << LayerMask.NameToLayer ("Ignore Raycast")); // collides only with the ignore raycast layer
+		LayerMask mask = 1 << LayerMask.NameToLayer ("Ignore Raycast"); // collides only with the ignore raycast layer
 		// Looks within 1 unit of the player. The first CameraModifier found wins, and the
 		// activeModifier count is not changed.
 		Collider[] cols = Physics.OverlapSphere (Singleton<Player>.Instance.playerTransform.position,1f, mask);
