@@ -179,10 +179,9 @@ public class GameCamera : Singleton<GameCamera> {
 			// 0.52. The shake ends at roughly half amplitude.
 			var d = 1.0f - Mathf.Sin (s);
 			
-			var t = transform;
 			// Applied after FSM.LateUpdate, so the random offset lands on the position the state
 			// set this frame.
-			t.position += Random.insideUnitSphere * _shakeAmplitude * d;
+			transform.position += Random.insideUnitSphere * _shakeAmplitude * d;
 		}
 
 
