@@ -47,11 +47,11 @@ public class ContinueSwitch : MonoBehaviour {
 
         int counter = 0;
 
-        foreach(GameObject obj in objectsWithAnimation) {
+        foreach(GameObject objectWithAnimation in objectsWithAnimation) {
 
-            if(obj != null && obj.GetComponent<Animation>()) {
+            if(objectWithAnimation != null && objectWithAnimation.GetComponent<Animation>()) {
 
-                Animation mAnimation = obj.GetComponent<Animation>();
+                Animation mAnimation = objectWithAnimation.GetComponent<Animation>();
                 triggerableAnimations.Insert(counter, mAnimation);
 
                 List<string> myAnimationNames   = new List<string>();
