@@ -30,13 +30,13 @@ public class GameSwitchHandling : MonoBehaviour {
 	void Start () {
 		// Determines if there are switches in the world
 		GameObject[] goA = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		int nCrates = 0;
+		int nButtons = 0;
 		foreach (GameObject go in goA) {
 			if(go.CompareTag("Button")) {
-				nCrates++;
+				nButtons++;
 			}
 		}
-		if(nCrates > 0) {
+		if(nButtons > 0) {
 			areSwitchesInWorld = true;
 		}
 	}
