@@ -16,9 +16,9 @@ public class LoadAsset : MonoBehaviour {
 		// The Inspector flags act as one-shot commands and are cleared after they run.
 		if(loadAsset == true) 
 		{
-			GameObject g = Resources.Load(asset) as GameObject;
-			GameObject l = Instantiate(g) as GameObject;
-			FabricManager.Instance.LoadAsset(l, targetComponent);
+			GameObject prefab = Resources.Load(asset) as GameObject;
+			GameObject instance = Instantiate(prefab) as GameObject;
+			FabricManager.Instance.LoadAsset(instance, targetComponent);
 			loadAsset = false;
 		}
 		if(unloadAsset == true) 
