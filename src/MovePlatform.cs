@@ -9,7 +9,7 @@ using UnityEngine;
 public class MovePlatform : MonoBehaviour {
 // movement of platform depends on lds script and is not accessible in this script
 
-	LightDependentSwitch l;
+	LightDependentSwitch lightSwitch;
 
 	// Use this for initialization
 	void Start () {
@@ -17,7 +17,7 @@ public class MovePlatform : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Empty; the field l is never assigned or read.
+	/// Empty; the field lightSwitch is never assigned or read.
 	/// </summary>
 	void Update () {
 
