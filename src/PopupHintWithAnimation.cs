@@ -53,8 +53,8 @@ public class PopupHintWithAnimation : MonoBehaviour {
 				
 				triggerableAnimations.Insert(i,anim);
 				
-				List<string> tempString = new List<string>();
-				List<bool> tempBool = new List <bool>();
+				List<string> tempAnimationNames = new List<string>();
+				List<bool> tempAnimationsWerePlaying = new List <bool>();
 				foreach(AnimationState state in anim)
 				{
 					
@@ -67,17 +67,17 @@ public class PopupHintWithAnimation : MonoBehaviour {
 						   .CompareTo((isJoystickConnected?JOY_ANIMATION_PREFIX:KEY_ANIMATION_PREFIX)) == 0)
 						{
 						
-						tempString.Add(state.name);
+						tempAnimationNames.Add(state.name);
 						
-						tempBool.Add(false);
+						tempAnimationsWerePlaying.Add(false);
 						}
 					}
 				
 				}
 				
-				animationNames.Insert(i,tempString);
+				animationNames.Insert(i,tempAnimationNames);
 				
-				animationsWerePlaying.Insert(i,tempBool);
+				animationsWerePlaying.Insert(i,tempAnimationsWerePlaying);
 			
 				i++;
 			}
