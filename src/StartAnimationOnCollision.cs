@@ -32,13 +32,13 @@ public class StartAnimationOnCollision : MonoBehaviour
 	{
 		animationsToStart = new ArrayList();
 		int firstCounter = 0;
-		foreach (GameObject o in objectsWithAnimation)
+		foreach (GameObject objectWithAnimation in objectsWithAnimation)
 		{
 			// check if animation is in gameobjects animation component
-			if (o != null && o.GetComponent<Animation>() != null)
+			if (objectWithAnimation != null && objectWithAnimation.GetComponent<Animation>() != null)
 			{
 				// temporary for accessing the animations
-				Animation tempAnimation = o.GetComponent<Animation>();
+				Animation tempAnimation = objectWithAnimation.GetComponent<Animation>();
 				animationsToStart.Insert(firstCounter, tempAnimation);
 
 				List<string> tempNames = new List<string>();
