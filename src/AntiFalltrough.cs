@@ -60,7 +60,7 @@ public class AntiFalltrough : MonoBehaviour
 		// offset describes the distance from the center of mass of the character to the lowest point, plus the vertical offset
 		float yOffset = controllerScript.height / 2.0f - controllerScript.center.y + verticalOffset;
 		
-		// store some data into the tempData - will be used to preserve player vertical position
+		// store some data into mrLightData - will be used to preserve player vertical position
 		mrLightData = new Data(controllerScript, charTransform, yOffset);
 		
 		mrLightIsOnPlatform = true;	

@@ -43,7 +43,7 @@ public class GameSwitchHandling : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// No need for updating, when there are no crate
+		// No need for updating, when there are no switches
 		if(areSwitchesInWorld == false) {
 			return;
 		}
