@@ -487,7 +487,7 @@ public class PlayerAnimationShadow : MonoBehaviour {
 		Box_idle_02Anim.wrapMode = WrapMode.Loop;
 
 		// Order matters: setNewIdle indexes this list, so the idle clips must stay at indices 0 to
-		// 6.
+		// 7.
 		idleAnimationsNamesList.Add("idle");
 		idleAnimationsNamesList.Add("idle_02");
 		idleAnimationsNamesList.Add("idle_03");
